@@ -25,8 +25,17 @@ public class ActiveHero : MonoBehaviour {
         backgroundImage = gameObject.GetComponent<Image>();
     }
 
+    /// <summary>
+    /// The portrait's click selects its hero, which shows the selected-hero panel. Tutorial step 8
+    /// asks for this click.
+    /// </summary>
     public void updatePanel() {
-
+        if (GameManager.Instance.activeHeroes.Count > activeID) {
+            GameManager.Instance.selectedHero = GameManager.Instance.activeHeroes[activeID];
+            if (UIManager.Instance.onTutNum == 8) {
+                UIManager.Instance.doTutorialScreensV2();
+            }
+        }
     }
 
     void Update() {

@@ -254,6 +254,84 @@ public class DataManager : MonoBehaviour
         }
     }
 
+    //LOAD INTO GAME SCENE
+    /// <summary>
+    /// Mirrors saveData. GameManager's Start calls it once all Awakes have run and before the other
+    /// Starts read the data: GameManager first (it clears activeHeroes), then academia (hero hp
+    /// reads it), heroes in list order (an active hero takes the next formation slot), achievements.
+    /// </summary>
+    public void loadGameData()
+    {
+        GameManager.Instance.loadData();
+        AcademiaManager.Instance.listAcademia[0].loadData(Academia1Data);
+        AcademiaManager.Instance.listAcademia[1].loadData(Academia2Data);
+        AcademiaManager.Instance.listAcademia[2].loadData(Academia3Data);
+        AcademiaManager.Instance.listAcademia[3].loadData(Academia4Data);
+        AcademiaManager.Instance.listAcademia[4].loadData(Academia5Data);
+        AcademiaManager.Instance.listAcademia[5].loadData(Academia6Data);
+        HeroManager.Instance.heroList[0].loadData(Hero1Data);
+        HeroManager.Instance.heroList[1].loadData(Hero2Data);
+        HeroManager.Instance.heroList[2].loadData(Hero3Data);
+        HeroManager.Instance.heroList[3].loadData(Hero4Data);
+        HeroManager.Instance.heroList[4].loadData(Hero5Data);
+        HeroManager.Instance.heroList[5].loadData(Hero6Data);
+        HeroManager.Instance.heroList[6].loadData(Hero7Data);
+        HeroManager.Instance.heroList[7].loadData(Hero8Data);
+        HeroManager.Instance.heroList[8].loadData(Hero9Data);
+        HeroManager.Instance.heroList[9].loadData(Hero10Data);
+        HeroManager.Instance.heroList[10].loadData(Hero11Data);
+        HeroManager.Instance.heroList[11].loadData(Hero12Data);
+        HeroManager.Instance.heroList[12].loadData(Hero13Data);
+        HeroManager.Instance.heroList[13].loadData(Hero14Data);
+        HeroManager.Instance.heroList[14].loadData(Hero15Data);
+        HeroManager.Instance.heroList[15].loadData(Hero16Data);
+        HeroManager.Instance.heroList[16].loadData(Hero17Data);
+        HeroManager.Instance.heroList[17].loadData(Hero18Data);
+        HeroManager.Instance.heroList[18].loadData(Hero19Data);
+        HeroManager.Instance.heroList[19].loadData(Hero20Data);
+        HeroManager.Instance.heroList[20].loadData(Hero21Data);
+        HeroManager.Instance.heroList[21].loadData(Hero22Data);
+        HeroManager.Instance.heroList[22].loadData(Hero23Data);
+        HeroManager.Instance.heroList[23].loadData(Hero24Data);
+        HeroManager.Instance.heroList[24].loadData(Hero25Data);
+        HeroManager.Instance.heroList[25].loadData(Hero26Data);
+        HeroManager.Instance.heroList[26].loadData(Hero27Data);
+        HeroManager.Instance.heroList[27].loadData(Hero28Data);
+        HeroManager.Instance.heroList[28].loadData(Hero29Data);
+        HeroManager.Instance.heroList[29].loadData(Hero30Data);
+        HeroManager.Instance.heroList[30].loadData(Hero31Data);
+        HeroManager.Instance.heroList[31].loadData(Hero32Data);
+        HeroManager.Instance.heroList[32].loadData(Hero33Data);
+        HeroManager.Instance.heroList[33].loadData(Hero34Data);
+        HeroManager.Instance.heroList[34].loadData(Hero35Data);
+        AchievementManager.Instance.listAch[0].loadData(Achievement1Data);
+        AchievementManager.Instance.listAch[1].loadData(Achievement2Data);
+        AchievementManager.Instance.listAch[2].loadData(Achievement3Data);
+        AchievementManager.Instance.listAch[3].loadData(Achievement4Data);
+        AchievementManager.Instance.listAch[4].loadData(Achievement5Data);
+        AchievementManager.Instance.listAch[5].loadData(Achievement6Data);
+        AchievementManager.Instance.listAch[6].loadData(Achievement7Data);
+        AchievementManager.Instance.listAch[7].loadData(Achievement8Data);
+        AchievementManager.Instance.listAch[8].loadData(Achievement9Data);
+        AchievementManager.Instance.listAch[9].loadData(Achievement10Data);
+        AchievementManager.Instance.listAch[10].loadData(Achievement11Data);
+        AchievementManager.Instance.listAch[11].loadData(Achievement12Data);
+        AchievementManager.Instance.listAch[12].loadData(Achievement13Data);
+        AchievementManager.Instance.listAch[13].loadData(Achievement14Data);
+        AchievementManager.Instance.listAch[14].loadData(Achievement15Data);
+        AchievementManager.Instance.listAch[15].loadData(Achievement16Data);
+        AchievementManager.Instance.listAch[16].loadData(Achievement17Data);
+        AchievementManager.Instance.listAch[17].loadData(Achievement18Data);
+        AchievementManager.Instance.listAch[18].loadData(Achievement19Data);
+        AchievementManager.Instance.listAch[19].loadData(Achievement20Data);
+        AchievementManager.Instance.listAch[20].loadData(Achievement21Data);
+        AchievementManager.Instance.listAch[21].loadData(Achievement22Data);
+        AchievementManager.Instance.listAch[22].loadData(Achievement23Data);
+        AchievementManager.Instance.listAch[23].loadData(Achievement24Data);
+        AchievementManager.Instance.listAch[24].loadData(Achievement25Data);
+        AchievementManager.Instance.listAch[25].loadData(Achievement26Data);
+    }
+
     //SAVE
     public void saveData(bool forceSave)
     {

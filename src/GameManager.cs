@@ -366,6 +366,9 @@ public class GameManager : MonoBehaviour {
 	}
 	// Use this for initialization
 	void Start () {
+		// Every Awake of the scene has run, so the save is restored here, before other Starts read it.
+		// GameManager must therefore start first (first in the scene, as a script execution order would).
+		DataManager.Instance.loadGameData();
 	}
 
 	void OnApplicationQuit(){

@@ -478,7 +478,7 @@ public class HeroCell : MonoBehaviour
         int nextMana = thisHero.getActMaxMana();
         double proportionalManaIncrease = nextMana - prevMana;
         // Mana is raised by the max-mana gain even when the hero is dead.
-        thisHero.currMana += proportionalManaIncrease;
+        thisHero.currMana += (int)proportionalManaIncrease;
 
         // Finally reflect change on this cell
         updateCell();
@@ -611,7 +611,7 @@ public class HeroCell : MonoBehaviour
 
         int nextMana = thisHero.getActMaxMana();
         double proportionalManaIncrease = nextMana - prevMana;
-        thisHero.currMana += proportionalManaIncrease;
+        thisHero.currMana += (int)proportionalManaIncrease;
 
         // Finally reflect change on this cell
         updateCell();
@@ -705,7 +705,7 @@ public class HeroCell : MonoBehaviour
 
         int nextMana = thisHero.getActMaxMana();
         double proportionalManaIncrease = nextMana - prevMana;
-        thisHero.currMana += proportionalManaIncrease;
+        thisHero.currMana += (int)proportionalManaIncrease;
 
         // Finally reflect change on this cell
         updateCell();
@@ -766,7 +766,7 @@ public class HeroCell : MonoBehaviour
 
         int nextMana = thisHero.getActMaxMana();
         double proportionalManaIncrease = nextMana - prevMana;
-        thisHero.currMana += proportionalManaIncrease;
+        thisHero.currMana += (int)proportionalManaIncrease;
 
         // Finally reflect change on this cell
         updateCell();

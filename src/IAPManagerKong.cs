@@ -17,8 +17,8 @@ public class IAPManagerKong : MonoBehaviour
 		gameObject.name = "IAPManagerKong";
 	}		
 
-	// callback for success purchase of items via kong
-	public void OnKongregatePurchaseResultSuccess(string notUsed){
+	// shows success, grants the product and saves; shared with IAPManagerMobile (the parameter hides the field)
+	public void grantPurchase(string savePurchaseId){
 		Debug.Log ("purchase success");
 
 		// hide purchase screens show success
@@ -176,6 +176,11 @@ public class IAPManagerKong : MonoBehaviour
 
 		// save any gems
 		DataManager.Instance.saveData(true);
+	}
+
+	// callback for success purchase of items via kong
+	public void OnKongregatePurchaseResultSuccess(string notUsed){
+		grantPurchase(savePurchaseId);
 
 		// consume the item after
 		Application.ExternalEval(@"

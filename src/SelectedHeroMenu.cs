@@ -338,6 +338,13 @@ public class SelectedHeroMenu : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        // Hides itself as soon as nothing is selected; UIManager shows it again on a selection.
+        if (GameManager.Instance.selectedHero == null)
+        {
+            gameObject.SetActive(false);
+            return;
+        }
+
         updatePanel();
 
         // The shortcut works only on WebGL after the tutorial; if both keys are released in the

@@ -58,6 +58,7 @@ public class UIManager : MonoBehaviour {
 
 	[Header ("Commander/Selected Hero/Selected Skill Panels")]
 	public GameObject updateCommPanel;
+	public GameObject selectedHeroPanel;
 	public GameObject commExpTextPrefab;
 	public GameObject commNotifIcon;
 
@@ -1029,7 +1030,7 @@ public class UIManager : MonoBehaviour {
 		//do nothing
 	}
 
-	public void changeButtonColorV2 (GameObject _button, string color, bool full) {
+	public void changeButtonColorV2 (GameObject _button, string color, bool full = false) {
 		Sprite buttonSprite = null;
 		if (color == "green") {
 			if (full) {
@@ -1386,6 +1387,7 @@ public class UIManager : MonoBehaviour {
 			heroBarsParent.SetActive (false);
 			enemyBarsParent.SetActive (false);
 		}
+		selectedHeroPanel.SetActive (GameManager.Instance.selectedHero != null);
 		if (
 			notifIconMissions.activeSelf ||
 			notifIconAchievements.activeSelf ||

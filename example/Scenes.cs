@@ -1,0 +1,442 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+/// <summary>
+/// IntroScene and GameScene as their scene files hold them: the objects, components and inspector
+/// values the code reads. The engine's blank placeholders stand in for the art; everything starts
+/// as a player finds it at launch (menus, overlays and popups closed, the HUD showing).
+/// </summary>
+public static class Scenes
+{
+	public static void Register()
+	{
+		HeadlessPlayer.RegisterScene("IntroScene", BuildIntro);
+		HeadlessPlayer.RegisterScene("GameScene", BuildGame);
+	}
+
+	static void BuildIntro()
+	{
+		Add<DataManager>("DataManager");
+		LoginManager login = Add<LoginManager>("LoginManager");
+		Hide(login, "blackBg kongGuestPanel playfabPanel dataGDPRPanel checkImage");
+		Nest(login, "dataGDPRPanel", "checkImage", "agreeButtonNo");
+		Add<IntroManager>("IntroManager");
+	}
+
+	// Hero.loadData's tier table, hero types (1 melee, 2 ranged, 3 mage) and class labels, by tier.
+	static readonly float[] attSpeeds = { 1f, 1.25f, 1.5f, 0.5f, 2f, 1.75f, 2f, 1.25f, 0.8f, 1.25f, 0.6f, 1.25f, 1.5f, 1.6f, 1.9f, 1.1f, 0.9f, 1.75f, 1.75f, 1.5f, 1.5f, 2f, 1.7f, 1f, 1f, 2f, 1.25f, 1.5f, 1.5f, 1.75f, 1.25f, 0.85f, 0.9f, 1f, 1.1f };
+	static readonly int[] maxManas = { 10, 10, 20, 12, 24, 12, 14, 16, 14, 16, 18, 28, 32, 18, 36, 20, 20, 40, 22, 44, 22, 48, 24, 26, 24, 26, 52, 28, 28, 56, 30, 30, 32, 32, 60 };
+	static readonly float[] ranges = { 1.25f, 3.75f, 2.75f, 1.25f, 2.8f, 3.8f, 1.25f, 1.25f, 3.85f, 3.9f, 1.25f, 2.85f, 2.9f, 3.95f, 2.95f, 4f, 1.25f, 3f, 4.05f, 3.05f, 1.25f, 3.1f, 4.1f, 4.15f, 1.25f, 1.25f, 3.15f, 4.2f, 1.25f, 3.2f, 1.25f, 4.25f, 1.25f, 4.3f, 3.25f };
+	const string types = "12313211221332321323132211321312123";
+	static readonly string[] heroNames = ("warrior,archer,cleric,knight,barbarian,hunter,spectre,rogue,vampire,crusader,berserker," +
+		"mystic,healer,warlord,champion,marauder,slaughterer,shogun,silver assassin,overlord,dark knight,warlock,diamond assassin," +
+		"high priest,nimble assassin,assassin,divine healer,fiery warlord,vampire warlord,supreme champion,dragon king,royal monk," +
+		"knife master,ranger master,giga barbarian").Split(',');
+	// The commander levels GameManager.addNewCommExp flags; cells 21-23 are bought, not earned.
+	static readonly int[] commReqLvls = { 1, 3, 5, 10, 15, 20, 25, 35, 50, 75, 100, 125, 150, 175, 200, 250, 300, 350, 400, 450, 500, 1, 1, 1 };
+	// Level-0 targets of the 26 achievements (claimReward sets the later ones).
+	static readonly double[] firstAchAmts = { 3600, 2, 1, 50, 500, 50, 250, 10, 3, 5, 250, 10, 50, 10, 10, 2, 1e6, 250, 10, 5, 10, 25, 2, 2, 100, 1 };
+
+	static void BuildGame()
+	{
+		// First in the scene and first added (Starts run in that order): its Start restores the save
+		// before the other Starts read it.
+		GameManager gm = Add<GameManager>("GameManager");
+		gm.enemyWaveNum = 1;
+		gm.enemyBaseDps = 1;
+		gm.enemyBaseGold = 1;
+		gm.nextPrestigeWave = 50;
+		gm.goldAmt = 25;
+		gm.commLevel = 1;
+		gm.commNextExp = 30;
+		gm.iap3xGoldBonus = gm.iap3xComboBonus = gm.iap3xDpsHpBonus = gm.iap3xBlueprintBonus = 1;
+		gm.settingsParticleEffects = gm.settingsCombatTexts = gm.settingsHpManaBars = gm.settingsBgMusic = gm.settingsSoundFx = gm.settingsRandomMusic = true;
+
+		GameObject camera = new GameObject("MainCamera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.transform.position = new Vector3(0, 4, -10);
+		// The ground a selected hero is sent to, and the trigger that marks foes as arrived: both
+		// hold the party (x -1.5..1.5, y 3..5) and the foes' places, not where they come from. A
+		// pointer off both (as at 0,0) selects heroes.
+		Box(Add<Floor>("Floor").gameObject, false);
+		Box(new GameObject("PlayArea"), true);
+
+		UIManager ui = Add<UIManager>("UIManager");
+		ui.listMaps = Enumerable.Range(0, 8).Select(i => new GameObject("Map" + i)).ToList();
+		ui.listCommIcons = Sprites("CommIcon", 24);
+		ui.commIcons = Sprites("CommIcon", 24);
+		ui.listCommNames = Enumerable.Range(0, 24).Select(i => "专 长 " + i).ToList();
+		ui.commIconNames = ui.listCommNames.ToList();
+		ui.heroIcons = Sprites("HeroIcon", 35);
+		ui.typeIcons = Sprites("TypeIcon", 3);
+		// Menus, their contents, and the popups, closed.
+		Nest(ui, "menu", "heroMenu", "settingsMenu", "iapMenu", "achMenu", "techMenu", "invMenu");
+		Nest(ui, "heroMenu", "heroTableContent", "heroDetailsPanelNone", "prestigeTimeText");
+		Nest(ui, "settingsMenu", "uniqueIdentifierText");
+		Nest(ui, "offlineGoldPanel", "offlineGoldTime", "offlineGoldStats");
+		Nest(ui, "offlineAdPanel", "offlineAdBonusAmt");
+		Nest(ui, "offlineAdRewardPanel", "offlineAdRewardAmt");
+		Nest(ui, "dailyBonusPanel", "dailyBonusConsecDaysText", "dailyBonusMultiplierText", "dailyBonusRewardsText");
+		Nest(ui, "videoAdsPanel2Sub1", "videoAdsPanel2Sub1*");
+		Nest(ui, "videoAdsPanel2Sub2", "videoAdsPanel2Sub2*");
+		Nest(ui, "videoAdsPanel2", "videoAdsPanel2*");
+		Nest(ui, "videoAdsPanel1", "videoAdsPanel1*");
+		Nest(ui, "tournPanel", "mobileTournIAPButton", "kongTournIAPButton");
+		Nest(ui, "farmWaveButton", "farmWaveCheck");
+		// Popups shown over the black background, which UIManager.closeBlackBg closes.
+		GameObject blackbg = Obj(ui, "blackbg");
+		Nest(ui, "blackbg", "dailyBonusPanel", "videoAdsPanel1", "videoAdsPanel2");
+		Hide(ui, "menu heroMenu settingsMenu iapMenu achMenu techMenu invMenu heroStopIcon prestigeHelpMenu commNotifIcon " +
+			"heroDetailsPanelBar notifIconMain notifIconAchievements notifIconMissions notifIconQuests notifIconTech notifIconTechSub " +
+			"notifIconBadge notifIconBadgeSub iapBlackBg iapPurchasing iapSuccessful iapFailed iap2xAdBoostPanel iap2xAdBoostActiveStars " +
+			"offlineGoldBlackBg offlineGoldPanel offlineAdPanel offlineAdRewardPanel dailyBonusButton dailyBonusPanel videoAdsButton " +
+			"videoAdsPanel1 videoAdsPanel2 blackbg deathBlackBg deathImage deathUpgradeText prestigeWhiteBg newUpdatePanel rateMePanel " +
+			"updateGameText tournPanel farmWaveCheck tutMuteCheck tutv2Bg tutv2Panel1 tutv2Panel2 tutv2Panel3 tutv2Panel4 tutv2Panel5 " +
+			"tutv2Panel6 tutv2Panel7 tutv2Panel8 tutv2Panel9 tutv2Panel10 tutv2ArrowToUpgMenu tutv2ArrowToLvlButton " +
+			"tutv2ArrowToActiveHero tutv2ArrowToSkill tutPrestigePanel");
+		// The tutorial panels that only explain have a button that goes on.
+		foreach (string panel in "tutv2Panel1 tutv2Panel2 tutv2Panel5 tutv2Panel8 tutv2Panel9 tutv2Panel10".Split(' ')) {
+			Click(Obj(ui, panel), ui.doTutorialScreensV2);
+		}
+		Click(Child("ExitMenuButton", Obj(ui, "menu")), ui.exitMainMenu);
+		Click(blackbg, ui.closeBlackBg);
+		Click(Obj(ui, "farmWaveButton"), ui.clickedFarmWaveButton);
+		// The HUD's menu buttons; the tutorial lifts the hero menu's above its overlay.
+		GameObject hud = new GameObject("HUD");
+		ui.tutUpgradesButton = Child("HeroMenuButton", hud);
+		ui.heroMenuButton = ui.tutHeroUpg = Click(ui.tutUpgradesButton, ui.openHeroMenu);
+		ui.tutSettings = Click(Child("SettingsButton", hud), ui.openSettingsMenu);
+		ui.tutIaps = Click(Child("ShopButton", hud), ui.openIAPMenu);
+		ui.tutAch = Click(Child("AchievementsButton", hud), ui.openAchMenu);
+		ui.tutTech = Click(Child("TechButton", hud), ui.openTechMenu);
+		ui.tutInv = Click(Child("InventoryButton", hud), ui.openInvMenu);
+		ui.tutFarmWave = ui.farmWaveButton;
+		// Prefabs, with their scripts; the other particles are bare.
+		ui.heroHpSliderPrefab = Prefab<HeroHealthBar>("HeroHpSlider", typeof(Slider));
+		ui.heroManaSliderPrefab = Prefab<HeroManaBar>("HeroManaSlider", typeof(Slider));
+		ui.enemyHpSliderPrefab = Prefab<EnemyHealthBar>("EnemyHpSlider", typeof(Slider));
+		ui.enemyBossHpSliderPrefab = Prefab<EnemyHealthBar>("EnemyBossHpSlider", typeof(Slider));
+		ui.dmgTextPrefab = Prefab<DmgText>("DmgText", typeof(Text));
+		ui.coinDropTextPrefab = Prefab<CoinDropText>("CoinDropText", typeof(Text));
+		ui.commExpTextPrefab = Prefab<CommanderExpText>("CommExpText", typeof(Text));
+		ui.coinDropPrefab = Prefab<CoinDrop>("CoinDrop");
+		ui.chestDropPrefab = Prefab<GoldChest>("GoldChest");
+		ui.spPrefab = Prefab<SkillpointDrop>("SkillpointDrop");
+		ui.rangeProjectile = Prefab<Projectile>("RangeProjectile");
+		ui.mageProjectile = Prefab<Projectile>("MageProjectile");
+		ui.particlesSkill1 = Prefab<SkillParticlesFollow>("particlesSkill1");
+		ui.particlesSkill2 = Prefab<SkillParticlesFollow>("particlesSkill2");
+		ui.particlesToxicFumes = Prefab<SkillToxicFumes>("particlesToxicFumes");
+		ui.particlesFireCoat = Prefab<SkillFireCoat>("particlesFireCoat");
+		foreach (FieldInfo f in typeof(UIManager).GetFields().Where(f => f.Name.StartsWith("particles") && f.Name != "particlesParent" && f.GetValue(ui) == null)) {
+			f.SetValue(ui, HeadlessPlayer.Prefab(f.Name));
+		}
+
+		// The heroes, in tier order; benched ones stand off screen.
+		HeroManager heroManager = Add<HeroManager>("HeroManager");
+		heroManager.heroList = new List<Hero>();
+		for (int t = 1; t <= 35; t++) {
+			Hero hero = Add<Hero>("Hero" + t);
+			hero.transform.position = new Vector3(0, 30);
+			hero.heroName = heroNames[t - 1];
+			hero.tier = t;
+			hero.type = types[t - 1] - '0';
+			hero.baseAttSpeed = attSpeeds[t - 1];
+			hero.baseMaxMana = maxManas[t - 1];
+			hero.baseRange = ranges[t - 1];
+			Child("Body", hero.gameObject).AddComponent<Animator>();
+			heroManager.heroList.Add(hero);
+			typeof(HeroManager).GetField("hero" + t).SetValue(heroManager, hero);
+		}
+
+		// The party's portraits; the first is the tutorial's.
+		GameObject portraits = new GameObject("ActiveHeroes");
+		for (int i = 0; i < 5; i++) {
+			ActiveHero slot = Add<ActiveHero>("ActiveHero" + i, portraits);
+			slot.activeID = i;
+			Button button = Click(slot.gameObject, slot.updatePanel);
+			if (i == 0) {
+				ui.tutActiveHeroButton = slot.gameObject;
+				ui.tutHero1ActiveButton = button;
+			}
+		}
+
+		// The selected hero's panel, shown while a hero is selected.
+		SelectedHeroMenu selected = Add<SelectedHeroMenu>("SelectedHeroMenu");
+		Add<CombatStylePanel>("CombatStylePanel", selected.gameObject);
+		ui.tutSpellButton = Obj(selected, "castButton1");
+		Click(ui.tutSpellButton, selected.clickedCastButton1);
+		Click(Obj(selected, "castButton2"), selected.clickedCastButton2);
+		ui.selectedHeroPanel = selected.gameObject;
+		selected.gameObject.SetActive(false);
+
+		// The hero menu: a cell per hero and the details panel.
+		GameObject heroMenu = Obj(ui, "heroMenu");
+		HeroTable table = Add<HeroTable>("HeroTable", heroMenu);
+		table.listHeroCells = new List<GameObject>();
+		for (int t = 1; t <= 35; t++) {
+			HeroCell cell = Add<HeroCell>("HeroCell" + t, table.gameObject);
+			cell.thisHero = heroManager.heroList[t - 1];
+			Click(Obj(cell, "levelButton"), cell.clickedLevelButton);
+			Click(Obj(cell, "employButton"), () => cell.clickedEmployButton(true));
+			table.listHeroCells.Add(cell.gameObject);
+		}
+		ui.tutLvlUpButton = table.listHeroCells[0].GetComponent<HeroCell>().levelButton;
+		ui.heroDetailsPanel = Add<HeroDetailsPanel>("HeroDetailsPanel", heroMenu).gameObject;
+		ui.heroDetailsPanel.SetActive(false);
+
+		// The other menus and panels; the shop's buttons buy through the platform's billing.
+		IAPManagerKong kong = Add<IAPManagerKong>("IAPManagerKong");
+		IAPManagerMobile mobile = Add<IAPManagerMobile>("IAPManagerMobile");
+		SettingsManager settings = Add<SettingsManager>("SettingsManager", Obj(ui, "settingsMenu"));
+		Click(Obj(settings, "gameSpeedIapButtonMobile"), settings.clicked2xIap);
+		Click(Obj(settings, "gameSpeedIapButtonKong"), settings.clicked2xIap);
+		BuyGemsTable shop = Add<BuyGemsTable>("BuyGemsTable", Obj(ui, "iapMenu"));
+		foreach (string gems in "250 600 1750 4000 12500".Split(' ')) {
+			Buy(Child("Gems" + gems, Obj(shop, "tableMobileGems")), mobile, "idlehd." + gems + "gems");
+			Click(Child("KongGems" + gems, Obj(shop, "tableKongGems")), (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), kong, "buy" + gems + "Gems"));
+		}
+		Buy(Obj(shop, "mobileSpeed2xButton"), mobile, "idlehd.2xspeed");
+		Buy(Obj(shop, "emeralds3xButton"), mobile, "idlehd.3xemeralds");
+		Buy(Obj(ui, "mobileTournIAPButton"), mobile, "idlehd.tournboost");
+		Click(Obj(ui, "kongTournIAPButton"), kong.buyTournBoost);
+		Add<MinigamesTable>("MinigamesTable", Obj(ui, "invMenu"));
+		Add<MissionsManager>("MissionsManager", Obj(ui, "achMenu"));
+		LeaderboardsNew leaderboards = Add<LeaderboardsNew>("LeaderboardsNew", Obj(ui, "achMenu"));
+		leaderboards.listCells = Cells("LeaderboardCell", 34, leaderboards.gameObject);
+		ui.prestigePanel = Add<PrestigePanel>("PrestigePanel", blackbg).gameObject;
+		ui.prestigePanel.SetActive(false);
+		CommanderMenu commander = Add<CommanderMenu>("CommanderMenu");
+		ui.tutCommPanel = Click(commander.gameObject, commander.clickedThis);
+		ui.updateCommPanel = Add<CommUpdateMenu>("CommUpdateMenu", blackbg).gameObject;
+		List<SpecialtyCell> specialties = new List<SpecialtyCell>();
+		for (int i = 0; i < 24; i++) {
+			SpecialtyCell cell = Add<SpecialtyCell>("SpecialtyCell" + i, ui.updateCommPanel);
+			cell.specialtyNum = i;
+			cell.reqLvl = commReqLvls[i];
+			Click(Obj(cell, "buttonGo"), cell.clickedButton);
+			if (i > 20) {
+				Buy(Obj(cell, "iapButtonMobile"), mobile, "idlehd.commclass" + (i - 20));
+				Click(Obj(cell, "iapButtonKong"), (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), kong, "buyCommClass" + (i - 20)));
+			}
+			specialties.Add(cell);
+		}
+		ui.iapCommClass1 = specialties[21];
+		ui.iapCommClass2 = specialties[22];
+		ui.iapCommClass3 = specialties[23];
+		ui.updateCommPanel.SetActive(false);
+
+		AchievementManager achievements = Add<AchievementManager>("AchievementManager");
+		achievements.listAch = new List<Achievement>();
+		for (int i = 0; i < 26; i++) {
+			Achievement ach = Add<Achievement>("Achievement" + i, achievements.gameObject);
+			ach.achNum = i;
+			ach.nextAmt = firstAchAmts[i];
+			achievements.listAch.Add(ach);
+			Add<AchievementCell>("AchievementCell" + i, Obj(ui, "achMenu")).thisAch = ach;
+		}
+
+		// The skill tree: 0-6 for all heroes, 7-11 melee, 12-16 ranged, 17-21 mage; the first of
+		// each branch needs nothing (itself), the others the one before.
+		SkillTreeManager tree = Add<SkillTreeManager>("SkillTreeManager", Obj(ui, "techMenu"));
+		tree.skillTreeList = new List<SkillTreeSkill>();
+		for (int i = 0; i < 22; i++) {
+			SkillTreeSkill skill = Add<SkillTreeSkill>("SkillTreeSkill" + i, tree.gameObject);
+			skill.previousSkill = i == 0 || i == 7 || i == 12 || i == 17 ? skill : tree.skillTreeList[i - 1];
+			tree.skillTreeList.Add(skill);
+		}
+
+		EquipmentManager equipment = Add<EquipmentManager>("EquipmentManager");
+		foreach (FieldInfo f in typeof(EquipmentManager).GetFields().Where(f => f.FieldType == typeof(List<Sprite>))) {
+			f.SetValue(equipment, Sprites(f.Name, 7));
+		}
+
+		NotificationsMenu notifications = Add<NotificationsMenu>("NotificationsMenu");
+		notifications.equipPrefab = Prefab<Notification>("EquipNotification");
+		notifications.pagePrefab = Prefab<Notification>("PageNotification");
+		notifications.tomePrefab = Prefab<Notification>("TomeNotification");
+		notifications.evolvePrefab = Prefab<Notification>("EvolveNotification");
+
+		MusicManager music = Add<MusicManager>("MusicManager");
+		music.gameObject.AddComponent<AudioSource>();
+		music.listMusic = new List<AudioClip> { new AudioClip { name = "Song1", length = 150 }, new AudioClip { name = "Song2", length = 180 } };
+		music.listNames = new List<string> { "歌 曲 1", "歌 曲 2" };
+		Nest(ui, "settingsMenu", music, "songNameText");
+		Add<SoundManager>("SoundManager").gameObject.AddComponent<AudioSource>();
+
+		// The mini games and the tournament: HUD buttons, and panels over the black background.
+		PirateRaid raid = Add<PirateRaid>("PirateRaid");
+		TheUnderground underground = Add<TheUnderground>("TheUnderground");
+		foreach (Component game in new Component[] { raid, underground }) {
+			Nest(game, "uiButton", "uiButtonTimer");
+			Nest(game, "endgamePanel", "endgame*");
+			Nest(game, "pregamePanel", "commIcon", "playButton", "cantPlayButton", "cantPlayText", "replayTextGo", "replayText", "replayButton");
+			Nest(ui, "blackbg", game, "pregamePanel", "endgamePanel");
+			Hide(game, "pregamePanel endgamePanel");
+			Click(Child(game.GetType().Name + "CloseButton", Obj(game, "endgamePanel")), ui.closeBlackBg);
+		}
+		Hide(raid, "mapDocks");
+		Hide(underground, "mapUnderground");
+		ui.tutPirates = Click(raid.uiButton, raid.clickedUIButton).gameObject;
+		ui.tutUG = Click(underground.uiButton, underground.clickedUIButton).gameObject;
+		Click(raid.playButton, raid.clickedPlayButton);
+		Click(underground.playButton, underground.clickedPlayButton);
+		Click(raid.replayButton, raid.clickedReplayButton);
+		Click(underground.replayButton, underground.clickedReplayButton);
+		TournamentManager tournament = Add<TournamentManager>("TournamentManager");
+		Nest(tournament, "uiButton", "uiButtonText");
+		Nest(tournament, "pvpResultsPanel", "results*");
+		tournament.resultsCells = Cells("TournamentResultsCell", 9, tournament.resultsContent);
+		Nest(tournament, "pvpActivePanel", "pvpNextPanel", "pvpLoadingPanel", "pvpNotConnectedPanel", "pvpForgotToHostPanel", "pvpHelpPanel",
+			"nextTournTimeText", "reward*", "placeAtBg", "boostButton", "joinButton", "cantJoin*", "claimButton", "timeRemainingText",
+			"leaderboardTitle", "collectionsCell", "toggleButtonText");
+		tournament.listCells = Cells("TournamentCell", 19, tournament.pvpActivePanel);
+		Nest(ui, "blackbg", tournament, "pvpActivePanel");
+		Hide(tournament, "pvpActivePanel pvpNextPanel pvpLoadingPanel pvpNotConnectedPanel pvpForgotToHostPanel pvpHelpPanel pvpResultsPanel");
+		ui.tutTourney = Click(tournament.uiButton, tournament.openPvpMenu).gameObject;
+		Click(tournament.joinButton, tournament.clickedPlayButton);
+		Click(tournament.claimButton, tournament.clickedClaimButton);
+		Click(tournament.boostButton, tournament.openTournBoost);
+		Click(Child("TournamentCollectButton", tournament.pvpResultsPanel), tournament.collectResultsButton);
+
+		Add<EnemyOverviewMenu>("EnemyOverviewMenu");
+
+		// Foes: prefabs of types 1-3, bosses, the evil chest, pirates and the Underground's
+		// monsters. A wave comes in from both sides to its places in front of the party.
+		EnemyManager enemies = Add<EnemyManager>("EnemyManager");
+		enemies.listEnemies = Enumerable.Range(1, 3).Select(t => Foe("Enemy" + t, t, false)).ToList();
+		enemies.listBosses = Enumerable.Range(1, 3).Select(t => Foe("Boss" + t, t, true)).ToList();
+		enemies.evilChest = Foe("EvilChest", 1, false);
+		enemies.evilChest.GetComponent<Enemy>().isEvilChest = true;
+		enemies.listPirates = Enumerable.Range(1, 3).Select(t => Foe("Pirate" + t, t, false)).ToList();
+		enemies.listMonsters = Enumerable.Range(1, 3).Select(t => Foe("Monster" + t, t, true)).ToList();
+		enemies.listSpawnPos = Enumerable.Range(0, 10).Select(i => new Vector3(i % 2 == 0 ? 9f : -9f, 2.5f + i / 2 * 0.75f)).ToList();
+		enemies.listStartPos = Enumerable.Range(0, 10).Select(i => new Vector3(i % 2 == 0 ? 4f : -4f, 2.5f + i / 2 * 0.75f)).ToList();
+
+		AcademiaManager academia = Add<AcademiaManager>("AcademiaManager");
+		academia.listAcademia = Enumerable.Range(0, 6).Select(i => Add<Academia>("Academia" + i, academia.gameObject)).ToList();
+	}
+
+	static T Add<T>(string name, GameObject parent = null) where T : Component
+	{
+		GameObject go = parent == null ? new GameObject(name) : Child(name, parent);
+		return go.AddComponent<T>();
+	}
+
+	static GameObject Child(string name, GameObject parent)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent.transform, false);
+		return go;
+	}
+
+	static Button Click(GameObject go, UnityAction action)
+	{
+		Button button = go.GetComponent<Button>();
+		button.onClick.AddListener(action);
+		return button;
+	}
+
+	static void Buy(GameObject button, IAPManagerMobile mobile, string productId)
+	{
+		Click(button, () => mobile.clickedBuyProductButton(productId));
+	}
+
+	static void Box(GameObject go, bool trigger)
+	{
+		go.transform.position = new Vector3(0, 4);
+		BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+		box.size = new Vector2(12, 7);
+		box.isTrigger = trigger;
+	}
+
+	/// <summary>
+	/// A prefab holding the given engine components and T.
+	/// </summary>
+	static GameObject Prefab<T>(string name, params Type[] engine) where T : Component
+	{
+		GameObject go = HeadlessPlayer.Prefab(name);
+		foreach (Type t in engine) {
+			go.AddComponent(t);
+		}
+		go.AddComponent<T>();
+		return go;
+	}
+
+	/// <summary>
+	/// A foe: Enemy with a collider, its body (child 0) animated, the body's sprite under it.
+	/// </summary>
+	static GameObject Foe(string name, int type, bool boss)
+	{
+		GameObject go = Prefab<Enemy>(name, typeof(BoxCollider2D));
+		Enemy enemy = go.GetComponent<Enemy>();
+		enemy.type = type;
+		enemy.isBoss = boss;
+		enemy.range = boss ? 1.5f : type == 1 ? 1f : type == 2 ? 3.5f : 3f;
+		GameObject body = Child("Body", go);
+		body.AddComponent<Animator>();
+		Child("Sprite", body).AddComponent<SpriteRenderer>();
+		return go;
+	}
+
+	static List<GameObject> Cells(string name, int count, GameObject parent)
+	{
+		return Enumerable.Range(0, count).Select(i => Child(name + i, parent)).ToList();
+	}
+
+	static List<Sprite> Sprites(string name, int count)
+	{
+		return Enumerable.Range(0, count).Select(i => new Sprite { name = name + i }).ToList();
+	}
+
+	/// <summary>
+	/// The object of an inspector field, made now (as the engine's placeholder "Class.field", under
+	/// its owner) when the scene arranges it; the engine makes the others after the build.
+	/// </summary>
+	static GameObject Obj(Component owner, string field)
+	{
+		FieldInfo f = owner.GetType().GetField(field);
+		if (f.GetValue(owner) == null) {
+			GameObject made = Child(owner.GetType().Name + "." + field, owner.gameObject);
+			f.SetValue(owner, f.FieldType == typeof(GameObject) ? made : (object)made.AddComponent(f.FieldType));
+		}
+		object value = f.GetValue(owner);
+		return value as GameObject ?? ((Component)value).gameObject;
+	}
+
+	static void Hide(Component owner, string fields)
+	{
+		foreach (string f in fields.Split(' ')) {
+			Obj(owner, f).SetActive(false);
+		}
+	}
+
+	/// <summary>
+	/// Puts the owner's objects named (a trailing * matches a prefix) under its panel.
+	/// </summary>
+	static void Nest(Component owner, string panel, params string[] names)
+	{
+		Nest(owner, panel, owner, names);
+	}
+
+	/// <summary>
+	/// Puts the owner's objects named under the panel of panelOwner.
+	/// </summary>
+	static void Nest(Component panelOwner, string panel, Component owner, params string[] names)
+	{
+		GameObject parent = Obj(panelOwner, panel);
+		foreach (FieldInfo f in owner.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)) {
+			bool named = names.Any(n => n.EndsWith("*") ? f.Name.StartsWith(n.TrimEnd('*')) : f.Name == n);
+			bool engineObject = f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType) && f.FieldType.Namespace != null;
+			if (named && engineObject && (owner != panelOwner || f.Name != panel)) {
+				Obj(owner, f.Name).transform.SetParent(parent.transform, false);
+			}
+		}
+	}
+}

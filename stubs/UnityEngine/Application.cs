@@ -1,0 +1,62 @@
+// Stand-in for UnityEngine's Application, Debug and Screen (headless engine, not Unity's code).
+using System;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
+		LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
+	}
+
+	public static class Application
+	{
+		static RuntimePlatform? platformSet;
+		// From env GAME_PLATFORM (a RuntimePlatform name), read when first used; LinuxPlayer by default.
+		public static RuntimePlatform platform
+		{
+			get
+			{
+				if (platformSet == null)
+				{
+					string p = Environment.GetEnvironmentVariable("GAME_PLATFORM");
+					platformSet = string.IsNullOrEmpty(p) ? RuntimePlatform.LinuxPlayer : (RuntimePlatform)Enum.Parse(typeof(RuntimePlatform), p, true);
+				}
+				return platformSet.Value;
+			}
+		}
+		internal static void Unload() { platformSet = null; targetFrameRate = -1; }
+		public static int targetFrameRate { get; set; } = -1;
+		public static void OpenURL(string url) { HeadlessPlayer.OpenedUrls.Add(url); }
+		// The player quits at the end of the frame (at once between frames): OnApplicationQuit, then QuitRequested.
+		public static void Quit()
+		{
+			if (HeadlessPlayer.inFrame) HeadlessPlayer.quitPending = true;
+			else HeadlessPlayer.Quit();
+		}
+		public static void ExternalEval(string script) { Kongregate.KongregatePage.Eval(script); }
+		public static void ExternalCall(string functionName, params object[] args) { Kongregate.KongregatePage.Call(functionName, args); }
+	}
+
+	// Everything goes to stderr.
+	public static class Debug
+	{
+		public static void Log(object message) { Console.Error.WriteLine(message); }
+		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
+		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
+		public static void LogException(Exception exception) { HeadlessPlayer.Log(exception); }
+	}
+
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+		public const int SystemSetting = -2;
+	}
+
+	public static class Screen
+	{
+		public static int width { get; set; } = 1920;
+		public static int height { get; set; } = 1080;
+		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+	}
+}
