@@ -60,10 +60,11 @@ public class EnemyManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// The Underground fights one monster at a time, spawned inside the play area. The raid keeps
-    /// five pirates on the field, which is why PirateRaid.endGame counts onWaveNum - 5 kills. Each
-    /// foe comes once hellWaitTimer runs out, and onWaveNum is raised before its Start compounds
-    /// the mini game's enemyDps.
+    /// The Underground fights one monster at a time, spawned inside the play area, and each kill
+    /// sets hellWaitTimer for the next. The raid keeps five pirates on the field once its wait is
+    /// over, which is why PirateRaid.endGame counts onWaveNum - 5 kills. onWaveNum is raised before
+    /// the foe's Start compounds the mini game's enemyDps. At most one foe comes a frame, so the one
+    /// before has been added to enemyList by its Start.
     /// </summary>
     void spawnMiniGameEnemy() {
         hellWaitTimer -= Time.deltaTime;
@@ -72,8 +73,6 @@ public class EnemyManager : MonoBehaviour {
             return;
         }
 
-        // The wait also covers the frames until the new foe's Start adds it to enemyList.
-        hellWaitTimer = 1.0f;
         needNewBoss = false;
         if (isUnderground) {
             TheUnderground.Instance.onWaveNum++;
