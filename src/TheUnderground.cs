@@ -45,7 +45,7 @@ public class TheUnderground : MonoBehaviour
     bool readyToPlay;
     float loadingTimer;
 
-    int waveReq = 50;
+    int waveReq = 1;
 
     void Awake()
     {

@@ -16,3 +16,68 @@ public class StartTests
 		Play.NoExceptions();
 	}
 }
+
+public class PlayTests
+{
+	[Fact]
+	public void NewPlayerFinishesTheTutorialAndSaves()
+	{
+		Play.StartPlayed();
+		Assert.True(GameManager.Instance.doneTutorial);
+		Assert.NotEqual(string.Empty, PlayerPrefs.GetString("UserData1", string.Empty));
+		Play.NoExceptions();
+	}
+
+	[Fact]
+	public void WavesAreFoughtAndBossesFall()
+	{
+		Play.StartPlayed();
+		int wave = GameManager.Instance.enemyWaveNum;
+		double gold = GameManager.Instance.goldAmt;
+		int kills = GameManager.Instance.statEnemiesKilled;
+		for (int i = 0; i < 10; i++) {
+			Play.Do("press HeroCell1 clickedLevelButton", "run 30");
+		}
+		Assert.True(GameManager.Instance.statEnemiesKilled > kills);
+		Assert.True(GameManager.Instance.enemyWaveNum > wave);
+		Assert.True(GameManager.Instance.goldAmt > gold || HeroManager.Instance.heroList[0].level > 2);
+		Assert.NotEmpty(EnemyManager.Instance.enemyList);
+		Play.NoExceptions();
+	}
+
+	[Fact]
+	public void AFallenPartySeesTheDeathScreenAndTheWaveRestarts()
+	{
+		Play.StartPlayed();
+		GameManager.Instance.enemyWaveNum = 400;
+		GameManager.Instance.restartWave();
+		for (int i = 0; i < 120 && !GameManager.Instance.isGameOver; i++) {
+			Play.Do("run 1");
+		}
+		Assert.True(GameManager.Instance.isGameOver);
+		Assert.True(UIManager.Instance.deathBlackBg.activeSelf);
+		Play.Do("run 6");
+		Assert.False(UIManager.Instance.deathBlackBg.activeSelf);
+		Assert.Equal(400, GameManager.Instance.enemyWaveNum);
+		Play.NoExceptions();
+	}
+
+	[Fact]
+	public void QuitSavesAndASecondStartResumes()
+	{
+		Play.StartPlayed();
+		Play.Do("press HeroCell1 clickedLevelButton", "run 60");
+		int wave = GameManager.Instance.enemyWaveNum;
+		int level = HeroManager.Instance.heroList[0].level;
+		Play.Do("quit");
+		double gold = GameManager.Instance.goldAmt;
+		Play.Start(dataDir: Play.DataDir);
+		Play.Do("run 5");
+		Assert.False(HeadlessPlayer.Find("LoginManager.dataGDPRPanel").activeInHierarchy);
+		Assert.Equal("GameScene", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Assert.Equal(wave, GameManager.Instance.enemyWaveNum);
+		Assert.Equal(level, HeroManager.Instance.heroList[0].level);
+		Assert.True(GameManager.Instance.goldAmt >= gold);
+		Play.NoExceptions();
+	}
+}
