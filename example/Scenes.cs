@@ -76,7 +76,15 @@ public static class Scenes
 		ui.heroIcons = Sprites("HeroIcon", 35);
 		ui.typeIcons = Sprites("TypeIcon", 3);
 		// Menus, their contents, and the popups, closed.
-		Nest(ui, "menu", "heroMenu", "settingsMenu", "iapMenu", "achMenu", "techMenu", "invMenu");
+		// The main menu's tabs (ButtonHeaderMenu): the tab buttons, then their menus, side by side.
+		GameObject menuTabs = Child("MenuTabs", Obj(ui, "menu"));
+		string[] menus = { "heroMenu", "settingsMenu", "iapMenu", "achMenu", "techMenu", "invMenu" };
+		foreach (string m in menus) {
+			Child(m + "Tab", menuTabs).AddComponent<Button>().gameObject.AddComponent<ButtonHeaderMenu>();
+		}
+		foreach (string m in menus) {
+			Obj(ui, m).transform.SetParent(menuTabs.transform, false);
+		}
 		Nest(ui, "heroMenu", "heroTableContent", "heroDetailsPanelNone", "prestigeTimeText");
 		Nest(ui, "settingsMenu", "uniqueIdentifierText");
 		Nest(ui, "offlineGoldPanel", "offlineGoldTime", "offlineGoldStats");
@@ -107,6 +115,13 @@ public static class Scenes
 		Click(Child("ExitMenuButton", Obj(ui, "menu")), ui.exitMainMenu);
 		Click(blackbg, ui.closeBlackBg);
 		Click(Obj(ui, "farmWaveButton"), ui.clickedFarmWaveButton);
+		// The video ad button and its popups' buttons; the offline gold panel's collect and 2x offer.
+		Click(Obj(ui, "videoAdsButton"), ui.clickedVideoAdButton);
+		Click(Child("WatchVideoAdButton", Obj(ui, "videoAdsPanel1")), () => ui.clickedWatchVideoAdButton(false));
+		Click(Child("CollectAdRewardButton", Obj(ui, "videoAdsPanel2")), ui.clickedCollectAdReward);
+		Click(Child("CollectOfflineGoldButton", Obj(ui, "offlineGoldPanel")), ui.collectOfflineGold);
+		Click(Child("WatchOfflineAdButton", Obj(ui, "offlineAdPanel")), () => ui.clickedWatchVideoAdButton(true));
+		Click(Child("CollectOfflineAdGoldButton", Obj(ui, "offlineAdRewardPanel")), ui.collectOfflineAdGold);
 		// The HUD's menu buttons; the tutorial lifts the hero menu's above its overlay.
 		GameObject hud = new GameObject("HUD");
 		ui.tutUpgradesButton = Child("HeroMenuButton", hud);
@@ -173,6 +188,11 @@ public static class Scenes
 		ui.tutSpellButton = Obj(selected, "castButton1");
 		Click(ui.tutSpellButton, selected.clickedCastButton1);
 		Click(Obj(selected, "castButton2"), selected.clickedCastButton2);
+		// A button's texts sit under it, so they hide with it (here and in the hero menu).
+		foreach (string n in new[] { "1", "2" }) {
+			Nest(selected, "castButton" + n, "castButton" + n + "Text", "castButtonCost" + n);
+			Nest(selected, "cantCastButton" + n, "cantCastDesc" + n, "cantCastTimer" + n);
+		}
 		ui.selectedHeroPanel = selected.gameObject;
 		selected.gameObject.SetActive(false);
 
@@ -185,10 +205,21 @@ public static class Scenes
 			cell.thisHero = heroManager.heroList[t - 1];
 			Click(Obj(cell, "levelButton"), cell.clickedLevelButton);
 			Click(Obj(cell, "employButton"), () => cell.clickedEmployButton(true));
+			Nest(cell, "employButton", "employCostText", "employTitleText");
+			Nest(cell, "levelButton", "levelAmountText", "levelDpsText", "levelHpText", "levelCostText");
+			Nest(cell, "traitButton", "trait*");
+			Nest(cell, "masteryButton", "masteryCostText");
 			table.listHeroCells.Add(cell.gameObject);
 		}
 		ui.tutLvlUpButton = table.listHeroCells[0].GetComponent<HeroCell>().levelButton;
-		ui.heroDetailsPanel = Add<HeroDetailsPanel>("HeroDetailsPanel", heroMenu).gameObject;
+		HeroDetailsPanel details = Add<HeroDetailsPanel>("HeroDetailsPanel", heroMenu);
+		Nest(details, "tagButton", "tagTitleText");
+		Nest(details, "cantTagButton", "cantTag*");
+		Nest(details, "overviewPanel", "overviewText*");
+		Nest(details, "upgradeButton", "upgradeButton*");
+		Nest(details, "reforgeButton", "reforgeButtonCost");
+		Nest(details, "selectedPanel", "selectedTitleText", "selectedRarityText", "selectedStatsText", "upgradeButton", "reforgeButton");
+		ui.heroDetailsPanel = details.gameObject;
 		ui.heroDetailsPanel.SetActive(false);
 
 		// The other menus and panels; the shop's buttons buy through the platform's billing.
@@ -207,9 +238,18 @@ public static class Scenes
 		Buy(Obj(ui, "mobileTournIAPButton"), mobile, "idlehd.tournboost");
 		Click(Obj(ui, "kongTournIAPButton"), kong.buyTournBoost);
 		Add<MinigamesTable>("MinigamesTable", Obj(ui, "invMenu"));
+		// The achievements menu's header (UIManager.clickedHeaderButton): its panels, then the row of
+		// header buttons, which ends with the close button.
+		GameObject achPanel = Child("AchievementsPanel", Obj(ui, "achMenu"));
 		Add<MissionsManager>("MissionsManager", Obj(ui, "achMenu"));
 		LeaderboardsNew leaderboards = Add<LeaderboardsNew>("LeaderboardsNew", Obj(ui, "achMenu"));
 		leaderboards.listCells = Cells("LeaderboardCell", 34, leaderboards.gameObject);
+		GameObject achHeader = Child("AchHeader", Obj(ui, "achMenu"));
+		foreach (string h in new[] { "AchievementsHeaderButton", "MissionsHeaderButton", "LeaderboardsHeaderButton" }) {
+			GameObject headerButton = Child(h, achHeader);
+			Click(headerButton, () => ui.clickedHeaderButton(headerButton));
+		}
+		Click(Child("AchCloseButton", achHeader), ui.exitMainMenu);
 		ui.prestigePanel = Add<PrestigePanel>("PrestigePanel", blackbg).gameObject;
 		ui.prestigePanel.SetActive(false);
 		CommanderMenu commander = Add<CommanderMenu>("CommanderMenu");
@@ -239,7 +279,7 @@ public static class Scenes
 			ach.achNum = i;
 			ach.nextAmt = firstAchAmts[i];
 			achievements.listAch.Add(ach);
-			Add<AchievementCell>("AchievementCell" + i, Obj(ui, "achMenu")).thisAch = ach;
+			Add<AchievementCell>("AchievementCell" + i, achPanel).thisAch = ach;
 		}
 
 		// The skill tree: 0-6 for all heroes, 7-11 melee, 12-16 ranged, 17-21 mage; the first of
@@ -251,6 +291,7 @@ public static class Scenes
 			skill.previousSkill = i == 0 || i == 7 || i == 12 || i == 17 ? skill : tree.skillTreeList[i - 1];
 			tree.skillTreeList.Add(skill);
 		}
+		Click(Obj(tree, "upgButton"), tree.clickedUpgradeButton);
 
 		EquipmentManager equipment = Add<EquipmentManager>("EquipmentManager");
 		foreach (FieldInfo f in typeof(EquipmentManager).GetFields().Where(f => f.FieldType == typeof(List<Sprite>))) {
@@ -297,7 +338,7 @@ public static class Scenes
 			"nextTournTimeText", "reward*", "placeAtBg", "boostButton", "joinButton", "cantJoin*", "claimButton", "timeRemainingText",
 			"leaderboardTitle", "collectionsCell", "toggleButtonText");
 		tournament.listCells = Cells("TournamentCell", 19, tournament.pvpActivePanel);
-		Nest(ui, "blackbg", tournament, "pvpActivePanel");
+		Nest(ui, "blackbg", tournament, "pvpActivePanel", "pvpResultsPanel");
 		Hide(tournament, "pvpActivePanel pvpNextPanel pvpLoadingPanel pvpNotConnectedPanel pvpForgotToHostPanel pvpHelpPanel pvpResultsPanel");
 		ui.tutTourney = Click(tournament.uiButton, tournament.openPvpMenu).gameObject;
 		Click(tournament.joinButton, tournament.clickedPlayButton);
@@ -306,6 +347,10 @@ public static class Scenes
 		Click(Child("TournamentCollectButton", tournament.pvpResultsPanel), tournament.collectResultsButton);
 
 		Add<EnemyOverviewMenu>("EnemyOverviewMenu");
+		// Bold Arial texts get the bold font: the HUD's gold and the damage numbers.
+		Add<FontChanger>("FontChanger");
+		Obj(ui, "goldAmtBigText").GetComponent<Text>().fontStyle = FontStyle.Bold;
+		ui.dmgTextPrefab.GetComponent<Text>().fontStyle = FontStyle.Bold;
 
 		// Foes: prefabs of types 1-3, bosses, the evil chest, pirates and the Underground's
 		// monsters. A wave comes in from both sides to its places in front of the party.

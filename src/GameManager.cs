@@ -1126,12 +1126,10 @@ public class GameManager : MonoBehaviour {
 		AchievementManager.Instance.checkIfAchComplete(19);
 
 		int subtractAmt = 10+Instance.tech22Lvl;
-		float subtractFloat = subtractAmt * 0.01f;
 		// The run keeps (10 + tech22Lvl)% of the cleared waves. Example: wave 501 with tech22Lvl 0
-		// gives 500 × 0.10 = 50. When fewer than 10 waves are cleared, the cast truncates to 0, so
+		// gives 500 × 0.10 = 50. When fewer than 10 waves are cleared, the division truncates to 0, so
 		// enemyWaveNum becomes 0.
-		float subtractGame = (enemyWaveNum-1)*subtractFloat;
-		int subtractWaves = (int)subtractGame;
+		int subtractWaves = (enemyWaveNum-1)*subtractAmt/100;
 		if(fullReset == true){
 			subtractWaves = 1;
 		}

@@ -55,9 +55,7 @@ public class PrestigePanel : MonoBehaviour
         // Partial prestige returns to (10 + tech22 level)% of the last completed wave, rounded
         // down: wave 201 with tech22 level 5 gives 200 × 0.15 = 30.
         int resetAmt = 10 + GameManager.Instance.tech22Lvl;
-        float per = resetAmt * 0.01f;
-        float resetWave = (GameManager.Instance.enemyWaveNum - 1) * per;
-        int resetWaveInt = (int) resetWave;
+        int resetWaveInt = (GameManager.Instance.enemyWaveNum - 1) * resetAmt / 100;
         partialResetWaveText.text = "回 至 回 合 " + resetWaveInt;
 
         // Remembering the wave lets Update redraw the panel only when the wave changes.
