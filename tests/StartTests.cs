@@ -33,15 +33,14 @@ public class PlayTests
 	{
 		Play.StartPlayed();
 		int wave = GameManager.Instance.enemyWaveNum;
-		double gold = GameManager.Instance.goldAmt;
 		int kills = GameManager.Instance.statEnemiesKilled;
-		for (int i = 0; i < 10; i++) {
+		Play.Do("press HeroMenuButton");
+		for (int i = 0; i < 20; i++) {
 			Play.Do("press HeroCell1 clickedLevelButton", "run 30");
 		}
 		Assert.True(GameManager.Instance.statEnemiesKilled > kills);
-		Assert.True(GameManager.Instance.enemyWaveNum > wave);
-		Assert.True(GameManager.Instance.goldAmt > gold || HeroManager.Instance.heroList[0].level > 2);
-		Assert.NotEmpty(EnemyManager.Instance.enemyList);
+		Assert.True(GameManager.Instance.enemyWaveNum > wave + 5);
+		Assert.True(HeroManager.Instance.heroList[0].level > 10);
 		Play.NoExceptions();
 	}
 
@@ -66,7 +65,7 @@ public class PlayTests
 	public void QuitSavesAndASecondStartResumes()
 	{
 		Play.StartPlayed();
-		Play.Do("press HeroCell1 clickedLevelButton", "run 60");
+		Play.Do("press HeroMenuButton", "press HeroCell1 clickedLevelButton", "run 60");
 		int wave = GameManager.Instance.enemyWaveNum;
 		int level = HeroManager.Instance.heroList[0].level;
 		Play.Do("quit");
