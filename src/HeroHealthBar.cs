@@ -30,10 +30,19 @@ public class HeroHealthBar : MonoBehaviour
             return;
         }
 
-        double barAmt = thisHero.currHp / thisHero.getActMaxHp(thisHero.baseDps);
-        GetComponent<Slider>().value = (float)barAmt;
+        GetComponent<Slider>().value = barAmt();
 
         // Position bar to hero. Benched heroes stand off screen, and so does their bar.
-        UtilityMethods.MoveUiElementToWorldPosition(GetComponent<RectTransform>(), thisHero.transform.position + new Vector3(0, 1.4f, 0));
+        UtilityMethods.MoveUiElementToWorldPosition(GetComponent<RectTransform>(), thisHero.transform.position + new Vector3(0, barHeight(), 0));
+    }
+
+    protected virtual float barAmt()
+    {
+        return (float)(thisHero.currHp / thisHero.getActMaxHp(thisHero.baseDps));
+    }
+
+    protected virtual float barHeight()
+    {
+        return 1.4f;
     }
 }

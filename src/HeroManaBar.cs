@@ -1,38 +1,18 @@
 using UnityEngine;
 
-using UnityEngine.UI;
-
-public class HeroManaBar : MonoBehaviour
+/// <summary>
+/// The hero's mana bar: the health bar's rules (it hides with it while the hero is dead), just
+/// under it.
+/// </summary>
+public class HeroManaBar : HeroHealthBar
 {
-    [Header("Automatically Set Attributes")]
-    public Hero thisHero;
-
-    // Start is called before the first frame update
-    void Start()
+    protected override float barAmt()
     {
-        GetComponent<Slider>().minValue = 0;
-        GetComponent<Slider>().maxValue = 1;
+        return (float)thisHero.currMana / (float)thisHero.getActMaxMana();
     }
 
-    // Update is called once per frame
-    void Update()
+    protected override float barHeight()
     {
-        if (thisHero == null)
-        {
-            Destroy(this.gameObject);
-            return;
-        }
-
-        // Hides with the health bar while the hero is dead.
-        if (thisHero.currHp <= 0)
-        {
-            gameObject.SetActive(false);
-            return;
-        }
-
-        GetComponent<Slider>().value = (float)thisHero.currMana / (float)thisHero.getActMaxMana();
-
-        // Sits just under the health bar.
-        UtilityMethods.MoveUiElementToWorldPosition(GetComponent<RectTransform>(), thisHero.transform.position + new Vector3(0, 1.3f, 0));
+        return 1.3f;
     }
 }

@@ -12,12 +12,20 @@ public class SkillToxicFumes : MonoBehaviour
 
     float dmgTimer;
 
+    // The tier whose skill hits for 1.5% instead of 1%.
+    protected virtual int strongTier { get { return 22; } }
+
+    protected virtual Vector3 centre()
+    {
+        return transform.position;
+    }
+
     void Start()
     {
         Destroy(gameObject, thisHero.getSkillNums(2, 2));
     }
 
-    void Update()
+    protected virtual void Update()
     {
         dmgTimer += Time.deltaTime;
         if(dmgTimer >= 1.0f)
@@ -25,7 +33,7 @@ public class SkillToxicFumes : MonoBehaviour
             dmgTimer = 0f;
 
             float dmgPercent = 0.01f;
-            if(thisHero.tier == 22)
+            if(thisHero.tier == strongTier)
             {
                 dmgPercent = 0.015f;
             }
@@ -36,11 +44,11 @@ public class SkillToxicFumes : MonoBehaviour
 
                 if(testEnemy.isInGameArea && testEnemy.currHp > 0.0 && testEnemy != null)
                 {
-                    if((testEnemy.transform.position - transform.position).magnitude <= 2.0f)
+                    if((testEnemy.transform.position - centre()).magnitude <= 2.0f)
                     {
-                        double fumesDmg = Math.Round(testEnemy.maxHp * dmgPercent, 0);
+                        double dmg = Math.Round(testEnemy.maxHp * dmgPercent, 0);
 
-                        testEnemy.takeDamage(fumesDmg, thisHero, false);
+                        testEnemy.takeDamage(dmg, thisHero, false);
                     }
                 }
             }

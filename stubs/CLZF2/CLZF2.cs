@@ -62,20 +62,13 @@ public static class CLZF2
 			{
 				// Control 0-31: that many plus one literal bytes follow.
 				int count = ctrl + 1;
-				if (i + count > input.Length) throw new ArgumentException("LZF data ends inside a literal run");
 				for (int k = 0; k < count; k++) output.Add(input[i++]);
 			}
 			else
 			{
 				int len = ctrl >> 5;
-				if (len == 7)
-				{
-					if (i >= input.Length) throw new ArgumentException("LZF data ends inside a back reference");
-					len += input[i++];
-				}
-				if (i >= input.Length) throw new ArgumentException("LZF data ends inside a back reference");
+				if (len == 7) len += input[i++];
 				int from = output.Count - (((ctrl & 0x1f) << 8) | input[i++]) - 1;
-				if (from < 0) throw new ArgumentException("LZF back reference before the start");
 				for (int k = 0; k < len + 2; k++) output.Add(output[from + k]);
 			}
 		}

@@ -1,7 +1,4 @@
 // Stands in for the Facebook SDK (Facebook.Unity): the game imports the namespace but calls nothing in it.
 namespace Facebook.Unity
 {
-	internal static class FacebookPlaceholder
-	{
-	}
 }

@@ -45,7 +45,7 @@ namespace Kongregate
 
 		public static void Call(string fn, object[] args)
 		{
-			Calls.Add(fn + "(" + string.Join(", ", (args ?? new object[0]).Select(a => JsonConvert.SerializeObject(a))) + ")");
+			Calls.Add(fn + "(" + string.Join(", ", args.Select(a => JsonConvert.SerializeObject(a))) + ")");
 		}
 
 		/// <summary>The player signs in on the portal as "id|name|token": the page's login listener, if the game added one, gets the user.</summary>

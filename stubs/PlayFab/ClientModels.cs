@@ -7,23 +7,23 @@ namespace PlayFab.ClientModels
 	public class LoginWithEmailAddressRequest { public string TitleId; public string Email; public string Password; }
 	public class LoginWithAndroidDeviceIDRequest { public string TitleId; public string AndroidDeviceId; public bool? CreateAccount; }
 	public class LoginWithKongregateRequest { public string TitleId; public string KongregateId; public string AuthTicket; public bool? CreateAccount; }
-	public class LoginResult { public string PlayFabId; public bool NewlyCreated; public string SessionTicket; }
+	public class LoginResult { public string PlayFabId; public bool NewlyCreated; }
 
 	public class GetTimeRequest { }
 	public class GetTimeResult { public DateTime Time; }
 
-	public class GetTitleDataRequest { public List<string> Keys; }
+	public class GetTitleDataRequest { }
 	public class GetTitleDataResult { public Dictionary<string, string> Data; }
 
-	public enum UserDataPermission { Private, Public }
-	public class UserDataRecord { public string Value; public DateTime LastUpdated; public UserDataPermission? Permission; }
+	public enum UserDataPermission { Public }
+	public class UserDataRecord { public string Value; }
 	public class GetUserDataRequest { public string PlayFabId; public List<string> Keys; }
 	public class GetUserDataResult { public Dictionary<string, UserDataRecord> Data; }
-	public class UpdateUserDataRequest { public Dictionary<string, string> Data; public List<string> KeysToRemove; public UserDataPermission? Permission; }
+	public class UpdateUserDataRequest { public Dictionary<string, string> Data; public UserDataPermission? Permission; }
 	public class UpdateUserDataResult { }
 
 	public class UpdateUserTitleDisplayNameRequest { public string DisplayName; }
-	public class UpdateUserTitleDisplayNameResult { public string DisplayName; }
+	public class UpdateUserTitleDisplayNameResult { }
 	public class UpdateAvatarUrlRequest { public string ImageUrl; }
 	public class EmptyResponse { }
 
@@ -35,5 +35,5 @@ namespace PlayFab.ClientModels
 	public class GetLeaderboardRequest { public string StatisticName; public int StartPosition; public int? MaxResultsCount; }
 	public class GetLeaderboardResult { public List<PlayerLeaderboardEntry> Leaderboard; public int Version; }
 	public class GetLeaderboardAroundPlayerRequest { public string PlayFabId; public string StatisticName; public int? MaxResultsCount; }
-	public class GetLeaderboardAroundPlayerResult { public List<PlayerLeaderboardEntry> Leaderboard; public int Version; }
+	public class GetLeaderboardAroundPlayerResult { public List<PlayerLeaderboardEntry> Leaderboard; }
 }

@@ -12,7 +12,7 @@ namespace PlayFab
 		public static string TitleId;
 	}
 
-	public enum PlayFabErrorCode { Success = 0, Unknown = 1, InvalidParams = 1000, AccountNotFound = 1001, NotAuthenticated = 1074, InvalidEmailOrPassword = 1142 }
+	public enum PlayFabErrorCode { InvalidParams = 1000, AccountNotFound = 1001, NotAuthenticated = 1074 }
 
 	public class PlayFabError
 	{
@@ -22,30 +22,22 @@ namespace PlayFab
 
 	public static class PlayFabClientAPI
 	{
-		public static void LoginWithEmailAddress(LoginWithEmailAddressRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+		public static void LoginWithEmailAddress(LoginWithEmailAddressRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
-			Send(false, () =>
-			{
-				if (string.IsNullOrEmpty(request.Email) || string.IsNullOrEmpty(request.Password)) throw PlayFabStandIn.Fail(PlayFabErrorCode.InvalidParams, "Email and Password are required");
-				return PlayFabStandIn.Login(request.TitleId, "Email:" + request.Email.ToLowerInvariant(), true, request.Password);
-			}, resultCallback, errorCallback);
+			Send(false, () => PlayFabStandIn.Login(request.TitleId, "Email:" + request.Email), resultCallback, errorCallback);
 		}
 
-		public static void LoginWithAndroidDeviceID(LoginWithAndroidDeviceIDRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+		public static void LoginWithAndroidDeviceID(LoginWithAndroidDeviceIDRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
-			Send(false, () =>
-			{
-				if (string.IsNullOrEmpty(request.AndroidDeviceId)) throw PlayFabStandIn.Fail(PlayFabErrorCode.InvalidParams, "AndroidDeviceId is required");
-				return PlayFabStandIn.Login(request.TitleId, "Android:" + request.AndroidDeviceId, request.CreateAccount == true, null);
-			}, resultCallback, errorCallback);
+			Send(false, () => PlayFabStandIn.Login(request.TitleId, "Android:" + request.AndroidDeviceId), resultCallback, errorCallback);
 		}
 
-		public static void LoginWithKongregate(LoginWithKongregateRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+		public static void LoginWithKongregate(LoginWithKongregateRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Send(false, () =>
 			{
 				if (string.IsNullOrEmpty(request.KongregateId) || string.IsNullOrEmpty(request.AuthTicket)) throw PlayFabStandIn.Fail(PlayFabErrorCode.InvalidParams, "KongregateId and AuthTicket are required");
-				return PlayFabStandIn.Login(request.TitleId, "Kongregate:" + request.KongregateId, request.CreateAccount == true, null);
+				return PlayFabStandIn.Login(request.TitleId, "Kongregate:" + request.KongregateId);
 			}, resultCallback, errorCallback);
 		}
 
@@ -54,57 +46,46 @@ namespace PlayFab
 			Send(true, () => new GetTimeResult { Time = PlayFabStandIn.ServerTime }, resultCallback, errorCallback);
 		}
 
-		public static void GetTitleData(GetTitleDataRequest request, Action<GetTitleDataResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+		public static void GetTitleData(GetTitleDataRequest request, Action<GetTitleDataResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
-			Send(true, () => new GetTitleDataResult
+			Send(true, () => new GetTitleDataResult { Data = PlayFabStandIn.TitleData.ToDictionary(d => d.Key, d => d.Value) }, resultCallback, errorCallback);
+		}
+
+		public static void GetUserData(GetUserDataRequest request, Action<GetUserDataResult> resultCallback, Action<PlayFabError> errorCallback)
+		{
+			Send(true, () => new GetUserDataResult
 			{
-				Data = PlayFabStandIn.TitleData.Where(d => request.Keys == null || request.Keys.Contains(d.Key)).ToDictionary(d => d.Key, d => d.Value)
+				Data = PlayFabStandIn.Find(request.PlayFabId).Data.ToDictionary(d => d.Key, d => new UserDataRecord { Value = d.Value.Value })
 			}, resultCallback, errorCallback);
 		}
 
-		public static void GetUserData(GetUserDataRequest request, Action<GetUserDataResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
-		{
-			Send(true, () =>
-			{
-				var account = PlayFabStandIn.Find(request.PlayFabId);
-				// Another player's data shows only its public keys.
-				return new GetUserDataResult
-				{
-					Data = account.Data.Where(d => (request.Keys == null || request.Keys.Contains(d.Key))
-						&& (account == PlayFabStandIn.Session || d.Value.Permission == UserDataPermission.Public))
-						.ToDictionary(d => d.Key, d => new UserDataRecord { Value = d.Value.Value, LastUpdated = d.Value.LastUpdated, Permission = d.Value.Permission })
-				};
-			}, resultCallback, errorCallback);
-		}
-
-		public static void UpdateUserData(UpdateUserDataRequest request, Action<UpdateUserDataResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+		public static void UpdateUserData(UpdateUserDataRequest request, Action<UpdateUserDataResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Send(true, () =>
 			{
 				var data = PlayFabStandIn.Session.Data;
-				foreach (var d in request.Data ?? new Dictionary<string, string>())
+				foreach (var d in request.Data)
 				{
 					if (d.Value == null) data.Remove(d.Key);
-					else data[d.Key] = new UserDataRecord { Value = d.Value, LastUpdated = PlayFabStandIn.ServerTime, Permission = request.Permission ?? UserDataPermission.Private };
+					else data[d.Key] = new UserDataRecord { Value = d.Value };
 				}
-				foreach (string key in request.KeysToRemove ?? new List<string>()) data.Remove(key);
 				PlayFabStandIn.Save();
 				return new UpdateUserDataResult();
 			}, resultCallback, errorCallback);
 		}
 
-		public static void UpdateUserTitleDisplayName(UpdateUserTitleDisplayNameRequest request, Action<UpdateUserTitleDisplayNameResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+		public static void UpdateUserTitleDisplayName(UpdateUserTitleDisplayNameRequest request, Action<UpdateUserTitleDisplayNameResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Send(true, () =>
 			{
 				if (request.DisplayName == null || request.DisplayName.Length < 3 || request.DisplayName.Length > 25) throw PlayFabStandIn.Fail(PlayFabErrorCode.InvalidParams, "DisplayName must be 3 to 25 characters");
 				PlayFabStandIn.Session.DisplayName = request.DisplayName;
 				PlayFabStandIn.Save();
-				return new UpdateUserTitleDisplayNameResult { DisplayName = request.DisplayName };
+				return new UpdateUserTitleDisplayNameResult();
 			}, resultCallback, errorCallback);
 		}
 
-		public static void UpdateAvatarUrl(UpdateAvatarUrlRequest request, Action<EmptyResponse> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+		public static void UpdateAvatarUrl(UpdateAvatarUrlRequest request, Action<EmptyResponse> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Send(true, () =>
 			{
@@ -118,27 +99,27 @@ namespace PlayFab
 		{
 			Send(true, () =>
 			{
-				foreach (var s in request.Statistics ?? new List<StatisticUpdate>()) PlayFabStandIn.SetStatistic(s.StatisticName, s.Value);
+				foreach (var s in request.Statistics) PlayFabStandIn.SetStatistic(s.StatisticName, s.Value);
 				PlayFabStandIn.Save();
 				return new UpdatePlayerStatisticsResult();
 			}, resultCallback, errorCallback);
 		}
 
-		public static void GetLeaderboard(GetLeaderboardRequest request, Action<GetLeaderboardResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+		public static void GetLeaderboard(GetLeaderboardRequest request, Action<GetLeaderboardResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Send(true, () => new GetLeaderboardResult
 			{
-				Leaderboard = PlayFabStandIn.Ranking(request.StatisticName, null).Skip(request.StartPosition).Take(request.MaxResultsCount ?? 10).ToList()
+				Leaderboard = PlayFabStandIn.Ranking(request.StatisticName, null).Skip(request.StartPosition).Take(request.MaxResultsCount.Value).ToList()
 			}, resultCallback, errorCallback);
 		}
 
-		public static void GetLeaderboardAroundPlayer(GetLeaderboardAroundPlayerRequest request, Action<GetLeaderboardAroundPlayerResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null)
+		public static void GetLeaderboardAroundPlayer(GetLeaderboardAroundPlayerRequest request, Action<GetLeaderboardAroundPlayerResult> resultCallback, Action<PlayFabError> errorCallback)
 		{
 			Send(true, () =>
 			{
 				var player = PlayFabStandIn.Find(request.PlayFabId);
 				var ranking = PlayFabStandIn.Ranking(request.StatisticName, player);
-				int max = request.MaxResultsCount ?? 10;
+				int max = request.MaxResultsCount.Value;
 				int index = ranking.FindIndex(e => e.PlayFabId == player.PlayFabId);
 				int start = Math.Max(0, Math.Min(index - max / 2, ranking.Count - max));
 				return new GetLeaderboardAroundPlayerResult { Leaderboard = ranking.Skip(start).Take(max).ToList() };
@@ -150,8 +131,7 @@ namespace PlayFab
 		{
 			HeadlessPlayer.Post(() =>
 			{
-				T result = default(T);
-				PlayFabError error = null;
+				T result;
 				try
 				{
 					if (needsLogin && PlayFabStandIn.Session == null) throw PlayFabStandIn.Fail(PlayFabErrorCode.NotAuthenticated, "Must be logged in to call this method");
@@ -159,16 +139,10 @@ namespace PlayFab
 				}
 				catch (PlayFabStandIn.Failure f)
 				{
-					error = f.Error;
+					errorCallback(f.Error);
+					return;
 				}
-				if (error != null)
-				{
-					if (errorCallback != null) errorCallback(error);
-				}
-				else if (resultCallback != null)
-				{
-					resultCallback(result);
-				}
+				resultCallback(result);
 			});
 		}
 	}

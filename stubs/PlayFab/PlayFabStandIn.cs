@@ -16,7 +16,6 @@ namespace PlayFab
 			public string TitleId;
 			public string PlayFabId;
 			public List<string> Logins = new List<string>();
-			public string PasswordHash;
 			public string DisplayName;
 			public string AvatarUrl;
 			public Dictionary<string, UserDataRecord> Data = new Dictionary<string, UserDataRecord>();
@@ -53,7 +52,7 @@ namespace PlayFab
 		public static DateTime? Now { get { LoadTitle(); return now; } set { LoadTitle(); now = value; } }
 
 		/// <summary>Title data GetTitleData answers: defaults, overridden by the title file's "TitleData".</summary>
-		public static Dictionary<string, string> TitleData { get { LoadTitle(); return titleData; } set { LoadTitle(); titleData = value; } }
+		public static Dictionary<string, string> TitleData { get { LoadTitle(); return titleData; } }
 
 		public static DateTime ServerTime { get { return Now ?? DateTime.UtcNow; } }
 
@@ -122,34 +121,26 @@ namespace PlayFab
 			return new Failure(new PlayFabError { Error = code, ErrorMessage = message });
 		}
 
-		/// <summary>Finds the account with this login in the title, or makes one; a password must match the one it was made with.</summary>
-		internal static LoginResult Login(string titleId, string login, bool createAccount, string password)
+		/// <summary>Finds the account with this login in the title, or makes one.</summary>
+		internal static LoginResult Login(string title, string login)
 		{
-			string title = titleId ?? PlayFabSettings.TitleId;
-			if (string.IsNullOrEmpty(title)) throw Fail(PlayFabErrorCode.InvalidParams, "TitleId is required");
-			string hash = password == null ? null : Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(password)));
 			var account = Accounts.Find(a => a.TitleId == title && a.Logins.Contains(login));
 			bool created = account == null;
 			if (created)
 			{
-				if (!createAccount) throw Fail(PlayFabErrorCode.AccountNotFound, "User not found");
-				account = new Account { TitleId = title, PlayFabId = Guid.NewGuid().ToString("N").Substring(0, 16).ToUpperInvariant(), PasswordHash = hash };
+				account = new Account { TitleId = title, PlayFabId = Guid.NewGuid().ToString("N").Substring(0, 16).ToUpperInvariant() };
 				account.Logins.Add(login);
 				Accounts.Add(account);
 				Save();
 			}
-			else if (hash != null && account.PasswordHash != hash)
-			{
-				throw Fail(PlayFabErrorCode.InvalidEmailOrPassword, "Invalid email address or password");
-			}
 			Session = account;
-			return new LoginResult { PlayFabId = account.PlayFabId, NewlyCreated = created, SessionTicket = account.PlayFabId + "-" + Guid.NewGuid().ToString("N") };
+			return new LoginResult { PlayFabId = account.PlayFabId, NewlyCreated = created };
 		}
 
-		/// <summary>The account with this id in the session's title (the session's own when id is null).</summary>
+		/// <summary>The account with this id in the session's title.</summary>
 		internal static Account Find(string playFabId)
 		{
-			var account = playFabId == null ? Session : Accounts.Find(a => a.TitleId == Session.TitleId && a.PlayFabId == playFabId);
+			var account = Accounts.Find(a => a.TitleId == Session.TitleId && a.PlayFabId == playFabId);
 			if (account == null) throw Fail(PlayFabErrorCode.AccountNotFound, "User not found");
 			return account;
 		}
@@ -160,7 +151,7 @@ namespace PlayFab
 			string how;
 			if (Session.Statistics.TryGetValue(name, out old) && StatisticAggregation.TryGetValue(name, out how))
 			{
-				value = how == "Sum" ? old + value : how == "Max" ? Math.Max(old, value) : how == "Min" ? Math.Min(old, value) : value;
+				value = how == "Sum" ? old + value : Math.Max(old, value);
 			}
 			Session.Statistics[name] = value;
 		}

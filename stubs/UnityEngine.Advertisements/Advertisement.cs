@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine.Advertisements
 {
-	public enum ShowResult { Failed, Skipped, Finished }
+	public enum ShowResult { Finished }
 
 	public class ShowOptions
 	{
@@ -14,23 +14,19 @@ namespace UnityEngine.Advertisements
 	{
 		static bool initialized;
 
-		public static void Initialize(string gameId, bool testMode = false)
+		public static void Initialize(string gameId)
 		{
 			initialized = true;
 		}
 
-		public static bool IsReady(string placementId = null)
+		public static bool IsReady(string placementId)
 		{
 			return initialized;
 		}
 
 		public static void Show(string placementId, ShowOptions options)
 		{
-			ShowResult result = initialized ? ShowResult.Finished : ShowResult.Failed;
-			HeadlessPlayer.Post(() =>
-			{
-				if (options != null && options.resultCallback != null) options.resultCallback(result);
-			});
+			HeadlessPlayer.Post(() => options.resultCallback(ShowResult.Finished));
 		}
 	}
 }

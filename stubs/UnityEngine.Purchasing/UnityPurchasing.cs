@@ -1,27 +1,22 @@
 // Stands in for Unity IAP (UnityEngine.Purchasing): a store that knows the configured products and answers purchases unpaid unless a test sets StandardPurchasingModule.PurchasesSucceed.
-using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-	public enum ProductType { Consumable, NonConsumable, Subscription }
-	public enum PurchaseProcessingResult { Complete, Pending }
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-	public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelledPurchase, PaymentDeclined, DuplicateTransaction, Unknown }
+	public enum ProductType { Consumable, NonConsumable }
+	public enum PurchaseProcessingResult { Complete }
+	public enum InitializationFailureReason { }
+	public enum PurchaseFailureReason { PurchasingUnavailable, ProductUnavailable, PaymentDeclined }
 
 	public interface IStoreListener
 	{
 		void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-		void OnInitializeFailed(InitializationFailureReason error);
 		PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
 		void OnPurchaseFailed(Product product, PurchaseFailureReason reason);
 	}
 
 	public interface IStoreController
 	{
-		ProductCollection products { get; }
-		void InitiatePurchase(Product product);
 		void InitiatePurchase(string productId);
 	}
 
@@ -36,23 +31,11 @@ namespace UnityEngine.Purchasing
 	public class ProductDefinition
 	{
 		public string id;
-		public ProductType type;
 	}
 
 	public class Product
 	{
 		public ProductDefinition definition;
-		public bool availableToPurchase = true;
-	}
-
-	public class ProductCollection
-	{
-		public Product[] all;
-
-		public Product WithID(string id)
-		{
-			return all.FirstOrDefault(p => p.definition.id == id);
-		}
 	}
 
 	public class PurchaseEventArgs
@@ -75,14 +58,14 @@ namespace UnityEngine.Purchasing
 	{
 		internal readonly List<Product> products = new List<Product>();
 
-		public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
+		public static ConfigurationBuilder Instance(IPurchasingModule module)
 		{
 			return new ConfigurationBuilder();
 		}
 
 		public ConfigurationBuilder AddProduct(string id, ProductType type)
 		{
-			products.Add(new Product { definition = new ProductDefinition { id = id, type = type } });
+			products.Add(new Product { definition = new ProductDefinition { id = id } });
 			return this;
 		}
 	}
@@ -91,29 +74,21 @@ namespace UnityEngine.Purchasing
 	{
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
 		{
-			var store = new Store { listener = listener, products = new ProductCollection { all = builder.products.ToArray() } };
-			HeadlessPlayer.Post(() =>
-			{
-				if (store.products.all.Length == 0) listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
-				else listener.OnInitialized(store, store);
-			});
+			var store = new Store { listener = listener, products = builder.products };
+			HeadlessPlayer.Post(() => listener.OnInitialized(store, store));
 		}
 
 		class Store : IStoreController, IExtensionProvider
 		{
 			public IStoreListener listener;
-			public ProductCollection products { get; set; }
+			public List<Product> products;
 
 			public void InitiatePurchase(string productId)
 			{
-				InitiatePurchase(products.WithID(productId));
-			}
-
-			public void InitiatePurchase(Product product)
-			{
+				Product product = products.Find(p => p.definition.id == productId);
 				HeadlessPlayer.Post(() =>
 				{
-					if (product == null || !product.availableToPurchase) listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
+					if (product == null) listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable);
 					else if (StandardPurchasingModule.PurchasesSucceed) listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
 					else listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
 				});

@@ -7,12 +7,12 @@ namespace UnityEngine
 	{
 		protected readonly string className;
 
-		public AndroidJavaObject(string className, params object[] args)
+		public AndroidJavaObject(string className)
 		{
 			this.className = className;
 		}
 
-		public T Call<T>(string methodName, params object[] args)
+		public T Call<T>(string methodName)
 		{
 			if (className == "android.app.Activity" && methodName == "getContentResolver") return (T)(object)new AndroidJavaObject("android.content.ContentResolver");
 			throw new Exception("java.lang.NoSuchMethodError: " + className + "." + methodName);
@@ -33,7 +33,7 @@ namespace UnityEngine
 
 		public T CallStatic<T>(string methodName, params object[] args)
 		{
-			if (className == "android.provider.Settings$Secure" && methodName == "getString" && args.Length == 2 && args[1] as string == "android_id")
+			if (className == "android.provider.Settings$Secure" && methodName == "getString")
 			{
 				string id = Environment.GetEnvironmentVariable("ANDROID_ID");
 				return (T)(object)(string.IsNullOrEmpty(id) ? "0000000000000000" : id);

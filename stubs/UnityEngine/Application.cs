@@ -3,11 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform
-	{
-		OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11,
-		LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17
-	}
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, WebGLPlayer = 17 }
 
 	public static class Application
 	{
@@ -25,8 +21,8 @@ namespace UnityEngine
 				return platformSet.Value;
 			}
 		}
-		internal static void Unload() { platformSet = null; targetFrameRate = -1; }
-		public static int targetFrameRate { get; set; } = -1;
+		internal static void Unload() { platformSet = null; }
+		public static int targetFrameRate { get; set; }
 		public static void OpenURL(string url) { HeadlessPlayer.OpenedUrls.Add(url); }
 		// The player quits at the end of the frame (at once between frames): OnApplicationQuit, then QuitRequested.
 		public static void Quit()
@@ -42,21 +38,16 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Console.Error.WriteLine(message); }
-		public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
-		public static void LogException(Exception exception) { HeadlessPlayer.Log(exception); }
 	}
 
 	public static class SleepTimeout
 	{
 		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public static class Screen
 	{
-		public static int width { get; set; } = 1920;
-		public static int height { get; set; } = 1080;
-		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+		public static int sleepTimeout { get; set; }
 	}
 }

@@ -49,10 +49,8 @@ namespace UnityEngine
 		{
 			inFrame = true;
 			Time.frameCount++;
-			Time.deltaTime = Time.timeScale * Time.FrameLength;
-			Time.unscaledDeltaTime = Time.FrameLength;
+			Time.deltaTime = Time.FrameLength;
 			Time.now += Time.deltaTime;
-			Time.unscaledNow += Time.FrameLength;
 			keysNow = keysNext;
 			keysNext = new HashSet<KeyCode>();
 			DestroyDue();
@@ -106,11 +104,11 @@ namespace UnityEngine
 
 		static bool Add(List<Object> list, Object o) { list.Add(o); return true; }
 
-		// Frames until game time has advanced by seconds (real time when timeScale is 0), or until quit.
+		// Frames until game time has advanced by seconds, or until quit.
 		public static void Run(float seconds)
 		{
-			double start = Time.now, startReal = Time.unscaledNow;
-			while (!QuitRequested && (Time.timeScale > 0 ? Time.now - start : Time.unscaledNow - startReal) < seconds - 1e-6) Frame();
+			double start = Time.now;
+			while (!QuitRequested && Time.now - start < seconds - 1e-6) Frame();
 		}
 
 		// Closing the window: OnApplicationQuit to every awake behaviour of the active objects, PlayerPrefs saved, then QuitRequested.
@@ -141,10 +139,9 @@ namespace UnityEngine
 			destroyQueue.Clear();
 			posts.Clear();
 			Coroutine.running.Clear();
-			Time.now = Time.unscaledNow = 0;
-			Time.deltaTime = Time.unscaledDeltaTime = 0;
+			Time.now = 0;
+			Time.deltaTime = 0;
 			Time.frameCount = 0;
-			Time.timeScale = 1f;
 			keysNow.Clear();
 			keysNext.Clear();
 			MousePosition = Vector3.zero;
@@ -188,27 +185,20 @@ namespace UnityEngine
 			}
 		}
 
-		// Instantiate: clones the hierarchy (placeholders too) with its components; references inside it point to the clone.
-		internal static Object Clone(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+		// Instantiate: clones the hierarchy (placeholders too) with its components, at the original's world place in the
+		// active scene; references inside it point to the clone.
+		internal static GameObject Clone(GameObject src)
 		{
-			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
-			if (src == null)
-			{
-				Object asset = (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
-				asset.name = original.name + "(Clone)";
-				return asset;
-			}
 			Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
 			List<(Component, Component)> pairs = new List<(Component, Component)>();
 			GameObject root = CloneTree(src, map, pairs);
 			root.name = src.name + "(Clone)";
 			foreach ((Component s, Component c) in pairs) CopyFields(s, c, map, 0);
 			Transform rt = root.transform;
-			if (position.HasValue) { rt.localPosition = position.Value; rt.localRotation = rotation.Value; }
-			else if (parent == null || worldSpace) { rt.localPosition = src.transform.position; rt.localRotation = src.transform.rotation; }
-			rt.Attach(parent, position.HasValue || parent == null || worldSpace, false, activeScene);
-			return map[original];
+			rt.localPosition = src.transform.position;
+			rt.localRotation = src.transform.rotation;
+			rt.Attach(null, true, false, activeScene);
+			return root;
 		}
 
 		static GameObject CloneTree(GameObject s, Dictionary<Object, Object> map, List<(Component, Component)> pairs)
@@ -216,11 +206,9 @@ namespace UnityEngine
 			GameObject g = new GameObject(s.name, null);
 			g.SetActiveRaw(s.activeSelf);
 			g.tag = s.tag;
-			g.layer = s.layer;
 			RectTransform st = (RectTransform)s.transform, gt = (RectTransform)g.transform;
 			gt.localPosition = st.localPosition;
 			gt.localRotation = st.localRotation;
-			gt.localScale = st.localScale;
 			gt.sizeDelta = st.sizeDelta;
 			map[s] = g;
 			map[st] = gt;

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine's Animator, audio, sprites, fonts and SpriteRenderer: state only, nothing drawn or heard (headless engine, not Unity's code).
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	public class Sprite : Object { }
@@ -19,15 +17,8 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		double started = double.NaN;
-		public AudioClip clip { get; set; }
-		public float volume { get; set; } = 1f;
-		public bool mute { get; set; }
-		public bool loop { get; set; }
 		public AudioClip lastOneShot { get; private set; } // the last clip PlayOneShot played
-		public bool isPlaying { get { return isActiveAndEnabled && clip != null && !double.IsNaN(started) && (loop || Time.now - started < clip.length); } }
-		public void Play() { if (isActiveAndEnabled) started = Time.now; }
-		public void Stop() { started = double.NaN; }
+		public void Stop() { }
 		// Does nothing while the source is disabled, as in Unity.
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { if (isActiveAndEnabled) lastOneShot = clip; }
 	}
@@ -36,35 +27,21 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		string state = "";
-		double since;
-		readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-		public float speed { get; set; } = 1f;
-		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { state = stateName; since = Time.now; }
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(state, (float)(Time.now - since)); }
-		public void SetFloat(string name, float value) { floats[name] = value; }
-		public float GetFloat(string name) { return floats.TryGetValue(name, out float v) ? v : 0f; }
+		public void Play(string stateName) { state = stateName; }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(state); }
+		public void SetFloat(string name, float value) { }
 	}
 
 	public struct AnimatorStateInfo
 	{
 		readonly string state;
 		public float length { get { return 1f; } }
-		public float normalizedTime { get; }
-		internal AnimatorStateInfo(string state, float elapsed) { this.state = state; normalizedTime = elapsed / 1f; }
-		public bool IsName(string name) { return name == state || name == "Base Layer." + state; }
+		internal AnimatorStateInfo(string state) { this.state = state; }
+		public bool IsName(string name) { return name == state; }
 	}
 
-	public class Renderer : Behaviour
+	public class SpriteRenderer : Behaviour
 	{
-		public int sortingOrder { get; set; }
 		public string sortingLayerName { get; set; } = "Default";
-	}
-
-	public class SpriteRenderer : Renderer
-	{
-		public Sprite sprite { get; set; }
-		public Color color { get; set; } = Color.white;
-		public bool flipX { get; set; }
-		public bool flipY { get; set; }
 	}
 }

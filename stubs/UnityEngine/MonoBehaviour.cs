@@ -18,16 +18,13 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
 				return null;
 			}
-			Coroutine c = new Coroutine { owner = this };
-			c.stack.Push(routine);
+			Coroutine c = new Coroutine { owner = this, routine = routine };
 			Coroutine.running.Add(c);
 			c.Step();
 			return c;
 		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in Coroutine.running) if (c.owner == this && c.stack.Contains(routine)) c.done = true; }
+		public void StopCoroutine(Coroutine routine) { routine.done = true; }
 		public void StopAllCoroutines() { foreach (Coroutine c in Coroutine.running) if (c.owner == this) c.done = true; }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public static partial class HeadlessPlayer
@@ -52,13 +49,13 @@ namespace UnityEngine
 			if (c is Collider2D col) colliders.Add(col);
 		}
 
-		// The message method: any access level, in the class or its bases, preferring argc parameters (0 or 1).
+		// The message method with argc parameters: any access level, in the class or its bases.
 		internal static MethodInfo Method(Type type, string name, int argc = 0)
 		{
 			if (methods.TryGetValue((type, name + argc), out MethodInfo m)) return m;
 			for (Type t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 				m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-					.Where(x => x.Name == name && x.GetParameters().Length <= 1).OrderBy(x => x.GetParameters().Length != argc).FirstOrDefault();
+					.FirstOrDefault(x => x.Name == name && x.GetParameters().Length == argc);
 			return methods[(type, name + argc)] = m;
 		}
 
@@ -67,22 +64,8 @@ namespace UnityEngine
 		{
 			MethodInfo m = Method(b.GetType(), name, args.Length);
 			if (m == null) return false;
-			try
-			{
-				ParameterInfo[] ps = m.GetParameters();
-				object[] a = null;
-				if (ps.Length == 1)
-				{
-					object v = args.Length > 0 ? args[0] : null;
-					Type pt = ps[0].ParameterType;
-					if (v == null) v = pt.IsValueType ? Activator.CreateInstance(pt) : null;
-					else if (!pt.IsInstanceOfType(v) && v is IConvertible) v = Convert.ChangeType(v, pt, System.Globalization.CultureInfo.InvariantCulture);
-					a = new[] { v };
-				}
-				if (m.Invoke(b, a) is IEnumerator routine) b.StartCoroutine(routine);
-			}
+			try { m.Invoke(b, args); }
 			catch (TargetInvocationException e) { Log(e.InnerException); }
-			catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidCastException || e is OverflowException) { Log(e); }
 			return true;
 		}
 
@@ -164,7 +147,7 @@ namespace UnityEngine
 
 		internal static bool Serializable(Type t, bool objects, bool listOk)
 		{
-			if (t.IsPrimitive || t.IsEnum || t == typeof(string)) return t != typeof(IntPtr) && t != typeof(UIntPtr);
+			if (t.IsPrimitive || t.IsEnum || t == typeof(string)) return true;
 			if (typeof(Object).IsAssignableFrom(t)) return objects;
 			if (t.IsArray) return listOk && t.GetArrayRank() == 1 && Serializable(t.GetElementType(), objects, false);
 			if (t.IsGenericType) return listOk && t.GetGenericTypeDefinition() == typeof(List<>) && Serializable(t.GetGenericArguments()[0], objects, false);

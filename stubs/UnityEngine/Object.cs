@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine's Object, GameObject, Component, Behaviour, Transform and RectTransform (headless engine, not Unity's code).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -21,35 +20,23 @@ namespace UnityEngine
 			return aNull || bNull ? aNull && bNull : ReferenceEquals(a, b);
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return o != null; }
 		public override bool Equals(object o) { return o == null ? destroyed : o is Object x && this == x; }
 		public override int GetHashCode() { return id; }
-		public int GetInstanceID() { return id; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
-		public static T Instantiate<T>(T original) where T : Object { return (T)HeadlessPlayer.Clone(original, null, false, null, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)HeadlessPlayer.Clone(original, parent, false, null, null); }
-		public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object { return (T)HeadlessPlayer.Clone(original, parent, instantiateInWorldSpace, null, null); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)HeadlessPlayer.Clone(original, null, true, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)HeadlessPlayer.Clone(original, parent, true, position, rotation); }
+		public static GameObject Instantiate(GameObject original) { return HeadlessPlayer.Clone(original); }
 
 		// Destruction happens at the end of the frame (or the start of the next when called between frames), after t seconds.
 		public static void Destroy(Object obj, float t = 0f) { if (obj != null) HeadlessPlayer.destroyQueue.Add((obj, Time.now + t)); }
-		public static void DestroyImmediate(Object obj) { HeadlessPlayer.DestroyNow(obj); }
-		public static void DontDestroyOnLoad(Object target)
+		public static void DontDestroyOnLoad(GameObject go)
 		{
-			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-			if (go == null || go.scene == null) return;
 			Transform root = go.transform;
 			while (root.parentT != null) root = root.parentT;
-			if (root.go.scene == HeadlessPlayer.ddolScene) return;
 			root.go.scene.roots.Remove(root.go);
 			HeadlessPlayer.ddolScene.roots.Add(root.go);
 			foreach (GameObject g in HeadlessPlayer.Tree(root.go)) g.scene = HeadlessPlayer.ddolScene;
 		}
 	}
-
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public sealed class GameObject : Object
 	{
@@ -59,9 +46,7 @@ namespace UnityEngine
 		bool active = true;
 		readonly RectTransform rect;
 		public string tag { get; set; } = "Untagged";
-		public int layer { get; set; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, HeadlessPlayer.activeScene) { }
 		internal GameObject(string name, SceneData scene)
 		{
@@ -86,14 +71,12 @@ namespace UnityEngine
 			HeadlessPlayer.Sync(this, false);
 		}
 		internal void SetActiveRaw(bool value) { active = value; }
-		public bool CompareTag(string t) { return tag == t; }
 
-		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(Type type)
+		public T GetComponent<T>()
 		{
-			foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+			foreach (Component c in components) if (!c.destroyed && c is T t) return t;
 			// Missing art: an engine visual/UI component the object lacks is added blank.
-			return HeadlessPlayer.AutoAdded(type) ? AddComponent(type) : null;
+			return HeadlessPlayer.AutoAdded(typeof(T)) ? (T)(object)AddComponent(typeof(T)) : default(T);
 		}
 		public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -109,19 +92,15 @@ namespace UnityEngine
 			return c;
 		}
 
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void SendMessage(string methodName, object value)
 		{
 			bool received = false;
 			if (activeInHierarchy)
 				foreach (Component c in components.ToArray())
-					if (c is MonoBehaviour b && !b.destroyed) received |= HeadlessPlayer.Call(b, methodName, value == null ? new object[0] : new[] { value });
-			if (!received && options == SendMessageOptions.RequireReceiver)
+					if (c is MonoBehaviour b && !b.destroyed) received |= HeadlessPlayer.Call(b, methodName, new[] { value });
+			if (!received)
 				Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
 		}
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-
-		// The first active object of the loaded scenes with this name.
-		public static GameObject Find(string name) { return HeadlessPlayer.AllObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy); }
 	}
 
 	public class Component : Object
@@ -131,12 +110,7 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag(string t) { return go.tag == t; }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -156,14 +130,14 @@ namespace UnityEngine
 	}
 
 	// World = parent + local for positions; rotations compose; scale stays local.
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform parentT;
 		internal readonly List<Transform> children = new List<Transform>();
 		internal readonly List<Transform> extras = new List<Transform>(); // placeholders of the components here: hidden from GetChild/childCount
 		public Vector3 localPosition { get; set; }
 		public Quaternion localRotation { get; set; } = Quaternion.identity;
-		public Vector3 localScale { get; set; } = Vector3.one;
+		public Vector3 localScale { get; set; }
 
 		public Vector3 position
 		{
@@ -175,12 +149,9 @@ namespace UnityEngine
 			get { return parentT == null ? localRotation : parentT.rotation * localRotation; }
 			set { localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
-		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
+		public Transform parent { get { return parentT; } }
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays) { Attach(p, worldPositionStays, false, null); }
 		public int childCount { get { return children.Count; } }
@@ -190,8 +161,6 @@ namespace UnityEngine
 			while (children.Count <= index) new GameObject(name + "/" + children.Count, null).transform.Attach(this, false, false, null);
 			return children[index];
 		}
-		public Transform Find(string n) { return children.FirstOrDefault(c => c.name == n); }
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		// Moves this object under p (or to the root of rootScene / its own scene); entering a scene from a prefab fills placeholders and wakes it.
 		internal void Attach(Transform p, bool worldPositionStays, bool asExtra, SceneData rootScene)
@@ -230,7 +199,6 @@ namespace UnityEngine
 			List<Object> found = new List<Object>();
 			foreach (GameObject g in HeadlessPlayer.AllObjects().Concat(HeadlessPlayer.prefabs.SelectMany(HeadlessPlayer.Tree)))
 			{
-				if (type.IsInstanceOfType(g)) found.Add(g);
 				found.AddRange(g.components.Where(c => !c.destroyed && type.IsInstanceOfType(c)));
 			}
 			Array result = Array.CreateInstance(type, found.Count);

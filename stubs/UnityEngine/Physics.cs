@@ -7,14 +7,13 @@ namespace UnityEngine
 	public abstract class Collider2D : Behaviour
 	{
 		public bool isTrigger { get; set; }
-		public Vector2 offset { get; set; }
 		internal abstract Vector2 Half { get; }
-		internal Vector2 Center { get { return (Vector2)transform.position + offset; } }
+		internal Vector2 Center { get { return transform.position; } }
 		internal bool Live { get { return !destroyed && go.scene != null && isActiveAndEnabled; } }
 		internal bool Holds(Vector2 p) { Vector2 d = p - Center; return System.Math.Abs(d.x) <= Half.x && System.Math.Abs(d.y) <= Half.y; }
 	}
 
-	// A box of size around the object's position (+ offset); rotation and scale are ignored.
+	// A box of size around the object's position; rotation and scale are ignored.
 	public sealed class BoxCollider2D : Collider2D
 	{
 		public Vector2 size { get; set; } = Vector2.one;
@@ -24,21 +23,18 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		public Collider2D collider { get; internal set; }
-		public Vector2 point { get; internal set; }
-		public Transform transform { get { return collider != null ? collider.transform : null; } }
 		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
 	}
 
 	public static class Physics2D
 	{
-		public static bool queriesHitTriggers = true;
 		// The first collider (hierarchy order) whose box holds the ray's origin x,y.
-		public static RaycastHit2D GetRayIntersection(Ray ray, float distance = Mathf.Infinity)
+		public static RaycastHit2D GetRayIntersection(Ray ray)
 		{
 			foreach (GameObject g in HeadlessPlayer.AllObjects())
 				foreach (Collider2D c in g.components.OfType<Collider2D>())
-					if (c.Live && (queriesHitTriggers || !c.isTrigger) && c.Holds(ray.origin))
-						return new RaycastHit2D { collider = c, point = ray.origin };
+					if (c.Live && c.Holds(ray.origin))
+						return new RaycastHit2D { collider = c };
 			return new RaycastHit2D();
 		}
 	}
@@ -80,41 +76,29 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-		Mouse0 = 323, Mouse1, Mouse2
-	}
+	public enum KeyCode { Escape = 27, Alpha1 = 49, Alpha2 = 50 }
 
-	// The pointer and keys the host sets (HeadlessPlayer.MousePosition, PressKey); no mouse buttons.
+	// The pointer and keys the host sets (HeadlessPlayer.MousePosition, PressKey).
 	public static class Input
 	{
 		public static Vector3 mousePosition { get { return HeadlessPlayer.MousePosition; } }
 		public static bool GetKeyDown(KeyCode key) { return HeadlessPlayer.keysNow.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return HeadlessPlayer.keysNow.Contains(key); }
-		public static bool GetKey(KeyCode key) { return HeadlessPlayer.keysNow.Contains(key); }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
-		public static bool GetMouseButton(int button) { return false; }
 	}
 
 	// Screen points are world points.
 	public sealed class Camera : Behaviour
 	{
-		// The first active object tagged "MainCamera" or named "Main Camera"/"MainCamera".
+		// The first active object tagged "MainCamera".
 		public static Camera main
 		{
 			get
 			{
-				GameObject g = HeadlessPlayer.AllObjects().FirstOrDefault(o => o.activeInHierarchy && (o.tag == "MainCamera" || o.name == "Main Camera" || o.name == "MainCamera"));
-				return g == null ? null : g.GetComponent<Camera>() ?? g.AddComponent<Camera>();
+				GameObject g = HeadlessPlayer.AllObjects().FirstOrDefault(o => o.activeInHierarchy && o.tag == "MainCamera");
+				return g == null ? null : g.GetComponent<Camera>();
 			}
 		}
 		public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
 		public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
-		public Ray ScreenPointToRay(Vector3 position) { return new Ray(position, Vector3.forward); }
 	}
 }

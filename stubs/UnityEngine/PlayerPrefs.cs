@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 
 namespace UnityEngine
@@ -17,49 +16,35 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class HeaderAttribute : Attribute
 	{
-		public readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
+		public HeaderAttribute(string header) { }
 	}
 
 	// Kept in $GAME_DATA/playerprefs.json (GAME_DATA defaults to ./data), read when first used, written by Save and on quit.
 	public static class PlayerPrefs
 	{
-		static Dictionary<string, object> prefs;
+		static Dictionary<string, string> prefs;
 
 		static string FilePath { get { return Path.Combine(Environment.GetEnvironmentVariable("GAME_DATA") ?? "data", "playerprefs.json"); } }
 
-		static Dictionary<string, object> Prefs
+		static Dictionary<string, string> Prefs
 		{
 			get
 			{
 				if (prefs != null) return prefs;
-				prefs = new Dictionary<string, object>();
-				if (File.Exists(FilePath))
-					foreach (KeyValuePair<string, JToken> p in JObject.Parse(File.ReadAllText(FilePath)))
-						prefs[p.Key] = p.Value.Type == JTokenType.Integer ? (int)p.Value : p.Value.Type == JTokenType.Float ? (float)p.Value : (object)(string)p.Value;
+				prefs = File.Exists(FilePath) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(FilePath)) : new Dictionary<string, string>();
 				return prefs;
 			}
 		}
 
 		internal static void Unload() { prefs = null; }
 
-		public static void SetInt(string key, int value) { Prefs[key] = value; }
-		public static void SetFloat(string key, float value) { Prefs[key] = value; }
 		public static void SetString(string key, string value) { Prefs[key] = value; }
-		public static int GetInt(string key, int defaultValue = 0) { return Prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-		public static string GetString(string key, string defaultValue = "") { return Prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { Prefs.Remove(key); }
-		public static void DeleteAll() { Prefs.Clear(); }
+		public static string GetString(string key, string defaultValue) { return Prefs.TryGetValue(key, out string v) ? v : defaultValue; }
 		public static void Save()
 		{
 			if (prefs == null) return;
 			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(FilePath)));
-			JObject o = new JObject();
-			foreach (KeyValuePair<string, object> p in prefs)
-				o[p.Key] = p.Value is float f ? new JValue(double.Parse(f.ToString("R", System.Globalization.CultureInfo.InvariantCulture), System.Globalization.CultureInfo.InvariantCulture)) : JToken.FromObject(p.Value);
-			File.WriteAllText(FilePath, o.ToString());
+			File.WriteAllText(FilePath, JsonConvert.SerializeObject(prefs, Formatting.Indented));
 		}
 	}
 
@@ -111,19 +96,7 @@ namespace UnityEngine
 			ConstructorHandling = ConstructorHandling.AllowNonPublicDefaultConstructor,
 		};
 
-		public static string ToJson(object obj) { return ToJson(obj, false); }
-		public static string ToJson(object obj, bool prettyPrint)
-		{
-			return obj == null ? "" : JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
-		}
-		public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
-		public static object FromJson(string json, Type type)
-		{
-			if (string.IsNullOrWhiteSpace(json)) return null;
-			object o = Activator.CreateInstance(type, true);
-			JsonConvert.PopulateObject(json, o, settings);
-			return o;
-		}
+		public static string ToJson(object obj) { return JsonConvert.SerializeObject(obj, settings); }
 		// Only the fields present in the JSON change.
 		public static void FromJsonOverwrite(string json, object objectToOverwrite)
 		{

@@ -34,7 +34,6 @@ namespace UnityEngine
 
 		internal static void RequestLoad(string name, AsyncOperation op)
 		{
-			if (!scenes.ContainsKey(name)) throw new ArgumentException("Scene '" + name + "' couldn't be loaded because it has not been registered with HeadlessPlayer.RegisterScene");
 			if (op != null) { op.scene = name; loads.Add(op); }
 			else if (inFrame) pendingLoad = name;
 			else LoadNow(name);
@@ -79,13 +78,10 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
-
 	public struct Scene
 	{
 		internal SceneData data;
-		public string name { get { return data?.name; } }
-		public bool isLoaded { get { return data != null; } }
+		public string name { get { return data.name; } }
 	}
 
 	public static class SceneManager
