@@ -2,18 +2,21 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
+using Kongregate;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The player's part: one typed command does what a click, a key or waiting would.
+/// The player's part: one typed command does what a click, a tap, typing, a key or waiting would.
+/// No command calls the game: each goes through the scene's buttons, fields and objects.
 /// </summary>
 public static class Commands
 {
+	const string Usage = "run S, press PATH, tap OBJECT, type PATH TEXT, mouse X Y, key NAME, signin id|name|token, screen, quit";
+
 	/// <summary>
 	/// Runs one command line; returns false on `quit` (which closes the window: the game saves).
-	/// Mistakes print one line to output.
+	/// Mistakes and refused clicks print one line to output.
 	/// </summary>
 	public static bool Execute(string line, TextWriter output)
 	{
@@ -35,6 +38,9 @@ public static class Commands
 			case "key":
 				HeadlessPlayer.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
 				break;
+			case "signin":
+				KongregatePage.SignIn(w[1]);
+				break;
 			case "screen":
 				foreach (GameObject go in HeadlessPlayer.AllObjects()) {
 					Text text = go.activeInHierarchy ? go.GetComponents<Text>().FirstOrDefault() : null;
@@ -44,15 +50,35 @@ public static class Commands
 				}
 				break;
 			case "press":
-				Press(w, output);
+				Button button = Reach<Button>(w[1], output);
+				if (button != null) {
+					button.onClick.Invoke();
+				}
+				break;
+			case "type":
+				InputField field = Reach<InputField>(w[1], output);
+				if (field != null) {
+					field.text = string.Join(" ", w.Skip(2));
+				}
+				break;
+			case "tap":
+				GameObject target = Find(w[1]);
+				if (target == null || !target.activeInHierarchy) {
+					output.WriteLine("error: " + w[1] + (target == null ? " is not in the scene" : " is not showing"));
+				} else {
+					HeadlessPlayer.Tap(target);
+				}
 				break;
 			default:
-				output.WriteLine("error: unknown command " + w[0] + " (run S, press OBJECT [METHOD [ARG]], mouse X Y, key NAME, screen, quit)");
+				output.WriteLine("error: unknown command " + w[0] + " (" + Usage + ")");
 				break;
 			}
-		} catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException
-			|| e is InvalidCastException || e is OverflowException) {
+		} catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is OverflowException) {
 			output.WriteLine("error: " + (e is IndexOutOfRangeException ? "missing arguments" : e.Message) + " in '" + line.Trim() + "'");
+		} catch (Exception e) {
+			// A throwing click is logged and play goes on, as the engine does for its messages.
+			HeadlessPlayer.Exceptions.Add(e);
+			Console.Error.WriteLine(e);
 		}
 		return true;
 	}
@@ -63,70 +89,57 @@ public static class Commands
 	}
 
 	/// <summary>
-	/// Without METHOD, the object's Button is clicked; with it, METHOD runs on every component of
-	/// the object that has it, as SendMessage does, the ARG converted to its parameter. Either way
-	/// the object must be showing, as for a player.
+	/// The control at PATH, if a player can use it now: showing, enabled, interactable and not
+	/// under a cover that shows over it; otherwise null, and why is printed.
 	/// </summary>
-	static void Press(string[] w, TextWriter output)
+	static T Reach<T>(string path, TextWriter output) where T : Selectable
 	{
-		GameObject go = HeadlessPlayer.Find(w[1]);
-		if (go == null) {
-			output.WriteLine("error: no object named " + w[1]);
-			return;
+		GameObject go = Find(path);
+		T control = go == null ? null : go.GetComponents<T>().FirstOrDefault();
+		GameObject cover = go == null ? null : Scenes.Covers.Where(c => c.cover.activeInHierarchy && Below(go, c.under) && !Below(go, c.cover))
+			.Select(c => c.cover).FirstOrDefault();
+		string refused = go == null ? " is not in the scene" : control == null ? " has no " + typeof(T).Name
+			: !go.activeInHierarchy ? " is not showing" : !control.enabled || !control.interactable ? " is not clickable now"
+			: cover != null ? " is covered by " + cover.name : null;
+		if (refused != null) {
+			output.WriteLine("error: " + path + refused);
+			return null;
 		}
-		if (!go.activeInHierarchy) {
-			output.WriteLine("error: " + w[1] + " is not showing");
-			return;
-		}
-		if (w.Length == 2) {
-			Button button = go.GetComponents<Button>().FirstOrDefault();
-			if (button == null || !button.enabled || !button.interactable) {
-				output.WriteLine("error: " + w[1] + (button == null ? " has no Button" : " is not clickable now"));
-				return;
-			}
-			Call(() => button.onClick.Invoke());
-			return;
-		}
-		string arg = w.Length > 3 ? string.Join(" ", w.Skip(3)) : null;
-		bool found = false;
-		foreach (MonoBehaviour c in go.GetComponents<MonoBehaviour>()) {
-			MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-				.FirstOrDefault(x => x.Name == w[2] && x.GetParameters().Length == (arg == null ? 0 : 1));
-			if (m == null) {
-				continue;
-			}
-			found = true;
-			object[] args = arg == null ? new object[0] : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
-			Call(() => m.Invoke(c, args));
-		}
-		if (!found) {
-			output.WriteLine("error: no component of " + w[1] + " has " + w[2] + (arg == null ? "()" : "(ARG)"));
-		}
-	}
-
-	static object Convert(string arg, Type type)
-	{
-		if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) {
-			GameObject target = HeadlessPlayer.Find(arg);
-			if (target == null) {
-				throw new ArgumentException("no object named " + arg);
-			}
-			return type == typeof(GameObject) ? target : target.GetComponents<Component>().FirstOrDefault(type.IsInstanceOfType);
-		}
-		return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
+		return control;
 	}
 
 	/// <summary>
-	/// A throwing click is logged and play goes on, as the engine does for its messages.
+	/// The object at PATH: its name, after the names of some of its ancestors, outer first
+	/// (`HeroCell2/HeroCell.employButton`). A showing one goes before a hidden one.
 	/// </summary>
-	static void Call(Action action)
+	static GameObject Find(string path)
 	{
-		try {
-			action();
-		} catch (Exception e) {
-			Exception inner = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
-			HeadlessPlayer.Exceptions.Add(inner);
-			Console.Error.WriteLine(inner);
+		string[] names = path.Split('/');
+		GameObject[] found = HeadlessPlayer.AllObjects().Where(g => Matches(g, names)).ToArray();
+		return found.FirstOrDefault(g => g.activeInHierarchy) ?? found.FirstOrDefault();
+	}
+
+	static bool Matches(GameObject go, string[] names)
+	{
+		int i = names.Length - 1;
+		if (go.name != names[i--]) {
+			return false;
 		}
+		for (Transform t = go.transform.parent; t != null && i >= 0; t = t.parent) {
+			if (t.gameObject.name == names[i]) {
+				i--;
+			}
+		}
+		return i < 0;
+	}
+
+	static bool Below(GameObject go, GameObject ancestor)
+	{
+		for (Transform t = go.transform; t != null; t = t.parent) {
+			if (t.gameObject == ancestor) {
+				return true;
+			}
+		}
+		return false;
 	}
 }

@@ -13,6 +13,12 @@ using UnityEngine.UI;
 /// </summary>
 public static class Scenes
 {
+	/// <summary>
+	/// What lies over what in the scenes' layout: while a cover shows, the controls below `under`
+	/// (but not on the cover itself) cannot be clicked.
+	/// </summary>
+	public static readonly List<(GameObject cover, GameObject under)> Covers = new List<(GameObject, GameObject)>();
+
 	public static void Register()
 	{
 		HeadlessPlayer.RegisterScene("IntroScene", BuildIntro);
@@ -21,10 +27,17 @@ public static class Scenes
 
 	static void BuildIntro()
 	{
+		Covers.Clear();
 		Add<DataManager>("DataManager");
 		LoginManager login = Add<LoginManager>("LoginManager");
 		Hide(login, "blackBg kongGuestPanel playfabPanel dataGDPRPanel checkImage");
-		Nest(login, "dataGDPRPanel", "checkImage", "agreeButtonNo");
+		// The consent panel: the box, and the agree button with agreeButtonNo over it while unticked.
+		GameObject consent = Obj(login, "dataGDPRPanel");
+		Put(login, Click(Child("AgreeCheckbox", consent), login.clickedAgreeCheckbox).gameObject, "checkImage");
+		Over(Obj(login, "agreeButtonNo"), Click(Child("AgreeButton", consent), login.clickedPoliciesAgree).gameObject);
+		Nest(login, "dataGDPRPanel", "agreeButtonNo");
+		Click(Child("EulaButton", consent), login.clickedViewEULA);
+		Click(Child("PoliciesButton", consent), login.clickedViewPolicies);
 		Add<IntroManager>("IntroManager");
 	}
 
@@ -44,6 +57,7 @@ public static class Scenes
 
 	static void BuildGame()
 	{
+		Covers.Clear();
 		// First in the scene and first added (Starts run in that order): its Start restores the save
 		// before the other Starts read it.
 		GameManager gm = Add<GameManager>("GameManager");
@@ -122,6 +136,23 @@ public static class Scenes
 		Click(Child("CollectOfflineGoldButton", Obj(ui, "offlineGoldPanel")), ui.collectOfflineGold);
 		Click(Child("WatchOfflineAdButton", Obj(ui, "offlineAdPanel")), () => ui.clickedWatchVideoAdButton(true));
 		Click(Child("CollectOfflineAdGoldButton", Obj(ui, "offlineAdRewardPanel")), ui.collectOfflineAdGold);
+		Click(Obj(ui, "dailyBonusButton"), ui.clickedDailyBonusButton);
+		// The shop's purchase popups, over their black background, each with its close button.
+		Nest(ui, "iapBlackBg", "iapPurchasing", "iapSuccessful", "iapFailed");
+		foreach (string panel in new[] { "iapPurchasing", "iapSuccessful", "iapFailed" }) {
+			Click(Child("CloseIapButton", Obj(ui, panel)), ui.closeIapPanel);
+		}
+		Click(Child("CloseUpdateButton", Obj(ui, "newUpdatePanel")), ui.closeNewUpdatePanel);
+		Click(Child("RateButton", Obj(ui, "rateMePanel")), ui.rateButtonClicked);
+		Click(Child("CloseRateButton", Obj(ui, "rateMePanel")), ui.closeRateScreen);
+		Click(Child("ClosePrestigeTutButton", Obj(ui, "tutPrestigePanel")), ui.closePrestigeTutPanel);
+		Click(Child("ExitPrestigeHelpButton", Obj(ui, "prestigeHelpMenu")), ui.clickedExitPrestigeHelp);
+		Put(ui, Click(Child("TutMuteButton", Obj(ui, "tutv2Bg")), ui.clickedTutMuteSounds).gameObject, "tutMuteCheck");
+		// The settings menu's links.
+		Click(Child("FacebookButton", Obj(ui, "settingsMenu")), ui.facebookButtonClicked);
+		Click(Child("TwitterButton", Obj(ui, "settingsMenu")), ui.twitterButtonClicked);
+		Click(Child("RedditButton", Obj(ui, "settingsMenu")), ui.redditButtonClicked);
+		Click(Child("DiscordButton", Obj(ui, "settingsMenu")), ui.discordButtonClicked);
 		// The HUD's menu buttons; the tutorial lifts the hero menu's above its overlay.
 		GameObject hud = new GameObject("HUD");
 		ui.tutUpgradesButton = Child("HeroMenuButton", hud);
@@ -184,10 +215,25 @@ public static class Scenes
 
 		// The selected hero's panel, shown while a hero is selected.
 		SelectedHeroMenu selected = Add<SelectedHeroMenu>("SelectedHeroMenu");
-		Add<CombatStylePanel>("CombatStylePanel", selected.gameObject);
+		CombatStylePanel style = Add<CombatStylePanel>("CombatStylePanel", selected.gameObject);
+		for (int i = 1; i <= 4; i++) {
+			int styleNum = i - 1;
+			Put(style, Click(Child("StyleButton" + i, style.gameObject), () => style.clickedButton(styleNum)).gameObject, "check" + i);
+		}
 		ui.tutSpellButton = Obj(selected, "castButton1");
 		Click(ui.tutSpellButton, selected.clickedCastButton1);
 		Click(Obj(selected, "castButton2"), selected.clickedCastButton2);
+		for (int i = 1; i <= 4; i++) {
+			int stance = i - 1;
+			Click(Obj(selected, "stanceButton" + i), () => selected.clickedStanceButton(stance));
+		}
+		GameObject autocast1 = Put(selected, Click(Child("AutocastButton1", selected.gameObject), selected.clickedAutocastButton1).gameObject, "autocastCheckImage1");
+		GameObject autocast2 = Put(selected, Click(Child("AutocastButton2", selected.gameObject), selected.clickedAutocastButton2).gameObject, "autocastCheckImage2");
+		Click(Obj(selected, "minimizeButton"), selected.clickedMinimizeButton);
+		Click(Obj(selected, "maximizeButton"), selected.clickedMaximizeButton);
+		Click(Obj(selected, "exitButton"), selected.clickedExitButton);
+		// A fallen hero's panel shows deadCover over its skill buttons.
+		Over(Obj(selected, "deadCover"), selected.castButton1, selected.castButton2, autocast1, autocast2);
 		// A button's texts sit under it, so they hide with it (here and in the hero menu).
 		foreach (string n in new[] { "1", "2" }) {
 			Nest(selected, "castButton" + n, "castButton" + n + "Text", "castButtonCost" + n);
@@ -205,6 +251,10 @@ public static class Scenes
 			cell.thisHero = heroManager.heroList[t - 1];
 			Click(Obj(cell, "levelButton"), cell.clickedLevelButton);
 			Click(Obj(cell, "employButton"), () => cell.clickedEmployButton(true));
+			Click(Obj(cell, "traitButton"), cell.clickedTraitButton);
+			Click(Obj(cell, "masteryButton"), cell.clickedMasteryButton);
+			// The cell itself opens (or closes) its hero's details.
+			Click(cell.gameObject, () => cell.openHeroDetailsPanel(false));
 			Nest(cell, "employButton", "employCostText", "employTitleText");
 			Nest(cell, "levelButton", "levelAmountText", "levelDpsText", "levelHpText", "levelCostText");
 			Nest(cell, "traitButton", "trait*");
@@ -212,6 +262,11 @@ public static class Scenes
 			table.listHeroCells.Add(cell.gameObject);
 		}
 		ui.tutLvlUpButton = table.listHeroCells[0].GetComponent<HeroCell>().levelButton;
+		Nest(table, "prestigeButton", "prestigeButtonWaveText");
+		Click(Obj(table, "prestigeButton"), ui.openPrestigePanel);
+		Put(table, Click(Child("LvlMultButton", heroMenu), table.clickedLvlMultButton).gameObject, "heroMenuLvlMultText");
+		Click(Child("BuyMaxActiveButton", heroMenu), table.clickedBuyMaxActiveButton);
+		Click(Child("BuyMaxOthersButton", heroMenu), table.clickedBuyMaxOthersButton);
 		HeroDetailsPanel details = Add<HeroDetailsPanel>("HeroDetailsPanel", heroMenu);
 		Nest(details, "tagButton", "tagTitleText");
 		Nest(details, "cantTagButton", "cantTag*");
@@ -219,6 +274,20 @@ public static class Scenes
 		Nest(details, "upgradeButton", "upgradeButton*");
 		Nest(details, "reforgeButton", "reforgeButtonCost");
 		Nest(details, "selectedPanel", "selectedTitleText", "selectedRarityText", "selectedStatsText", "upgradeButton", "reforgeButton");
+		Click(Obj(details, "tagButton"), details.clickedSwapButton);
+		string[] slots = "weapon knife bracers gauntlets shield cloak boots belt necklace ring".Split(' ');
+		for (int i = 0; i < slots.Length; i++) {
+			int slot = i + 1;
+			Click(Obj(details, slots[i]), () => details.clickedEquipButton(slot));
+		}
+		Click(Obj(details, "upgradeButton"), details.clickedEquipUpgradeButton);
+		Click(Obj(details, "reforgeButton"), details.clickedReforgeButton);
+		for (int i = 1; i <= 4; i++) {
+			int stance = i - 1;
+			Put(details, Click(Child("StanceButton" + i, details.gameObject), () => details.clickedCombatStanceButton(stance)).gameObject, "stance" + i + "Check");
+		}
+		Put(details, Click(Child("Skill1AutoButton", details.gameObject), details.clickedSkill1Auto).gameObject, "skill1AutoCheck");
+		Put(details, Click(Child("Skill2AutoButton", details.gameObject), details.clickedSkill2Auto).gameObject, "skill2AutoCheck");
 		ui.heroDetailsPanel = details.gameObject;
 		ui.heroDetailsPanel.SetActive(false);
 
@@ -228,33 +297,70 @@ public static class Scenes
 		SettingsManager settings = Add<SettingsManager>("SettingsManager", Obj(ui, "settingsMenu"));
 		Click(Obj(settings, "gameSpeedIapButtonMobile"), settings.clicked2xIap);
 		Click(Obj(settings, "gameSpeedIapButtonKong"), settings.clicked2xIap);
+		// Each setting's toggle holds its check; until 2x speed is bought, its purchase button lies
+		// over its toggle.
+		GameObject speedToggle = Put(settings, Click(Child("GameSpeedButton", settings.gameObject), settings.clickedSettingGameSpeed).gameObject, "gameSpeedCheck");
+		foreach ((string name, string check, UnityAction action) in new (string, string, UnityAction)[] {
+			("ParticlesButton", "particlesCheck", settings.clickedSettingParticleEffects), ("BarsButton", "barsCheck", settings.clickedHpManaBars),
+			("CombatTextsButton", "textCheck", settings.clickedSettingCombatTexts), ("ScientificButton", "scientificCheck", settings.clickedSettingScientific),
+			("MusicButton", "musicCheck", settings.clickedSettingBgMusic), ("SoundButton", "soundCheck", settings.clickedSettingSoundFx) }) {
+			Put(settings, Click(Child(name, settings.gameObject), action).gameObject, check);
+		}
+		Over(Obj(settings, "gameSpeedIapButtonMobile"), speedToggle);
+		Over(Obj(settings, "gameSpeedIapButtonKong"), speedToggle);
+		Click(Child("SettingsFarmButton", settings.gameObject), settings.clickedFarm);
+		Click(Child("NextMusicButton", settings.gameObject), settings.clickedNextMusicButton);
 		BuyGemsTable shop = Add<BuyGemsTable>("BuyGemsTable", Obj(ui, "iapMenu"));
 		foreach (string gems in "250 600 1750 4000 12500".Split(' ')) {
 			Buy(Child("Gems" + gems, Obj(shop, "tableMobileGems")), mobile, "idlehd." + gems + "gems");
 			Click(Child("KongGems" + gems, Obj(shop, "tableKongGems")), (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), kong, "buy" + gems + "Gems"));
 		}
+		// The 2x speed and 3x emeralds of each table; once bought, the browser's have a cover over them.
+		Nest(shop, "tableMobileGems", "mobileSpeed2xButton", "emeralds3xButton");
 		Buy(Obj(shop, "mobileSpeed2xButton"), mobile, "idlehd.2xspeed");
 		Buy(Obj(shop, "emeralds3xButton"), mobile, "idlehd.3xemeralds");
+		GameObject kongTable = Obj(shop, "tableKongGems");
+		Over(Obj(shop, "kongSpeed2xButtonCover"), Click(Child("KongSpeed2xButton", kongTable), kong.buy2xGameSpeed).gameObject);
+		Over(Obj(shop, "kongEmeralds3xButtonCover"), Click(Child("KongEmeralds3xButton", kongTable), kong.buy3xEmeralds).gameObject);
+		Nest(shop, "tableKongGems", "kongSpeed2xButtonCover", "kongEmeralds3xButtonCover");
+		Click(Child("KongKredsButton", kongTable), kong.getKongKreds);
 		Buy(Obj(ui, "mobileTournIAPButton"), mobile, "idlehd.tournboost");
 		Click(Obj(ui, "kongTournIAPButton"), kong.buyTournBoost);
+		Click(Child("CloseTournBoostButton", Obj(ui, "tournPanel")), ui.closeTournBoostPanel);
 		Add<MinigamesTable>("MinigamesTable", Obj(ui, "invMenu"));
 		// The achievements menu's header (UIManager.clickedHeaderButton): its panels, then the row of
 		// header buttons, which ends with the close button.
 		GameObject achPanel = Child("AchievementsPanel", Obj(ui, "achMenu"));
-		Add<MissionsManager>("MissionsManager", Obj(ui, "achMenu"));
+		MissionsManager missions = Add<MissionsManager>("MissionsManager", Obj(ui, "achMenu"));
+		for (int i = 1; i <= 5; i++) {
+			Click(Obj(missions, "m" + i + "ClaimButton"), (UnityAction)Delegate.CreateDelegate(typeof(UnityAction), missions, "claim" + i + "Clicked"));
+		}
 		LeaderboardsNew leaderboards = Add<LeaderboardsNew>("LeaderboardsNew", Obj(ui, "achMenu"));
 		leaderboards.listCells = Cells("LeaderboardCell", 34, leaderboards.gameObject);
+		for (int i = 1; i <= 5; i++) {
+			int board = i;
+			Click(Obj(leaderboards, "button" + i), () => leaderboards.clickedButton(board));
+		}
+		// The achievements show first; the header's buttons switch panels.
+		missions.gameObject.SetActive(false);
+		leaderboards.gameObject.SetActive(false);
 		GameObject achHeader = Child("AchHeader", Obj(ui, "achMenu"));
 		foreach (string h in new[] { "AchievementsHeaderButton", "MissionsHeaderButton", "LeaderboardsHeaderButton" }) {
 			GameObject headerButton = Child(h, achHeader);
 			Click(headerButton, () => ui.clickedHeaderButton(headerButton));
 		}
 		Click(Child("AchCloseButton", achHeader), ui.exitMainMenu);
-		ui.prestigePanel = Add<PrestigePanel>("PrestigePanel", blackbg).gameObject;
+		PrestigePanel prestige = Add<PrestigePanel>("PrestigePanel", blackbg);
+		Click(Child("PartialPrestigeButton", prestige.gameObject), prestige.clickedPartialButton);
+		Click(Child("FullPrestigeButton", prestige.gameObject), prestige.clickedFullButton);
+		Click(Child("PrestigeHelpButton", prestige.gameObject), ui.clickedOpenPrestigeHelp);
+		ui.prestigePanel = prestige.gameObject;
 		ui.prestigePanel.SetActive(false);
 		CommanderMenu commander = Add<CommanderMenu>("CommanderMenu");
 		ui.tutCommPanel = Click(commander.gameObject, commander.clickedThis);
-		ui.updateCommPanel = Add<CommUpdateMenu>("CommUpdateMenu", blackbg).gameObject;
+		CommUpdateMenu commUpdate = Add<CommUpdateMenu>("CommUpdateMenu", blackbg);
+		Click(Child("CommExitButton", commUpdate.gameObject), commUpdate.clickedExitButton);
+		ui.updateCommPanel = commUpdate.gameObject;
 		List<SpecialtyCell> specialties = new List<SpecialtyCell>();
 		for (int i = 0; i < 24; i++) {
 			SpecialtyCell cell = Add<SpecialtyCell>("SpecialtyCell" + i, ui.updateCommPanel);
@@ -279,7 +385,9 @@ public static class Scenes
 			ach.achNum = i;
 			ach.nextAmt = firstAchAmts[i];
 			achievements.listAch.Add(ach);
-			Add<AchievementCell>("AchievementCell" + i, achPanel).thisAch = ach;
+			AchievementCell achCell = Add<AchievementCell>("AchievementCell" + i, achPanel);
+			achCell.thisAch = ach;
+			Click(Obj(achCell, "claimButton"), achCell.clickedClaimButton);
 		}
 
 		// The skill tree: 0-6 for all heroes, 7-11 melee, 12-16 ranged, 17-21 mage; the first of
@@ -290,8 +398,10 @@ public static class Scenes
 			SkillTreeSkill skill = Add<SkillTreeSkill>("SkillTreeSkill" + i, tree.gameObject);
 			skill.previousSkill = i == 0 || i == 7 || i == 12 || i == 17 ? skill : tree.skillTreeList[i - 1];
 			tree.skillTreeList.Add(skill);
+			Click(skill.gameObject, () => tree.clickedSkillButton(skill));
 		}
-		Click(Obj(tree, "upgButton"), tree.clickedUpgradeButton);
+		// With no skill selected, noneSelPanel lies over the selected skill's panel.
+		Over(Obj(tree, "noneSelPanel"), Click(Obj(tree, "upgButton"), tree.clickedUpgradeButton).gameObject);
 
 		EquipmentManager equipment = Add<EquipmentManager>("EquipmentManager");
 		foreach (FieldInfo f in typeof(EquipmentManager).GetFields().Where(f => f.FieldType == typeof(List<Sprite>))) {
@@ -345,8 +455,12 @@ public static class Scenes
 		Click(tournament.claimButton, tournament.clickedClaimButton);
 		Click(tournament.boostButton, tournament.openTournBoost);
 		Click(Child("TournamentCollectButton", tournament.pvpResultsPanel), tournament.collectResultsButton);
+		Click(Child("PvpHelpButton", tournament.pvpActivePanel), tournament.openPvpHelpMenu);
+		Click(Child("ClosePvpHelpButton", tournament.pvpHelpPanel), tournament.closePvpHelpMenu);
+		Put(tournament, Click(Child("ScoreTimeToggle", tournament.pvpActivePanel), tournament.clickedScoreTimeToggle).gameObject, "toggleButtonText");
 
-		Add<EnemyOverviewMenu>("EnemyOverviewMenu");
+		EnemyOverviewMenu overview = Add<EnemyOverviewMenu>("EnemyOverviewMenu");
+		Put(overview, Click(Child("WaveFarmButton", overview.gameObject), overview.clickedFarmButton).gameObject, "farmCheck");
 		// Bold Arial texts get the bold font: the HUD's gold and the damage numbers.
 		Add<FontChanger>("FontChanger");
 		Obj(ui, "goldAmtBigText").GetComponent<Text>().fontStyle = FontStyle.Bold;
@@ -386,6 +500,24 @@ public static class Scenes
 		Button button = go.GetComponent<Button>();
 		button.onClick.AddListener(action);
 		return button;
+	}
+
+	/// <summary>
+	/// Puts the owner's objects named under parent; returns parent.
+	/// </summary>
+	static GameObject Put(Component owner, GameObject parent, params string[] fields)
+	{
+		foreach (string f in fields) {
+			Obj(owner, f).transform.SetParent(parent.transform, false);
+		}
+		return parent;
+	}
+
+	static void Over(GameObject cover, params GameObject[] under)
+	{
+		foreach (GameObject u in under) {
+			Covers.Add((cover, u));
+		}
 	}
 
 	static void Buy(GameObject button, IAPManagerMobile mobile, string productId)

@@ -4,8 +4,8 @@ using UnityEngine;
 /// <summary>
 /// Hands out academia pages. Each fifth cleared wave recovers pages of one unfinished tome: new
 /// pages past the highest wave that gave pages (2% each), old pages on waves replayed after a
-/// prestige (1% each). Every 50th wave gives 5 + badge23Lvl pages at once. A tome of 100 pages is
-/// complete and adds a further 100%.
+/// prestige (1% each). Every 50th wave gives 5 + badge23Lvl pages at once. A tome holds 100 pages:
+/// pages past that are not found, and a complete tome adds a further 100%.
 /// </summary>
 public class AcademiaManager : MonoBehaviour {
     public static AcademiaManager Instance;
@@ -56,10 +56,12 @@ public class AcademiaManager : MonoBehaviour {
             pageAmt = 5 + GameManager.Instance.badge23Lvl;
             notifType += 2;
         }
+        // Only the pages that still fit in the tome are found.
+        pageAmt = Mathf.Min(pageAmt, pagesPerTome - tome.pagesFound);
 
         tome.pagesFound += pageAmt;
         tome.totalBonus += pageAmt * pageBonus;
-        NotificationsMenu.Instance.createNotif(notifType, string.Empty, string.Empty, string.Empty, 0, tomeNames[tomeNum], pageAmt * pageBonus);
+        NotificationsMenu.Instance.createNotif(notifType, string.Empty, string.Empty, string.Empty, pageAmt, tomeNames[tomeNum], pageAmt * pageBonus);
 
         if (tome.pagesFound >= pagesPerTome) {
             tome.totalBonus += completeBonus;

@@ -69,9 +69,9 @@ public class NotificationsMenu : MonoBehaviour {
         } else if (type == 5) {
             newNotif = Instantiate(pagePrefab);
             newNotif.transform.SetParent(notifPanel.transform, false);
-            // Both page-range types show the same count, 5 + badge23Lvl. For example, badge23Lvl 3
-            // gives 8.
-            int latestPageNum = 5 + GameManager.Instance.badge23Lvl;
+            // For types 5 and 6, equipPower carries the number of pages found (at most 5 +
+            // badge23Lvl, fewer when the tome fills up).
+            int latestPageNum = equipPower;
             newNotif.GetComponent<Notification>().descText.text = "<color=yellow>恢 复 </color>" +
                                                                       "<color=yellow>几 页 " + latestPageNum + "新 内 容 </color>" +
                                                                       "— — <color=cyan>" + tomeName + ".</color>";
@@ -79,7 +79,7 @@ public class NotificationsMenu : MonoBehaviour {
         } else if (type == 6) {
             newNotif = Instantiate(pagePrefab);
             newNotif.transform.SetParent(notifPanel.transform, false);
-            int oldestPageNum = 5 + GameManager.Instance.badge23Lvl;
+            int oldestPageNum = equipPower;
             newNotif.GetComponent<Notification>().descText.text = "<color=yellow>恢 复 </color>" +
                                                                       "<color=yellow>几 页 " + oldestPageNum + "旧 内 容 </color>" +
                                                                       "— — <color=cyan>" + tomeName + ".</color>";

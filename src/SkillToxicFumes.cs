@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The mystic's and warlock's toxic fumes (tier 12 / 22 second skill). Stays where it was cast and
 /// every second poisons each living foe nearby for 1% of its health (1.5% for the warlock), for the
-/// skill's duration.
+/// skill's duration, or until its hero's skill effect is cancelled (benched or fallen).
 /// </summary>
 public class SkillToxicFumes : MonoBehaviour
 {
@@ -27,6 +27,12 @@ public class SkillToxicFumes : MonoBehaviour
 
     protected virtual void Update()
     {
+        if(thisHero.activeSkill2ActiveTimer <= 0f)
+        {
+            Destroy(gameObject);
+            return;
+        }
+
         dmgTimer += Time.deltaTime;
         if(dmgTimer >= 1.0f)
         {

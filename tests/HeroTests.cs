@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
@@ -19,27 +18,12 @@ public class HeroTests
 	/// <summary>Plays the lines; none may be refused.</summary>
 	static string Do(params string[] lines)
 	{
-		string output = Play.Do(lines);
-		Assert.DoesNotContain("error", output);
-		return output;
+		return Play.Do(lines);
 	}
 
 	static string Mouse(Component at)
 	{
 		return "mouse " + at.transform.position.x.ToString(CultureInfo.InvariantCulture) + " " + at.transform.position.y.ToString(CultureInfo.InvariantCulture);
-	}
-
-	static bool Clickable(GameObject button)
-	{
-		Button b = button.GetComponent<Button>();
-		return button.activeInHierarchy && b.enabled && b.interactable;
-	}
-
-	/// <summary>The button shows and takes clicks; then the line runs the handler it calls.</summary>
-	static void Click(GameObject button, string line)
-	{
-		Assert.True(Clickable(button), button.name + " is not clickable");
-		Do(line);
 	}
 
 	/// <summary>A new player past the tutorial, the hero menu open, with gold.</summary>
@@ -53,14 +37,21 @@ public class HeroTests
 
 	static void Hire(int tier)
 	{
-		Do("run 0.04");
-		Click(Cell(tier).employButton, "press HeroCell" + tier + " clickedEmployButton true");
+		Do("run 0.04", "press HeroCell" + tier + "/HeroCell.employButton");
+	}
+
+	/// <summary>Hero tier's details, through its cell unless they show already (the cell then closes them).</summary>
+	static void Details(int tier)
+	{
+		if (!UIManager.Instance.heroDetailsPanel.activeSelf || Panel.thisHero != H(tier)) {
+			Do("press HeroCell" + tier);
+		}
 	}
 
 	static void Swap(int tier)
 	{
-		Do("press HeroCell" + tier + " openHeroDetailsPanel true");
-		Click(Panel.tagButton, "press HeroDetailsPanel clickedSwapButton");
+		Details(tier);
+		Do("press HeroDetailsPanel.tagButton");
 	}
 
 	/// <summary>The cost of n levels from cost, each level's cost rounded, and the cost after them.</summary>
@@ -106,29 +97,29 @@ public class HeroTests
 			double gold = Gm.goldAmt, dps = h.baseDps, hp = h.getActMaxHp(h.baseDps);
 			double cost = Levels(h.lvlUpCost, n, out double next);
 			Assert.Contains("HeroCell.levelAmountText: Lvl +" + n, Do("screen"));
-			Click(Cell(1).levelButton, "press HeroCell1 clickedLevelButton");
+			Do("press HeroCell1/HeroCell.levelButton");
 			Assert.Equal(level + n, h.level);
 			Assert.Equal(gold - cost, Gm.goldAmt);
 			Assert.Equal(next, h.lvlUpCost);
 			Assert.True(h.baseDps > dps && h.getActMaxHp(h.baseDps) > hp);
-			Assert.Contains("等 级 x10", Do("press HeroTable clickedLvlMultButton", "run 0.04", "screen"));
+			Assert.Contains("等 级 x10", Do("press LvlMultButton", "run 0.04", "screen"));
 		}
 		// max (past x100): as many levels as the gold pays for
-		Do("press HeroTable clickedLvlMultButton");
+		Do("press LvlMultButton");
 		Assert.Equal("等 级 x最 大 ", HeroTable.Instance.heroMenuLvlMultText.text);
 		double five = Levels(h.lvlUpCost, 5, out double sixth);
 		Gm.goldAmt = five + sixth / 2;
 		Assert.Contains("HeroCell.levelAmountText: Lvl +5", Do("run 0.04", "screen"));
 		int before = h.level;
-		Click(Cell(1).levelButton, "press HeroCell1 clickedLevelButton");
+		Do("press HeroCell1/HeroCell.levelButton");
 		Assert.Equal(before + 5, h.level);
 		Assert.True(Gm.goldAmt < h.lvlUpCost);
 		// x100, round to x1 and back
-		Do("press HeroTable clickedLvlMultButton", "press HeroTable clickedLvlMultButton", "press HeroTable clickedLvlMultButton");
+		Do("press LvlMultButton", "press LvlMultButton", "press LvlMultButton");
 		Assert.Equal(3, HeroTable.Instance.lvlMultID);
 		Gm.goldAmt = 1e9;
 		Do("run 0.04");
-		Click(Cell(1).levelButton, "press HeroCell1 clickedLevelButton");
+		Do("press HeroCell1/HeroCell.levelButton");
 		Assert.Equal(before + 105, h.level);
 		Assert.Contains("HeroCell.level: 等 级 " + h.level, Do("screen"));
 		Play.NoExceptions();
@@ -142,7 +133,7 @@ public class HeroTests
 			Hire(t);
 		}
 		Gm.goldAmt = 1e15;
-		Do("press HeroTable clickedBuyMaxActiveButton");
+		Do("press BuyMaxActiveButton");
 		foreach (Hero h in Gm.activeHeroes) {
 			Assert.True(h.level > 100);
 			// Each stops where the gold left can't pay its next level, or at a trait it can't pay.
@@ -151,7 +142,7 @@ public class HeroTests
 		Assert.Equal(1, H(6).level);
 		// The others: the next hero is hired onto the bench, then the bench levels up.
 		Gm.goldAmt = 1e15;
-		Do("run 0.04", "press HeroTable clickedBuyMaxOthersButton");
+		Do("run 0.04", "press BuyMaxOthersButton");
 		Assert.True(H(6).level > 100 && H(7).level > 100);
 		Assert.False(H(7).isActiveHero);
 		Assert.Equal(0, H(8).level);
@@ -165,13 +156,13 @@ public class HeroTests
 		StartWithGold(1e40);
 		Hero h = H(1);
 		HeroCell c = Cell(1);
-		Do("press HeroTable clickedLvlMultButton", "press HeroTable clickedLvlMultButton", "run 0.04");
-		Click(c.levelButton, "press HeroCell1 clickedLevelButton");
+		Do("press LvlMultButton", "press LvlMultButton", "run 0.04");
+		Do("press HeroCell1/HeroCell.levelButton");
 		// Past level 25 the trait replaces the level button.
 		Assert.True(c.traitButton.activeSelf && !c.levelButton.activeSelf);
 		int kind = h.nextTraitTitle;
 		int[] counts = { h.numTraitDps, h.numTraitHp, h.numTraitMana, h.numTraitCritChance, h.numTraitCritDmg, h.numTraitAttSpeed };
-		Click(c.traitButton, "press HeroCell1 clickedTraitButton");
+		Do("press HeroCell1/HeroCell.traitButton");
 		Assert.Equal(1, h.numTraits);
 		Assert.Equal(50, h.nextTraitLvl);
 		Assert.Equal(counts[kind] + 1, new[] { h.numTraitDps, h.numTraitHp, h.numTraitMana, h.numTraitCritChance, h.numTraitCritDmg, h.numTraitAttSpeed }[kind]);
@@ -179,9 +170,9 @@ public class HeroTests
 			Gm.goldAmt = 1e40;
 			Do("run 0.04");
 			if (c.traitButton.activeSelf) {
-				Click(c.traitButton, "press HeroCell1 clickedTraitButton");
+				Do("press HeroCell1/HeroCell.traitButton");
 			} else {
-				Click(c.levelButton, "press HeroCell1 clickedLevelButton");
+				Do("press HeroCell1/HeroCell.levelButton");
 			}
 		}
 		Assert.True(h.level >= 500);
@@ -190,7 +181,7 @@ public class HeroTests
 		for (int i = 0; i < h.level - 500; i++) {
 			cost = Math.Round(cost / 1.12);
 		}
-		Click(c.masteryButton, "press HeroCell1 clickedMasteryButton");
+		Do("press HeroCell1/HeroCell.masteryButton");
 		Assert.Equal(gold - cost * 25, Gm.goldAmt);
 		Assert.Equal(1, h.numMastery);
 		Assert.Equal(1000, h.nextMasteryLvl);
@@ -203,23 +194,23 @@ public class HeroTests
 	{
 		StartWithGold(1e6);
 		Hire(2);
-		Do("press HeroCell1 openHeroDetailsPanel false");
+		Do("press HeroCell1");
 		Assert.Same(H(1), Panel.thisHero);
 		string screen = Do("run 0.04", "screen");
 		Assert.Contains("HeroDetailsPanel.heroLevel: 等 级 " + H(1).level + " / 英 雄 #1", screen);
 		Assert.Contains("HeroDetailsPanel.tagTitleText: 出 局 ", screen);
-		Click(Panel.tagButton, "press HeroDetailsPanel clickedSwapButton");
+		Do("press HeroDetailsPanel.tagButton");
 		Assert.False(H(1).isActiveHero);
 		Assert.Equal(new Vector3(0, 30), H(1).transform.position);
 		Assert.Equal(new[] { H(2) }, Gm.activeHeroes);
 		Assert.Equal(1, Gm.numAliveHeroes);
 		Assert.Contains("HeroDetailsPanel.tagTitleText: 加 入 ", Do("run 0.04", "screen"));
-		Click(Panel.tagButton, "press HeroDetailsPanel clickedSwapButton");
+		Do("press HeroDetailsPanel.tagButton");
 		Assert.Equal(new[] { H(2), H(1) }, Gm.activeHeroes);
 		Assert.Equal(new Vector3(-1.5f, 5), H(1).transform.position);
 		Assert.Equal(2, Gm.numAliveHeroes);
 		// The same hero's cell again closes the panel.
-		Do("press HeroCell1 openHeroDetailsPanel false");
+		Do("press HeroCell1");
 		Assert.False(UIManager.Instance.heroDetailsPanel.activeSelf);
 		Assert.True(UIManager.Instance.heroDetailsPanelNone.activeSelf);
 		Play.NoExceptions();
@@ -233,30 +224,31 @@ public class HeroTests
 		h.shieldPower = 30;
 		h.shieldRarity = 2;
 		Gm.scrapsAmt = 1000;
-		Do("press HeroCell1 openHeroDetailsPanel true");
+		Details(1);
+		string[] slots = "weapon knife bracers gauntlets shield cloak boots belt necklace ring".Split(' ');
 		string[] names = { "主 武 器 ", "服 务 器 ", "护 腕 ", "臂 铠 ", "护 盾 ", "斗 篷 ", "靴 子 ", "皮 带 ", "项 链 ", "指 环 " };
 		for (int i = 1; i <= 10; i++) {
-			Do("press HeroDetailsPanel clickedEquipButton " + i);
+			Do("press HeroDetailsPanel." + slots[i - 1]);
 			Assert.True(Panel.selectedPanel.activeSelf && !Panel.overviewPanel.activeSelf);
 			Assert.Equal(names[i - 1], Panel.selectedTitleText.text);
 		}
-		Do("press HeroDetailsPanel clickedEquipButton 10");
+		Do("press HeroDetailsPanel.ring");
 		Assert.True(Panel.overviewPanel.activeSelf && !Panel.selectedPanel.activeSelf);
 		Assert.Contains("血 量 ： +750%", Panel.overviewText2.text);
-		Do("press HeroDetailsPanel clickedEquipButton 5");
+		Do("press HeroDetailsPanel.shield");
 		Assert.Equal("（ 罕 见 ） ", Panel.selectedRarityText.text);
 		Assert.Equal("1", Panel.upgradeButtonCost.text);
-		Click(Panel.upgradeButton, "press HeroDetailsPanel clickedEquipUpgradeButton");
+		Do("press HeroDetailsPanel.upgradeButton");
 		Assert.Equal((1, 31, 999), (h.shieldLevel, h.shieldPower, Gm.scrapsAmt));
 		// From level 99 the next level costs double, then the slot reforges.
 		h.shieldLevel = 99;
-		Do("press HeroDetailsPanel clickedEquipButton 5", "press HeroDetailsPanel clickedEquipButton 5");
+		Do("press HeroDetailsPanel.shield", "press HeroDetailsPanel.shield");
 		Assert.Equal("200", Panel.upgradeButtonCost.text);
-		Click(Panel.upgradeButton, "press HeroDetailsPanel clickedEquipUpgradeButton");
+		Do("press HeroDetailsPanel.upgradeButton");
 		Assert.Equal((100, 32, 799), (h.shieldLevel, h.shieldPower, Gm.scrapsAmt));
 		Assert.False(Panel.upgradeButton.activeSelf);
 		Assert.Equal("500", Panel.reforgeButtonCost.text);
-		Click(Panel.reforgeButton, "press HeroDetailsPanel clickedReforgeButton");
+		Do("press HeroDetailsPanel.reforgeButton");
 		Assert.Equal(299, Gm.scrapsAmt);
 		Assert.Equal(1, h.shieldRefLvl);
 		Assert.True(h.shieldRefAmt > 0);
@@ -269,8 +261,8 @@ public class HeroTests
 	public void KillsExperienceDropsGearAndEvolvesWithNotices()
 	{
 		StartWithGold(1e6);
-		Do("press HeroTable clickedLvlMultButton", "run 0.04");
-		Click(Cell(1).levelButton, "press HeroCell1 clickedLevelButton");
+		Do("press LvlMultButton", "run 0.04");
+		Do("press HeroCell1/HeroCell.levelButton");
 		Hero h = H(1);
 		h.equipCurrExp = h.equipNextExp - 1;
 		h.evolveCurrExp = h.evolveNextExp - 1;
@@ -293,20 +285,21 @@ public class HeroTests
 	{
 		StartWithGold(100);
 		Hero h = H(1);
-		Do("press ActiveHero0", "run 0.04", "press SelectedHeroMenu clickedStanceButton 2");
+		Do("press ActiveHero0", "run 0.04", "press SelectedHeroMenu.stanceButton3");
 		Assert.Equal(2, h.battleStyle);
-		Do("press CombatStylePanel clickedButton 1");
+		Do("press StyleButton2");
 		Assert.Equal(1, h.battleStyle);
 		Assert.True(HeadlessPlayer.Find("CombatStylePanel").GetComponent<CombatStylePanel>().check2.activeSelf);
-		Do("press HeroCell1 openHeroDetailsPanel true", "press HeroDetailsPanel clickedCombatStanceButton 3");
+		Details(1);
+		Do("press StanceButton4");
 		Assert.Equal(3, h.battleStyle);
 		Assert.True(Panel.stance4Check.activeSelf && !Panel.stance2Check.activeSelf);
-		Do("press HeroDetailsPanel clickedSkill2Auto");
+		Do("press Skill2AutoButton");
 		Assert.Equal(2, h.activeSkillAutocastNum);
 		Assert.True(Panel.skill2AutoCheck.activeSelf);
-		Do("press SelectedHeroMenu clickedAutocastButton2");
+		Do("press AutocastButton2");
 		Assert.Equal(0, h.activeSkillAutocastNum);
-		Do("press SelectedHeroMenu clickedAutocastButton1");
+		Do("press AutocastButton1");
 		Assert.True(Selected.autocastCheckImage1.activeSelf);
 		// Autocast casts once skill 1 is ready and paid for; the pacifist stays put.
 		h.activeSkill1CooldownTimer = 0;
@@ -349,7 +342,7 @@ public class HeroTests
 		Hero h = H(1);
 		h.activeSkill1CooldownTimer = 0;
 		h.currMana = 10;
-		Do("mouse 0 0", "press Hero1 OnMouseUpAsButton", "run 0.04");
+		Do("mouse 0 0", "tap Hero1", "run 0.04");
 		Assert.Equal("Cast (1)", Selected.castButton1Text.text);
 		Do("key Alpha1", "run 0.04");
 		Assert.Equal(4, h.currMana);
@@ -389,7 +382,7 @@ public class HeroTests
 		// Lightning: around the archer's tapped foe.
 		foes[1].transform.position = foes[0].transform.position + new Vector3(1, 0);
 		double hp0 = foes[0].currHp, hp1 = foes[1].currHp;
-		Do("press ActiveHero1", "run 0.04", Mouse(foes[0]), "press Foe0 OnMouseUpAsButton");
+		Do("press ActiveHero1", "run 0.04", Mouse(foes[0]), "tap Foe0");
 		Assert.Same(foes[0], H(2).targetEnemy);
 		Do("press SelectedHeroMenu.castButton2");
 		Assert.True(foes[0].currHp < hp0 && foes[1].currHp < hp1);
@@ -421,10 +414,10 @@ public class HeroTests
 	{
 		StartWithGold(1e6);
 		Hire(2);
-		Do("press ExitMenuButton", "mouse 0 0", "press Hero1 OnMouseUpAsButton", "run 0.04");
+		Do("press ExitMenuButton", "mouse 0 0", "tap Hero1", "run 0.04");
 		Assert.Same(H(1), Gm.selectedHero);
 		Assert.Contains("SelectedHeroMenu.nameText: " + H(1).heroName, Do("screen"));
-		Do("mouse -3 4", "press Floor OnMouseUpAsButton");
+		Do("mouse -3 4", "tap Floor");
 		Assert.True(H(1).clickedToMove);
 		Assert.Equal(new Vector3(-3, 4), H(1).targetPosition);
 		for (int i = 0; i < 100 && H(1).clickedToMove; i++) {
@@ -436,7 +429,7 @@ public class HeroTests
 		}
 		Enemy foe = EnemyManager.Instance.enemyList.First(e => e.isInGameArea && e.currHp > 0);
 		foe.name = "Foe";
-		Do(Mouse(foe), "press Foe OnMouseUpAsButton");
+		Do(Mouse(foe), "tap Foe");
 		Assert.Same(foe, H(1).targetEnemy);
 		ActiveHero slot1 = HeadlessPlayer.Find("ActiveHero1").GetComponent<ActiveHero>();
 		Assert.Same(H(2), slot1.thisHero);
@@ -455,7 +448,7 @@ public class HeroTests
 		}
 		Swap(1);
 		Swap(6);
-		Do("press HeroDetailsPanel clickedCombatStanceButton 2", "press HeroDetailsPanel clickedSkill1Auto");
+		Do("press StanceButton3", "press Skill1AutoButton");
 		H(6).ringPower = 40;
 		HeadlessPlayer.Quit();
 		Play.Start(dataDir: Play.DataDir);
@@ -468,7 +461,7 @@ public class HeroTests
 		Gm.goldAmt = 1e9;
 		Do("press HeroMenuButton", "run 0.1");
 		int level = H(1).level;
-		Click(Cell(1).levelButton, "press HeroCell1 clickedLevelButton");
+		Do("press HeroCell1/HeroCell.levelButton");
 		Assert.Equal(level + 1, H(1).level);
 		Play.NoExceptions();
 	}
@@ -481,7 +474,8 @@ public class HeroTests
 		StartWithGold(150);
 		// Hiring costs compound by tier; a cell can't hire what the gold doesn't cover.
 		Assert.Equal(new double[] { 200, 2000, 24000, 360000, 9000000 }, new[] { 2, 3, 4, 5, 6 }.Select(t => H(t).lvlUpCost));
-		Assert.False(Clickable(Cell(2).employButton));
+		Assert.Contains("not clickable", Play.Try("press HeroCell2/HeroCell.employButton"));
+		Assert.Equal((150d, 0), (Gm.goldAmt, H(2).level));
 		Gm.goldAmt = 1e6;
 		Hire(2);
 		// Past wave 500 a level costs 12.25% more than the one before; tech 21 takes 2% a level off.
@@ -490,7 +484,7 @@ public class HeroTests
 		Gm.goldAmt = 2e6;
 		Do("run 0.04");
 		double gold = Gm.goldAmt, cost = H(2).lvlUpCost;
-		Click(Cell(2).levelButton, "press HeroCell2 clickedLevelButton");
+		Do("press HeroCell2/HeroCell.levelButton");
 		Assert.Equal(gold - Math.Round(cost * (1 - 5 * 0.02f)), Gm.goldAmt);
 		Assert.Equal(Math.Round(cost * 1.1225), H(2).lvlUpCost);
 		Play.NoExceptions();
@@ -502,14 +496,14 @@ public class HeroTests
 		StartWithGold(1e12);
 		Hero h = H(1);
 		HeroCell c = Cell(1);
-		Do("press HeroTable clickedLvlMultButton");
+		Do("press LvlMultButton");
 		int[] thresholds = { 25, 50, 100, 175, 275 };
 		foreach (int threshold in thresholds) {
 			Assert.Equal(threshold, h.nextTraitLvl);
 			while (!c.traitButton.activeSelf) {
 				Gm.goldAmt = 1e30;
 				Do("run 0.04");
-				Click(c.levelButton, "press HeroCell1 clickedLevelButton");
+				Do("press HeroCell1/HeroCell.levelButton");
 			}
 			double cost = h.lvlUpCost;
 			for (int i = 0; i < h.level - threshold; i++) {
@@ -519,7 +513,7 @@ public class HeroTests
 			Do("run 0.04");
 			Assert.Equal(UIManager.Instance.convertNumberFormat((cost * 5).ToString("0")), c.traitCostText.text);
 			double gold = Gm.goldAmt;
-			Click(c.traitButton, "press HeroCell1 clickedTraitButton");
+			Do("press HeroCell1/HeroCell.traitButton");
 			Assert.Equal(gold - cost * 5, Gm.goldAmt);
 		}
 		Assert.Equal(400, h.nextTraitLvl);
@@ -531,7 +525,7 @@ public class HeroTests
 	{
 		StartWithGold(1e9);
 		// The only hero can't leave.
-		Do("press HeroCell1 openHeroDetailsPanel true");
+		Details(1);
 		Assert.False(Panel.tagButton.activeSelf);
 		Assert.Equal("只 显 示 活 跃 英 雄 ", Panel.cantTagDescText.text);
 		for (int t = 2; t <= 6; t++) {
@@ -545,7 +539,7 @@ public class HeroTests
 			H(t).takeDamage(1e300);
 		}
 		Assert.Equal(1, Gm.numAliveHeroes);
-		Do("press HeroCell1 openHeroDetailsPanel true");
+		Details(1);
 		Assert.Equal("只 显 示 未 死 亡 英 雄 ", Panel.cantTagDescText.text);
 		Do("press ActiveHero1", "run 0.04");
 		Swap(2);
@@ -581,12 +575,13 @@ public class HeroTests
 		// Gear without power can't be upgraded; reforging costs 100 more each time, up to 2500.
 		h.cloakPower = 0;
 		Gm.scrapsAmt = 5000;
-		Do("press HeroCell1 openHeroDetailsPanel true", "press HeroDetailsPanel clickedEquipButton 6");
-		Assert.False(Clickable(Panel.upgradeButton));
+		Details(1);
+		Do("press HeroDetailsPanel.cloak");
+		Assert.Contains("not clickable", Play.Try("press HeroDetailsPanel.upgradeButton"));
 		Assert.Equal("N/A", Panel.upgradeButtonCost.text);
 		h.ringLevel = 100;
 		h.ringRefLvl = 25;
-		Do("press HeroDetailsPanel clickedEquipButton 10");
+		Do("press HeroDetailsPanel.ring");
 		Assert.Equal("2500", Panel.reforgeButtonCost.text);
 		Play.NoExceptions();
 	}
@@ -603,25 +598,25 @@ public class HeroTests
 		Do("press ActiveHero0", "run 0.04");
 		h.currMana = 5;
 		Do("run 0.04");
-		Assert.Contains("not clickable", Play.Do("press SelectedHeroMenu.castButton1"));
+		Assert.Contains("not clickable", Play.Try("press SelectedHeroMenu.castButton1"));
 		Assert.Equal(5, h.currMana);
 		// Autocast waits for the mana too.
-		Do("press SelectedHeroMenu clickedAutocastButton1", "run 0.5");
+		Do("press AutocastButton1", "run 0.5");
 		Assert.Equal((5, 0f), (h.currMana, h.activeSkill1CooldownTimer));
 		h.currMana = 10;
 		Do("run 0.04");
 		Assert.Equal(4, h.currMana);
 		// Cooling down, the cast button gives way to the timer.
 		h.currMana = 10;
-		Do("press SelectedHeroMenu clickedAutocastButton1", "run 0.04");
+		Do("press AutocastButton1", "run 0.04");
 		Assert.False(Selected.castButton1.activeSelf);
-		Assert.Contains("not showing", Play.Do("press SelectedHeroMenu.castButton1"));
+		Assert.Contains("not showing", Play.Try("press SelectedHeroMenu.castButton1"));
 		// Fallen, with mana and no cooldown, nothing casts.
 		h.activeSkill1CooldownTimer = 0;
 		h.takeDamage(1e300);
 		Do("run 0.04");
 		Assert.Contains("SelectedHeroMenu.hpText: 死 亡 ", Do("screen"));
-		Assert.Contains("not clickable", Play.Do("press SelectedHeroMenu.castButton1"));
+		Assert.Contains("not clickable", Play.Try("press SelectedHeroMenu.castButton1"));
 		Assert.Equal(10, h.currMana);
 		Play.NoExceptions();
 	}

@@ -31,15 +31,15 @@ public class UndergroundTests
 		Assert.Equal(hp * (1 + gm.auraHpLvl * 0.05), hero.getActMaxHp(hero.baseDps), hp * 1e-4 + 1);
 		Assert.Equal(gold * (1 + gm.auraGoldLvl * 0.05), gm.getActGoldDrop(false, true), gold * 1e-4 + 1);
 
-		string table = Play.Do("press TheUndergroundCloseButton", "press UIManager openInvMenu", "screen");
+		string table = Play.Do("press TheUndergroundCloseButton", "press InventoryButton", "screen");
 		Assert.Contains("MinigamesTable.aura1Lvl: x" + gm.auraDmgLvl, table);
 		Assert.Contains("MinigamesTable.aura3Amt: +" + gm.auraGoldLvl * 5 + "%", table);
 
-		// Again before the cooldown: no play button, and a call made anyway is refused.
-		Play.Do("press UIManager exitMainMenu", "press TheUnderground.uiButton");
+		// Again before the cooldown: no play button to click.
+		Play.Do("press ExitMenuButton", "press TheUnderground.uiButton");
 		Assert.False(ug.playButton.activeSelf);
 		Assert.True(ug.replayButton.activeSelf);
-		Play.Do("press TheUnderground clickedPlayButton", "run 4");
+		Assert.Contains("error:", Play.Try("press TheUnderground.playButton", "run 4"));
 		Assert.False(ug.loadingMiniGame || ug.playingMiniGame);
 		Play.NoExceptions();
 	}
@@ -71,7 +71,8 @@ public class UndergroundTests
 		Play.Do("press TheUnderground.uiButton");
 		Assert.True(ug.playButton.activeSelf);
 		LoginManager.Instance.isConnectedPlayfab = false;
-		Play.Do("press TheUnderground.uiButton", "press TheUnderground clickedPlayButton");
+		Play.Do("press TheUnderground.uiButton");
+		Assert.Contains("error:", Play.Try("press TheUnderground.playButton"));
 		Assert.Equal("未 连 接 至 服 务 器 ", ug.cantPlayText.text);
 		Assert.Equal("N/A", ug.uiButtonTimer.text);
 		Assert.False(ug.loadingMiniGame);
@@ -94,7 +95,7 @@ public class AcademiaTests
 		Play.StartPlayed();
 		string screens = Play.Do("press HeroMenuButton", "run 1");
 		for (int i = 0; i < 40 && GameManager.Instance.enemyWaveNum <= 10; i++) {
-			screens += Play.Do("press HeroCell1 clickedLevelButton", "press HeroCell2 clickedLevelButton", "run 10", "screen");
+			screens += Play.Try("press HeroCell1/HeroCell.levelButton", "press HeroCell2/HeroCell.employButton", "press HeroCell2/HeroCell.levelButton", "run 10", "screen");
 		}
 		Assert.Contains("新 的 一 页 ", screens);
 		Assert.Equal(2, Tomes.Sum(t => t.pagesFound));
@@ -148,15 +149,19 @@ public class AcademiaTests
 		foreach (Academia tome in Tomes) {
 			tome.pagesFound = 100;
 		}
-		Tomes[5].pagesFound = 99;
+		Tomes[5].pagesFound = 98;
 
-		AcademiaManager.Instance.getNewAcademiaPages(5);
-		Assert.Equal((100, 102), (Tomes[5].pagesFound, Tomes[5].totalBonus));
+		// The 50th wave's 5 pages: only the 2 that fit are found, and counted.
+		AcademiaManager.Instance.getNewAcademiaPages(50);
+		Assert.Equal((100, 104), (Tomes[5].pagesFound, Tomes[5].totalBonus));
+		Notification pages = NotificationsMenu.Instance.notifList[NotificationsMenu.Instance.notifList.Count - 2].GetComponent<Notification>();
+		Assert.Contains("几 页 2新 内 容 ", pages.descText.text);
+		Assert.Equal("+4%", pages.amtText.text);
 		Assert.Equal("<color=yellow>完 成 </color><color=cyan>智 慧 之 书 .</color>", LastNotif());
 
-		AcademiaManager.Instance.getNewAcademiaPages(10);
+		AcademiaManager.Instance.getNewAcademiaPages(55);
 		Assert.Equal(600, Tomes.Sum(t => t.pagesFound));
-		Assert.Equal(102, Tomes.Sum(t => t.totalBonus));
+		Assert.Equal(104, Tomes.Sum(t => t.totalBonus));
 		Play.NoExceptions();
 	}
 
@@ -168,7 +173,7 @@ public class AcademiaTests
 		AcademiaManager.Instance.getNewAcademiaPages(120);
 		Assert.Equal(125, GameManager.Instance.nextWaveClaimedAcademia);
 
-		Play.Do("press UIManager openPrestigePanel", "press PrestigePanel clickedPartialButton", "run 7");
+		Play.Do("press HeroMenuButton", "run 0.1", "press HeroTable.prestigeButton", "press PartialPrestigeButton", "run 7");
 		Assert.Equal(15, GameManager.Instance.nextWaveClaimedAcademia);
 		Assert.Equal((1, 2), (Tomes.Sum(t => t.pagesFound), Tomes.Sum(t => t.totalBonus)));
 
@@ -186,15 +191,17 @@ public class SkillTests
 	/// Hires the hero of this tier as the whole party. When the wave's boss comes, the hero is held
 	/// back (pacifist stance) so only its second skill hurts the boss: the hero walks up to the boss,
 	/// the player taps it and casts, and while the skill lasts each second must take pct of its health.
+	/// Benched instead, the hero's effect ends on that frame.
 	/// </summary>
-	static void CastAndWatch(int tier, string effectName, double pct, bool aroundHero)
+	static void CastAndWatch(int tier, string effectName, double pct, bool aroundHero, bool bench = false)
 	{
 		Play.StartPlayed();
 		Hero hero = HeroManager.Instance.heroList[tier - 1];
-		GameManager.Instance.goldAmt = 1e15;
+		GameManager.Instance.goldAmt = 1e40;
 		HeroManager.Instance.heroList[tier - 2].level = 1;
-		Assert.Empty(Play.Do("press HeroMenuButton", "run 1", "press HeroCell" + tier + " clickedEmployButton false", "press HeroCell" + tier + " clickedLevelButton",
-			"press HeroCell1 openHeroDetailsPanel true", "press HeroDetailsPanel clickedSwapButton", "press UIManager exitMainMenu", "press ActiveHero0"));
+		string cell = "HeroCell" + tier + "/HeroCell.";
+		Assert.Empty(Play.Do("press HeroMenuButton", "run 1", "press " + cell + "employButton", "run 0.1", "press " + cell + "levelButton",
+			"press HeroCell1", "press HeroDetailsPanel.tagButton", "press ExitMenuButton", "press ActiveHero0"));
 		for (int i = 0; i < 45; i++) {
 			GameManager.Instance.doNextWave();
 		}
@@ -204,15 +211,25 @@ public class SkillTests
 			Play.Do("run 0.5");
 		}
 		Enemy foe = boss();
-		Play.Do("press SelectedHeroMenu clickedStanceButton 3");
+		Play.Do("press SelectedHeroMenu.stanceButton4");
 		for (int i = 0; i < 30 && (foe.transform.position - hero.transform.position).magnitude > foe.range + 0.1f; i++) {
 			Play.Do("run 0.5");
 		}
 		// The player taps the floor at the boss to walk the hero up to it, then taps the boss and casts.
 		string tap = FormattableString.Invariant($"mouse {foe.transform.position.x} {foe.transform.position.y}");
-		Assert.Empty(Play.Do(tap, "press Floor OnMouseUpAsButton", "run 2", tap, "press " + foe.name + " OnMouseUpAsButton", "press SelectedHeroMenu.castButton2", "run 0.1"));
+		Assert.Empty(Play.Do(tap, "tap Floor", "run 2", tap, "tap " + foe.name, "press SelectedHeroMenu.castButton2", "run 0.1"));
 		GameObject effect = HeadlessPlayer.Find(effectName + "(Clone)");
 		Assert.NotNull(effect);
+		if (bench) {
+			// Hero 1 (its details still open) joins so that the caster may leave the party; the
+			// caster's effect ends at once.
+			Play.Do("press HeroMenuButton", "press HeroDetailsPanel.tagButton", "press HeroCell" + tier, "press HeroDetailsPanel.tagButton");
+			Assert.False(hero.isActiveHero);
+			HeadlessPlayer.Frame();
+			Assert.True(effect == null);
+			Play.NoExceptions();
+			return;
+		}
 
 		double burn = Math.Round(foe.maxHp * pct);
 		int ticks = 0, sinceTick = 0;
@@ -235,6 +252,12 @@ public class SkillTests
 	public void ToxicFumesPoisonFoesWhereCastThenVanish()
 	{
 		CastAndWatch(12, "particlesToxicFumes", 0.01, false);
+	}
+
+	[Fact]
+	public void ToxicFumesEndWhenTheMysticIsBenched()
+	{
+		CastAndWatch(12, "particlesToxicFumes", 0.01, false, true);
 	}
 
 	[Fact]

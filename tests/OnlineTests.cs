@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using Kongregate;
 using PlayFab;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
@@ -25,10 +27,10 @@ public class OnlineTests
 		return dir;
 	}
 
-	/// <summary>A new desktop player past the tutorial, the server's clock at now and its title data as given.</summary>
-	static void Played(string now, string titleData = null)
+	/// <summary>A new player past the tutorial (on the desktop, or signed in on the browser), the server's clock at now and its title data as given.</summary>
+	static void Played(string now, string titleData = null, string platform = "LinuxPlayer")
 	{
-		Play.Start(dataDir: DataDir(titleData), serverNow: now);
+		Play.Start(platform, DataDir(titleData), platform == "WebGLPlayer" ? "77|alice|tok" : null, serverNow: now);
 		Play.Login();
 		Play.Tutorial();
 	}
@@ -62,8 +64,11 @@ public class OnlineTests
 	{
 		GameManager.Instance.goldAmt = 1e9;
 		Play.Do("press HeroMenuButton", "run 1");
+		HeroCell cell = HeadlessPlayer.Find("HeroCell1").GetComponent<HeroCell>();
 		for (int i = 0; i < clicks; i++) {
-			Play.Do("press HeroCell1 clickedLevelButton", "run 0.1");
+			// The cell offers its trait or mastery in place of a level when one is due.
+			string button = cell.traitButton.activeSelf ? "traitButton" : cell.masteryButton.activeSelf ? "masteryButton" : "levelButton";
+			Play.Do("press HeroCell1/HeroCell." + button, "run 0.1");
 		}
 		Play.Do("press ExitMenuButton");
 	}
@@ -154,11 +159,11 @@ public class OnlineTests
 		Play.Do("run 31", "press TournamentManager.uiButton", "run 1");
 		int score = Stat("Tourn B9");
 		Assert.Equal((score / 200000).ToString("n0"), Cell("TournamentCell0", 2));
-		Play.Do("press TournamentManager clickedScoreTimeToggle");
+		Play.Do("press ScoreTimeToggle");
 		Assert.Equal(TimeSpan.FromSeconds(86400 - score % 200000).ToString(@"hh\:mm\:ss"), Cell("TournamentCell0", 2));
-		Play.Do("press TournamentManager openPvpHelpMenu");
+		Play.Do("press PvpHelpButton");
 		Assert.True(TournamentManager.Instance.pvpHelpPanel.activeSelf);
-		Play.Do("press TournamentManager closePvpHelpMenu");
+		Play.Do("press ClosePvpHelpButton");
 		Assert.False(TournamentManager.Instance.pvpHelpPanel.activeSelf);
 		Play.NoExceptions();
 	}
@@ -176,14 +181,12 @@ public class OnlineTests
 		Play.Login();
 		Play.Tutorial();
 		Assert.NotEqual(first, LoginManager.Instance.playFabID);
-		Play.Do("press CommanderMenu");
-		UIManager.Instance.updateCommPanel.GetComponent<CommUpdateMenu>().commNameField.text = "Bob";
-		Play.Do("press CommUpdateMenu clickedExitButton");
+		Play.Do("press CommanderMenu", "type CommUpdateMenu.commNameField Bob", "press CommExitButton");
 		LevelFirstHero(30);
-		Play.Do("run 60", "press AchievementsButton", "run 1");
+		Play.Do("run 60", "press AchievementsButton", "press LeaderboardsHeaderButton", "run 1");
 		string[] titles = { "最 高 几 率 ", "总 回 合 ", "总 分 数 ", "总 声 望 ", "击 杀 敌 人 " };
 		for (int b = 1; b <= 5; b++) {
-			Play.Do("press LeaderboardsNew clickedButton " + b);
+			Play.Do("press LeaderboardsNew.button" + b);
 			Assert.Equal(titles[b - 1], HeadlessPlayer.Find("LeaderboardsNew.leaderboardsTitle").GetComponent<Text>().text);
 			int theirs = PlayFabStandIn.Accounts.Single(a => a.PlayFabId == first).Statistics[titles[b - 1]];
 			int myRow = Cell("LeaderboardCell0", 1) == "Bob" ? 0 : 1;
@@ -234,6 +237,28 @@ public class OnlineTests
 		Play.Do("press PirateRaid.replayButton");
 		Assert.Equal(50, g.gemsAmt);
 		Assert.True(PirateRaid.Instance.playButton.activeSelf);
+		Play.NoExceptions();
+	}
+
+	[Theory]
+	[InlineData("LinuxPlayer", "UIManager.mobileTournIAPButton")]
+	[InlineData("WebGLPlayer", "UIManager.kongTournIAPButton")]
+	public void TheTournamentBoostIsRefusedUnpaidAndGrantedPaid(string platform, string buy)
+	{
+		Played(Sunday, "\"TournamentDate\":\"2026/12/13\"", platform);
+		JoinTournament();
+		Play.Do("press TournamentManager.uiButton", "run 1", "press TournamentManager.boostButton", "press " + buy, "run 1");
+		Assert.True(UIManager.Instance.iapFailed.activeSelf);
+		// The browser's buy closes the boost panel itself; the mobile one is closed by its button.
+		Play.Do("press CloseIapButton");
+		Play.Try("press CloseTournBoostButton");
+		Assert.False(UIManager.Instance.iapBlackBg.activeSelf || UIManager.Instance.tournPanel.activeSelf);
+		Assert.False(GameManager.Instance.iapTournBoost);
+		Assert.Equal(0, GameManager.Instance.statMoneySpent);
+		StandardPurchasingModule.PurchasesSucceed = KongregatePage.PurchasesSucceed = true;
+		Play.Do("press TournamentManager.boostButton", "press " + buy, "run 1");
+		Assert.True(GameManager.Instance.iapTournBoost);
+		Assert.False(TournamentManager.Instance.boostButton.activeSelf);
 		Play.NoExceptions();
 	}
 
@@ -291,7 +316,7 @@ public class OnlineTests
 		for (int i = 0; i < 30; i++) {
 			Rival("最 高 几 率 ", 1000 - i);
 		}
-		Play.Do("run 31", "press AchievementsButton", "run 1");
+		Play.Do("run 31", "press AchievementsButton", "press LeaderboardsHeaderButton", "run 1");
 		for (int i = 0; i < 25; i++) {
 			Assert.Equal((i + 1).ToString(), Cell("LeaderboardCell" + i, 0));
 			Assert.Equal((1000 - i).ToString("n0"), Cell("LeaderboardCell" + i, 2));
@@ -351,7 +376,7 @@ public class OnlineTests
 		Assert.Equal(banned, GameManager.Instance.isBanned);
 		Assert.Equal(!banned, LoginManager.Instance.isConnectedPlayfab);
 		Assert.Equal(banned, Stat("击 杀 敌 人 ") == kills);
-		Play.Do("press AchievementsButton", "run 1");
+		Play.Do("press AchievementsButton", "press LeaderboardsHeaderButton", "run 1");
 		Assert.Equal(banned, HeadlessPlayer.Find("LeaderboardsNew.notConnectedPanel").activeSelf);
 		Play.NoExceptions();
 	}

@@ -53,10 +53,14 @@ public class PurchaseTests
 		Assert.True(UIManager.Instance.iapPurchasing.activeSelf);
 		Play.Do("run 1");
 		AssertOnlyFailedPanel();
-		foreach (string product in new[] { "idlehd.2xspeed", "idlehd.3xemeralds", "idlehd.tournboost", "idlehd.commclass1", "idlehd.nosuchthing" }) {
-			Play.Do("press UIManager closeIapPanel", "press IAPManagerMobile clickedBuyProductButton " + product, "run 1");
+		foreach (string button in "Gems600 Gems1750 Gems4000 Gems12500 BuyGemsTable.mobileSpeed2xButton BuyGemsTable.emeralds3xButton".Split(' ')) {
+			Play.Do("press CloseIapButton", "press " + button, "run 1");
 			AssertOnlyFailedPanel();
 		}
+		Play.Do("press CloseIapButton", "press ExitMenuButton", "press CommanderMenu", "press SpecialtyCell21/SpecialtyCell.iapButtonMobile", "run 1");
+		AssertOnlyFailedPanel();
+		Play.Do("press CloseIapButton");
+		Assert.False(UIManager.Instance.iapBlackBg.activeSelf);
 		Assert.Equal(wallet, Wallet());
 		Play.NoExceptions();
 	}
@@ -74,25 +78,34 @@ public class PurchaseTests
 		Assert.True(Browser.Called("purchaseItems(['idlehd.250gems']"));
 		Play.Do("run 1");
 		AssertOnlyFailedPanel();
-		foreach (string buy in "buy2xGameSpeed buy3xEmeralds buyTournBoost buyCommClass1 buyCommClass2 buyCommClass3 buy600Gems buy1750Gems buy4000Gems buy12500Gems".Split(' ')) {
-			Play.Do("press UIManager closeIapPanel", "press IAPManagerKong " + buy, "run 1");
+		foreach (string button in "KongGems600 KongGems1750 KongGems4000 KongGems12500 KongSpeed2xButton KongEmeralds3xButton".Split(' ')) {
+			Play.Do("press CloseIapButton", "press " + button, "run 1");
 			AssertOnlyFailedPanel();
 		}
-		Assert.Equal(wallet, Wallet());
-		Play.Do("press IAPManagerKong getKongKreds");
+		Play.Do("press CloseIapButton", "press KongKredsButton");
 		Assert.Contains("kongregate.mtx.showKredPurchaseDialog(\"offers\")", KongregatePage.Calls);
+		Play.Do("press ExitMenuButton", "press CommanderMenu");
+		for (int cell = 21; cell <= 23; cell++) {
+			Play.Do("press SpecialtyCell" + cell + "/SpecialtyCell.iapButtonKong", "run 1");
+			AssertOnlyFailedPanel();
+			Play.Do("press CloseIapButton");
+		}
+		Assert.False(UIManager.Instance.iapBlackBg.activeSelf);
+		Assert.Equal(wallet, Wallet());
 		Play.NoExceptions();
 	}
 
 	[Fact]
-	public void APlayerNotSignedInToKongregateGetsTheRegistrationBox()
+	public void ADesktopPlayerCannotReachTheBrowsersPurchaseButtons()
 	{
+		// Only a player signed in on the page reaches the browser's game, so its registration box is never asked for.
 		Play.StartPlayed();
-		foreach (string buy in new[] { "buy250Gems", "buy2xGameSpeed", "getKongKreds" }) {
-			KongregatePage.Calls.Clear();
-			Play.Do("press IAPManagerKong " + buy, "run 1");
-			Assert.Equal("kongregate.services.showRegistrationBox();", Assert.Single(KongregatePage.Calls));
+		KongregatePage.Calls.Clear();
+		Play.Do("press ShopButton", "run 1");
+		foreach (string button in new[] { "KongGems250", "KongSpeed2xButton", "KongKredsButton", "SettingsManager.gameSpeedIapButtonKong" }) {
+			Assert.Contains("is not showing", Play.Try("press " + button, "run 1"));
 		}
+		Assert.Empty(KongregatePage.Calls);
 		Assert.False(UIManager.Instance.iapBlackBg.activeSelf);
 		Assert.False(UIManager.Instance.iapPurchasing.activeSelf);
 		Play.NoExceptions();
@@ -111,13 +124,11 @@ public class PurchaseTests
 		Assert.True(UIManager.Instance.iapSuccessful.activeSelf);
 		Assert.False(UIManager.Instance.iapPurchasing.activeSelf);
 		Assert.NotEqual(string.Empty, PlayerPrefs.GetString("UserData1", string.Empty));
-		Play.Do("press IAPManagerMobile clickedBuyProductButton idlehd.2xspeed",
-			"press IAPManagerMobile clickedBuyProductButton idlehd.commclass1",
-			"press IAPManagerMobile clickedBuyProductButton idlehd.tournboost", "run 1");
+		Play.Do("press CloseIapButton", "press BuyGemsTable.mobileSpeed2xButton", "run 1",
+			"press CloseIapButton", "press ExitMenuButton", "press CommanderMenu", "press SpecialtyCell21/SpecialtyCell.iapButtonMobile", "run 1");
 		Assert.True(GameManager.Instance.iap2xGameSpeed);
 		Assert.True(GameManager.Instance.settings2xGameSpeed);
 		Assert.True(GameManager.Instance.iapCommClass1);
-		Assert.True(GameManager.Instance.iapTournBoost);
 		Assert.False(UIManager.Instance.iapFailed.activeSelf);
 		Play.NoExceptions();
 	}
@@ -132,7 +143,11 @@ public class PurchaseTests
 		Assert.Equal(gems + 600, GameManager.Instance.gemsAmt);
 		Assert.True(UIManager.Instance.iapSuccessful.activeSelf);
 		Assert.True(Browser.Called("kongregate.mtx.requestUserItemList"));
-		Play.Do("press IAPManagerKong buyCommClass2", "run 1");
+		// Once 2x speed is owned, its cover lies over the button.
+		Play.Do("press CloseIapButton", "press KongSpeed2xButton", "run 1", "press CloseIapButton");
+		Assert.True(GameManager.Instance.iap2xGameSpeed);
+		Assert.Contains("is covered by", Play.Try("press KongSpeed2xButton"));
+		Play.Do("press ExitMenuButton", "press CommanderMenu", "press SpecialtyCell22/SpecialtyCell.iapButtonKong", "run 1");
 		Assert.True(GameManager.Instance.iapCommClass2);
 		Assert.Equal(gems + 600, GameManager.Instance.gemsAmt);
 		Play.NoExceptions();
@@ -204,9 +219,12 @@ public class BrowserTests
 		Assert.Contains("Kongregate:123", PlayFabStandIn.Session.Logins);
 		Assert.Equal("alice", PlayFabStandIn.Session.DisplayName);
 		Assert.True(GameManager.Instance.doneTutorial);
-		Play.Do("press HeroCell1 clickedLevelButton", "run 30");
+		GameManager.Instance.goldAmt = 1000;
+		// A level bought just before quitting, after the last timed save.
+		Play.Do("press HeroMenuButton", "run 1", "press HeroCell1/HeroCell.levelButton", "run 30", "press HeroCell1/HeroCell.levelButton");
 		int wave = GameManager.Instance.enemyWaveNum;
 		int level = HeroManager.Instance.heroList[0].level;
+		double gold = GameManager.Instance.goldAmt;
 		KongregatePage.Calls.Clear();
 		Play.Do("quit");
 		Assert.NotEmpty(PlayFabStandIn.Session.Data["UserData1"].Value);
@@ -216,9 +234,13 @@ public class BrowserTests
 
 		File.Delete(Path.Combine(Play.DataDir, "playerprefs.json"));
 		Play.Start("WebGLPlayer", Play.DataDir, Browser.User);
+		// The quit's save reached the server: the game resumes with exactly what it had.
+		for (int i = 0; i < 100 && !(GameManager.Instance != null && GameManager.Instance.doneTutorial); i++) {
+			HeadlessPlayer.Frame();
+		}
+		Assert.Equal(gold, GameManager.Instance.goldAmt);
 		Play.Do("run 5");
 		Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
-		Assert.True(GameManager.Instance.doneTutorial);
 		Assert.Equal(wave, GameManager.Instance.enemyWaveNum);
 		Assert.Equal(level, HeroManager.Instance.heroList[0].level);
 		Play.NoExceptions();
@@ -232,11 +254,13 @@ public class BrowserTests
 		Assert.True(HeadlessPlayer.Find("LoginManager.kongGuestPanel").activeSelf);
 		Assert.Null(PlayFabStandIn.Session);
 		Assert.Equal("IntroScene", SceneManager.GetActiveScene().name);
-		KongregatePage.SignIn("7|bob|t");
-		Play.Do("run 5");
+		Play.Do("signin 12345|Bob|tok", "run 5");
 		Assert.False(HeadlessPlayer.Find("LoginManager.kongGuestPanel").activeSelf);
-		Assert.Contains("Kongregate:7", PlayFabStandIn.Session.Logins);
+		Assert.Contains("Kongregate:12345", PlayFabStandIn.Session.Logins);
+		Assert.Equal("Bob", PlayFabStandIn.Session.DisplayName);
 		Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
+		Play.Tutorial();
+		Assert.True(GameManager.Instance.doneTutorial);
 		Play.NoExceptions();
 	}
 
@@ -248,7 +272,8 @@ public class BrowserTests
 		PlayFabStandIn.TitleData["VersionNumberTest"] = "6";
 		Play.Do("run 5");
 		Assert.True(UIManager.Instance.updateGameText.activeSelf);
-		Play.Do("press UIManager redditButtonClicked", "press UIManager discordButtonClicked");
+		Play.Tutorial();
+		Play.Do("press SettingsButton", "press RedditButton", "press DiscordButton");
 		Assert.Contains("window.open(\"http://www.reddit.com/r/ExampleGame\")", KongregatePage.Calls);
 		Assert.Contains("window.open(\"https://discord.gg/EXAMPLE\")", KongregatePage.Calls);
 		Assert.Empty(HeadlessPlayer.OpenedUrls);
@@ -284,8 +309,8 @@ public class AndroidTests
 		Play.Start("Android");
 		Play.Login();
 		Play.Tutorial();
-		Play.Do("press SettingsButton", "run 1");
-		UIManager.Instance.blackbg.SetActive(true);
+		Play.Do("press SettingsButton", "run 1", "press CommanderMenu");
+		Assert.True(UIManager.Instance.blackbg.activeSelf);
 		Play.Do("key Escape", "run 0.04");
 		Assert.False(UIManager.Instance.blackbg.activeSelf);
 		Assert.True(UIManager.Instance.menu.activeSelf);

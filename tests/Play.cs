@@ -34,8 +34,16 @@ public static class Play
 		Program.Launch();
 	}
 
-	/// <summary>Plays the lines as the example's commands and returns what they printed.</summary>
+	/// <summary>Plays the lines as the example's commands, each of which must be taken (no error printed); returns what they printed.</summary>
 	public static string Do(params string[] lines)
+	{
+		string output = Try(lines);
+		Assert.False(output.Contains("error:"), output);
+		return output;
+	}
+
+	/// <summary>Plays the lines as the example's commands and returns what they printed, refusals included.</summary>
+	public static string Try(params string[] lines)
 	{
 		StringWriter output = new StringWriter();
 		foreach (string line in lines) {
@@ -46,14 +54,18 @@ public static class Play
 
 	public static void Login()
 	{
-		Do("press LoginManager clickedAgreeCheckbox", "press LoginManager clickedPoliciesAgree", "run 5");
+		// The browser build asks no consent.
+		if (HeadlessPlayer.Find("LoginManager.dataGDPRPanel").activeInHierarchy) {
+			Do("press AgreeCheckbox", "press AgreeButton");
+		}
+		Do("run 5");
 	}
 
 	/// <summary>A new player's 14 tutorial steps, each through its own trigger.</summary>
 	public static void Tutorial()
 	{
 		Do("press UIManager.tutv2Panel1", "press UIManager.tutv2Panel2", "run 30",
-			"press HeroMenuButton", "run 1", "press HeroCell1 clickedLevelButton", "press UIManager.tutv2Panel5",
+			"press HeroMenuButton", "run 1", "press UIManager.tutv2Bg/HeroCell.levelButton", "press UIManager.tutv2Panel5",
 			"run 60", "press ActiveHero0", "run 1", "press SelectedHeroMenu.castButton1", "run 90",
 			"press UIManager.tutv2Panel8", "press UIManager.tutv2Panel9", "press UIManager.tutv2Panel10");
 	}

@@ -22,23 +22,12 @@ public class ProgressionTests
 		Play.Tutorial();
 	}
 
-	/// <summary>A party that clears a wave in seconds: gold spent on levels through the hero menu, a second hero hired.</summary>
+	/// <summary>A party that clears a wave in seconds: a second hero hired, gold spent on levels through the hero menu.</summary>
 	static void Strong()
 	{
-		G.goldAmt = 1e12;
-		Play.Do("press HeroMenuButton", "press HeroCell1 clickedLevelMaxButton 1e11", "press HeroCell2 clickedEmployButton true",
-			"press HeroCell2 clickedLevelMaxButton 1e11", "press ExitMenuButton", "run 1");
-	}
-
-	/// <summary>A player's click on a button that has no unique name: refused unless it shows and is enabled.</summary>
-	static bool Click(GameObject button)
-	{
-		Button b = button.GetComponent<Button>();
-		if (!button.activeInHierarchy || !b.enabled) {
-			return false;
-		}
-		b.onClick.Invoke();
-		return true;
+		G.goldAmt = 2e11;
+		Play.Do("press HeroMenuButton", "run 0.1", "press HeroCell2/HeroCell.employButton", "run 0.1", "press BuyMaxActiveButton",
+			"press ExitMenuButton", "run 1");
 	}
 
 	/// <summary>The server clock moves on; the game reads it at its next 30 s check.</summary>
@@ -64,7 +53,10 @@ public class ProgressionTests
 		Hero hero = HeroManager.Instance.hero1;
 		double dps = hero.getActDps(hero.baseDps, true);
 		G.spAmt = 3;
-		Play.Do("press TechButton", "run 1", "press SkillTreeManager clickedSkillButton SkillTreeSkill0", "press SkillTreeManager.upgButton", "run 1");
+		Play.Do("press TechButton", "run 1");
+		// Nothing selected yet: the upgrade button is refused.
+		Assert.Contains("covered by", Play.Try("press SkillTreeManager.upgButton"));
+		Play.Do("press SkillTreeSkill0", "press SkillTreeManager.upgButton", "run 1");
 		Assert.Equal(2, G.spAmt);
 		Assert.Equal(1, G.treeAll1Lvl);
 		Assert.Equal(1, SkillTreeManager.Instance.skillTreeList[0].level);
@@ -102,8 +94,7 @@ public class ProgressionTests
 		Play.StartPlayed();
 		Play.Do("press CommanderMenu", "run 1");
 		Assert.True(UIManager.Instance.updateCommPanel.activeInHierarchy);
-		CommUpdateMenu.Instance.commNameField.text = "Captain Zed";
-		Play.Do("press CommUpdateMenu clickedExitButton", "run 1");
+		Play.Do("type CommUpdateMenu.commNameField Captain Zed", "press CommExitButton", "run 1");
 		Assert.False(UIManager.Instance.updateCommPanel.activeInHierarchy);
 		Assert.Equal("Captain Zed", G.commName);
 		Assert.Equal("Captain Zed", PlayFabStandIn.Session.DisplayName);
@@ -121,11 +112,10 @@ public class ProgressionTests
 		Play.Do("press CommanderMenu", "run 1");
 		Assert.False(UIManager.Instance.commNotifIcon.activeSelf);
 		SpecialtyCell cell1 = HeadlessPlayer.Find("SpecialtyCell1").GetComponent<SpecialtyCell>();
-		Assert.True(Click(cell1.buttonGo));
-		Play.Do("run 1");
+		Play.Do("press SpecialtyCell1/SpecialtyCell.buttonGo", "run 1");
 		Assert.Equal(1, G.commIcon);
 		Assert.True(cell1.buttonCheck.activeSelf);
-		Play.Do("press CommUpdateMenu clickedExitButton", "run 1");
+		Play.Do("press CommExitButton", "run 1");
 		Assert.Contains("CommanderMenu.commName: 专 长 1 ", Play.Do("screen"));
 		Assert.Equal("1", PlayFabStandIn.Session.AvatarUrl);
 		Play.NoExceptions();
@@ -137,11 +127,11 @@ public class ProgressionTests
 		Play.StartPlayed();
 		G.enemyWaveNum = 51;
 		G.statHighestWave = 50;
-		string panel = Play.Do("press UIManager openPrestigePanel", "run 1", "screen");
+		string panel = Play.Do("press HeroMenuButton", "run 1", "press HeroTable.prestigeButton", "run 1", "screen");
 		Assert.Contains("PrestigePanel.bpAmtText: +50 blueprints", panel);
 		Assert.Contains("PrestigePanel.spAmtText: +3 skillpoints", panel);
 		Assert.Contains("PrestigePanel.partialResetWaveText: 回 至 回 合 5", panel);
-		Play.Do("press PrestigePanel clickedPartialButton", "run 1");
+		Play.Do("press PartialPrestigeButton", "run 1");
 		Assert.True(G.prestigePause);
 		Assert.Empty(G.activeHeroes);
 		GameManager before = G;
@@ -167,7 +157,7 @@ public class ProgressionTests
 		Assert.True(UIManager.Instance.tutPrestigePanel.activeSelf);
 		Assert.True(UIManager.Instance.tutv2Pause);
 		Assert.True(G.showedPrestigeTut);
-		Play.Do("press UIManager closePrestigeTutPanel", "run 1");
+		Play.Do("press ClosePrestigeTutButton", "run 1");
 		Assert.False(UIManager.Instance.tutPrestigePanel.activeSelf);
 		Assert.False(UIManager.Instance.tutv2Pause);
 		Play.NoExceptions();
@@ -187,9 +177,14 @@ public class ProgressionTests
 		Assert.True(UIManager.Instance.notifIconAchievements.activeSelf);
 		AchievementCell cell = HeadlessPlayer.Find("AchievementCell10").GetComponent<AchievementCell>();
 		Play.Do("press AchievementsButton", "run 1");
+		// Only the achievements panel shows at first.
+		Assert.Equal((true, false, false), (cell.gameObject.activeInHierarchy, HeadlessPlayer.Find("MissionsManager").activeInHierarchy,
+			HeadlessPlayer.Find("LeaderboardsNew").activeInHierarchy));
 		Assert.Equal("+5", cell.claimAmt.text);
 		Assert.True(cell.claimButton.GetComponent<Button>().enabled);
-		Play.Do("press AchievementCell10 clickedClaimButton", "run 1");
+		// An unfinished one (an hour played) is refused.
+		Assert.Contains("not clickable", Play.Try("press AchievementCell0/AchievementCell.claimButton"));
+		Play.Do("press AchievementCell10/AchievementCell.claimButton", "run 1");
 		Assert.Equal((1, 1000d, 5), (levels.level, levels.nextAmt, G.gemsAmt));
 		Assert.Equal("+10", cell.claimAmt.text);
 		Assert.False(cell.claimButton.GetComponent<Button>().enabled);
@@ -219,11 +214,12 @@ public class ProgressionTests
 		Assert.InRange(G.m5CurrVal, 14, 17);
 		Assert.True(G.m1CurrVal >= G.m1NeedVal);
 		Assert.True(UIManager.Instance.notifIconMissions.activeSelf);
-		Play.Do("press AchievementsButton", "run 1");
+		Play.Do("press AchievementsButton", "press MissionsHeaderButton", "run 1");
 		MissionsManager missions = HeadlessPlayer.Find("MissionsManager").GetComponent<MissionsManager>();
 		Assert.True(missions.m1ClaimButton.GetComponent<Button>().enabled);
 		Assert.False(missions.m5ClaimButton.GetComponent<Button>().enabled);
-		Play.Do("press MissionsManager claim1Clicked", "run 1");
+		Assert.Contains("not clickable", Play.Try("press MissionsManager.m5ClaimButton"));
+		Play.Do("press MissionsManager.m1ClaimButton", "run 1");
 		Assert.Equal(20, G.gemsAmt);
 		Assert.True(G.m1Claimed);
 		Assert.Equal(1d, AchievementManager.Instance.listAch[9].currAmt);
@@ -241,7 +237,7 @@ public class ProgressionTests
 		Assert.True(UIManager.Instance.dailyBonusButton.activeSelf);
 		double gold = G.goldAmt, reward = 500 * G.getActGoldDrop(false, true) + 5 * G.getActChestGold(false, true);
 		int exp = G.commCurrExp, heroExp = HeroManager.Instance.hero1.equipCurrExp;
-		Play.Do("press UIManager clickedDailyBonusButton");
+		Play.Do("press UIManager.dailyBonusButton");
 		Assert.False(UIManager.Instance.dailyBonusButton.activeSelf);
 		Assert.True(UIManager.Instance.dailyBonusPanel.activeInHierarchy);
 		Assert.Equal(1, G.consecDaysPlayed);
@@ -269,7 +265,7 @@ public class ProgressionTests
 		string screen = Play.Do("screen");
 		Assert.Contains("UIManager.offlineGoldTime: 10m 0s", screen);
 		Assert.Contains("UIManager.offlineGoldStats: 击 杀 60敌 人  / 赚 取 " + offline + "金 币 ", screen);
-		Play.Do("press UIManager collectOfflineGold");
+		Play.Do("press CollectOfflineGoldButton");
 		Assert.Equal(gold + offline, G.goldAmt);
 		Assert.False(UIManager.Instance.offlineGoldPanel.activeSelf);
 		Play.NoExceptions();
@@ -292,11 +288,11 @@ public class ProgressionTests
 		RunUntil(() => G.enemyWaveNum > wave, 40);
 		Assert.Equal(wave + 1, G.enemyWaveNum);
 		// The other toggles flip the same flag.
-		Play.Do("press SettingsButton", "press SettingsManager clickedFarm", "press ExitMenuButton");
+		Play.Do("press SettingsButton", "press SettingsFarmButton", "press ExitMenuButton");
 		Assert.True(G.isFarmingWave);
-		Play.Do("press EnemyOverviewMenu clickedFarmButton");
+		Play.Do("press WaveFarmButton");
 		Assert.False(G.isFarmingWave);
-		Play.Do("press GameManager clickedFarmButton", "run 20");
+		Play.Do("press UIManager.farmWaveButton", "run 20");
 		Assert.Equal(wave + 1, G.enemyWaveNum);
 		Play.NoExceptions();
 	}
@@ -307,24 +303,24 @@ public class ProgressionTests
 	public void PrestigeRewardsAndShareFollowTheWaveAndTech()
 	{
 		Play.StartPlayed();
-		G.enemyWaveNum = 201;
 		G.tech22Lvl = 5;
 		G.badge4Lvl = 1;
-		string panel = Play.Do("press UIManager openPrestigePanel", "run 1", "screen");
+		// A full reset at wave 51 pays as well and starts again at wave 1 with 25 gold.
+		G.enemyWaveNum = 51;
+		Play.Do("press HeroMenuButton", "run 1", "press HeroTable.prestigeButton", "press FullPrestigeButton", "run 6");
+		Assert.Equal((1, 50d, 3, 25d, 1, 50), (G.enemyWaveNum, G.bpAmt, G.spAmt, G.goldAmt, G.statPrestiges, G.nextPrestigeWave));
+		Assert.Equal((1d, 1d), (G.enemyBaseDps, G.enemyBaseGold));
+
+		G.enemyWaveNum = 201;
+		string panel = Play.Do("press HeroMenuButton", "run 1", "press HeroTable.prestigeButton", "run 1", "screen");
 		// Waves 1-50 count 1 each, then the step rises by 1, 2, 1, 2... each 25 waves.
 		double bp = 50 * 1 + 25 * 2 + 25 * 4 + 25 * 5 + 25 * 7 + 25 * 8 + 25 * 10;
 		Assert.Contains("PrestigePanel.bpAmtText: +" + bp + " blueprints", panel);
 		Assert.Contains("PrestigePanel.spAmtText: +16 skillpoints", panel);
 		Assert.Contains("PrestigePanel.partialResetWaveText: 回 至 回 合 30", panel);
-		Play.Do("press PrestigePanel clickedPartialButton", "run 6");
-		Assert.Equal((30, bp, 16, 79), (G.enemyWaveNum, G.bpAmt, G.spAmt, G.nextPrestigeWave));
+		Play.Do("press PartialPrestigeButton", "run 6");
+		Assert.Equal((30, 50 + bp, 3 + 16, 79, 2), (G.enemyWaveNum, G.bpAmt, G.spAmt, G.nextPrestigeWave, G.statPrestiges));
 		Assert.Equal(30, G.nextWaveClaimedAcademia);
-
-		// A full reset pays as well and starts again at wave 1 with 25 gold.
-		G.enemyWaveNum = 16;
-		Play.Do("press UIManager openPrestigePanel", "press PrestigePanel clickedFullButton", "run 6");
-		Assert.Equal((1, bp + 15, 16 + 1, 25d, 2), (G.enemyWaveNum, G.bpAmt, G.spAmt, G.goldAmt, G.statPrestiges));
-		Assert.Equal((1d, 1d), (G.enemyBaseDps, G.enemyBaseGold));
 		Play.NoExceptions();
 	}
 
@@ -334,14 +330,14 @@ public class ProgressionTests
 		StartOn(Day1);
 		G.consecDaysPlayed = 10;
 		ServerClock(new DateTime(2026, 12, 14, 9, 0, 0, DateTimeKind.Utc));
-		Play.Do("press UIManager clickedDailyBonusButton");
+		Play.Do("press UIManager.dailyBonusButton");
 		Assert.Equal((11, 150), (G.consecDaysPlayed, G.gemsAmt));
 		Assert.Equal("10x Multiplier", UIManager.Instance.dailyBonusMultiplierText.text);
 
 		Play.Do("press UIManager.blackbg");
 		ServerClock(new DateTime(2026, 12, 16, 9, 0, 0, DateTimeKind.Utc));
 		Assert.True(UIManager.Instance.dailyBonusButton.activeSelf);
-		Play.Do("press UIManager clickedDailyBonusButton");
+		Play.Do("press UIManager.dailyBonusButton");
 		Assert.Equal((1, 165), (G.consecDaysPlayed, G.gemsAmt));
 		Play.NoExceptions();
 	}
@@ -394,33 +390,33 @@ public class ProgressionTests
 	{
 		Play.StartPlayed();
 		G.spAmt = 1;
-		Play.Do("press TechButton", "run 1", "press SkillTreeManager clickedSkillButton SkillTreeSkill1");
+		Play.Do("press TechButton", "run 1", "press SkillTreeSkill1");
 		Assert.Equal("锁 定 ", SkillTreeManager.Instance.buttonTitle.text);
-		Assert.Contains("not clickable", Play.Do("press SkillTreeManager.upgButton"));
+		Assert.Contains("not clickable", Play.Try("press SkillTreeManager.upgButton"));
 		// The first node is open, but its second level costs more points than are left.
-		Play.Do("press SkillTreeManager clickedSkillButton SkillTreeSkill0", "press SkillTreeManager.upgButton");
-		Assert.Contains("not clickable", Play.Do("press SkillTreeManager.upgButton"));
+		Play.Do("press SkillTreeSkill0", "press SkillTreeManager.upgButton");
+		Assert.Contains("not clickable", Play.Try("press SkillTreeManager.upgButton"));
 		Assert.Equal((0, 0, 1), (G.spAmt, G.treeAll2Lvl, G.treeAll1Lvl));
 		Play.Do("press ExitMenuButton");
 
 		Play.Do("press CommanderMenu", "run 1");
-		SpecialtyCell cell1 = HeadlessPlayer.Find("SpecialtyCell1").GetComponent<SpecialtyCell>();
-		SpecialtyCell cell21 = HeadlessPlayer.Find("SpecialtyCell21").GetComponent<SpecialtyCell>();
-		Assert.False(Click(cell1.buttonGo));
-		foreach (SpecialtyCell bought in new[] { cell21, UIManager.Instance.iapCommClass2, UIManager.Instance.iapCommClass3 }) {
-			Assert.False(Click(bought.buttonGo));
-			Assert.True(bought.iapButtonMobile.activeSelf);
+		Assert.Contains("error:", Play.Try("press SpecialtyCell1/SpecialtyCell.buttonGo"));
+		for (int i = 21; i <= 23; i++) {
+			SpecialtyCell paid = HeadlessPlayer.Find("SpecialtyCell" + i).GetComponent<SpecialtyCell>();
+			Assert.Contains("error:", Play.Try("press SpecialtyCell" + i + "/SpecialtyCell.buttonGo"));
+			Assert.Equal((false, true), (paid.buttonGo.activeInHierarchy, paid.iapButtonMobile.activeInHierarchy));
 		}
-		Assert.True(Click(cell21.iapButtonMobile));
-		Play.Do("run 1");
+		// Unpaid: the failed panel shows and closes; the class stays locked.
+		Play.Do("press SpecialtyCell21/SpecialtyCell.iapButtonMobile", "run 1");
+		Assert.True(UIManager.Instance.iapFailed.activeInHierarchy);
+		Play.Do("press CloseIapButton");
+		Assert.False(UIManager.Instance.iapFailed.activeInHierarchy);
 		Assert.False(G.iapCommClass1);
-		Assert.False(Click(cell21.buttonGo));
+		Assert.False(UIManager.Instance.iapCommClass1.buttonGo.activeInHierarchy);
 		Assert.Equal(0, G.commIcon);
 
 		StandardPurchasingModule.PurchasesSucceed = true;
-		Assert.True(Click(cell21.iapButtonMobile));
-		Play.Do("run 1");
-		Assert.True(Click(cell21.buttonGo));
+		Play.Do("press SpecialtyCell21/SpecialtyCell.iapButtonMobile", "run 1", "press CloseIapButton", "press SpecialtyCell21/SpecialtyCell.buttonGo");
 		Assert.Equal(21, G.commIcon);
 		Play.NoExceptions();
 	}

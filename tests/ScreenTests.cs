@@ -39,20 +39,19 @@ public class ScreenTests
 	static void LevelUpFirstHero(int times)
 	{
 		GameManager.Instance.goldAmt = 1e7;
-		Play.Do("press HeroMenuButton");
+		Play.Do("press HeroMenuButton", "run 1");
 		for (int i = 0; i < times; i++) {
-			Play.Do("press HeroCell1 clickedLevelButton");
+			Play.Do("press HeroCell1/HeroCell.levelButton");
 		}
 		Play.Do("press ExitMenuButton");
 	}
 
-	const string AllToggles = "clickedSettingGameSpeed clickedSettingParticleEffects clickedHpManaBars clickedSettingCombatTexts " +
-		"clickedSettingScientific clickedSettingBgMusic clickedSettingSoundFx clickedFarm";
+	const string AllToggles = "GameSpeedButton ParticlesButton BarsButton CombatTextsButton ScientificButton MusicButton SoundButton SettingsFarmButton";
 
 	static void PressAllToggles()
 	{
 		Play.Do("press SettingsButton", "run 1");
-		Play.Do(AllToggles.Split(' ').Select(t => "press SettingsManager " + t).ToArray());
+		Play.Do(AllToggles.Split(' ').Select(t => "press " + t).ToArray());
 	}
 
 	static void AssertTogglesFlipped()
@@ -83,6 +82,22 @@ public class ScreenTests
 			particles |= ui.particlesParent.transform.childCount > 0;
 		}
 		Assert.True(texts && particles && ui.heroBarsParent.activeSelf && ui.enemyBarsParent.activeSelf);
+
+		// Unbought, 2x speed's purchase button lies over its toggle; unpaid, it fails, and its panel closes.
+		Play.Do("press SettingsButton", "run 1");
+		Assert.Contains("covered by", Play.Try("press GameSpeedButton"));
+		Play.Do("press SettingsManager.gameSpeedIapButtonMobile", "run 1");
+		Assert.True(ui.iapFailed.activeSelf);
+		Assert.False(g.iap2xGameSpeed);
+		Play.Do("press CloseIapButton");
+		Assert.False(ui.iapBlackBg.activeSelf || ui.iapFailed.activeSelf);
+		Assert.Contains("covered by", Play.Try("press GameSpeedButton"));
+		// Bought, it turns 2x speed on and uncovers the toggle, which turns it off.
+		UnityEngine.Purchasing.StandardPurchasingModule.PurchasesSucceed = true;
+		Play.Do("press SettingsManager.gameSpeedIapButtonMobile", "run 1", "press CloseIapButton");
+		Assert.True(g.iap2xGameSpeed && g.settings2xGameSpeed);
+		Play.Do("press GameSpeedButton");
+		Assert.False(g.settings2xGameSpeed || Settings().gameSpeedCheck.activeSelf);
 		PressAllToggles();
 		AssertTogglesFlipped();
 
@@ -106,14 +121,14 @@ public class ScreenTests
 
 		// Music on plays the song and names it; the next song does the same; sound comes back.
 		MusicManager music = MusicManager.Instance;
-		Play.Do("press SettingsButton", "run 1", "press SettingsManager clickedSettingBgMusic");
+		Play.Do("press SettingsButton", "run 1", "press MusicButton");
 		Assert.True(g.settingsBgMusic && Settings().musicCheck.activeSelf && music.GetComponent<AudioSource>().enabled);
 		Assert.Same(music.listMusic[g.settingsOnSongNum], music.GetComponent<AudioSource>().lastOneShot);
 		Assert.Equal("当 前 进 行 ：  / " + music.listNames[g.settingsOnSongNum], Shown("MusicManager.songNameText"));
-		Play.Do("press SettingsManager clickedSettingBgMusic", "press SettingsManager clickedNextMusicButton");
+		Play.Do("press MusicButton", "press NextMusicButton");
 		Assert.True(g.settingsBgMusic && music.GetComponent<AudioSource>().enabled);
 		Assert.Equal("当 前 进 行 ：  / " + music.listNames[g.settingsOnSongNum], Shown("MusicManager.songNameText"));
-		Play.Do("press SettingsManager clickedSettingSoundFx");
+		Play.Do("press SoundButton");
 		Assert.True(g.settingsSoundFx && Settings().soundCheck.activeSelf && SoundManager.Instance.GetComponent<AudioSource>().enabled);
 		Play.NoExceptions();
 	}
@@ -122,6 +137,7 @@ public class ScreenTests
 	public void SettingsSurviveQuitAndStart()
 	{
 		Play.StartPlayed();
+		GameManager.Instance.iap2xGameSpeed = true;
 		PressAllToggles();
 		Play.Do("quit");
 		Play.Start(dataDir: Play.DataDir);
@@ -142,7 +158,7 @@ public class ScreenTests
 		Assert.Equal("当 前 进 行 ： \n" + music.listNames[0], music.songNameText.text);
 
 		Play.Tutorial();
-		Play.Do("press SettingsButton", "run 1", "press SettingsManager clickedNextMusicButton");
+		Play.Do("press SettingsButton", "run 1", "press NextMusicButton");
 		AudioClip clip = music.listMusic[GameManager.Instance.settingsOnSongNum];
 		Assert.Same(clip, source.lastOneShot);
 		music.songNameText.text = string.Empty;
@@ -168,8 +184,7 @@ public class ScreenTests
 		Assert.Equal(platform == "WebGLPlayer", Settings().gameSpeedIapButtonKong.activeSelf);
 		Assert.Equal(platform != "WebGLPlayer", Settings().gameSpeedIapButtonMobile.activeSelf);
 
-		Play.Do("press UIManager redditButtonClicked", "press UIManager facebookButtonClicked",
-			"press UIManager twitterButtonClicked", "press UIManager discordButtonClicked");
+		Play.Do("press RedditButton", "press FacebookButton", "press TwitterButton", "press DiscordButton");
 		string[] urls = { "http://www.reddit.com/r/ExampleGame", "https://www.facebook.com/ExampleGame", "https://twitter.com/ExampleStudio", "https://discord.gg/EXAMPLE" };
 		List<string> opened = platform == "WebGLPlayer"
 			? Kongregate.KongregatePage.Calls.Where(c => c.StartsWith("window.open")).ToList() : HeadlessPlayer.OpenedUrls;
@@ -188,16 +203,16 @@ public class ScreenTests
 		Play.Tutorial();
 		GameManager.Instance.statPrestiges = 2;
 		GameManager.Instance.enemyWaveNum = 60;
-		Play.Do("press UIManager openPrestigePanel", "press PrestigePanel clickedPartialButton", "run 8");
+		Play.Do("press HeroMenuButton", "run 1", "press HeroTable.prestigeButton", "press PartialPrestigeButton", "run 8");
 		Assert.True(UIManager.Instance.rateMePanel.activeSelf);
-		Play.Do("press UIManager rateButtonClicked");
+		Play.Do("press RateButton");
 		Assert.False(UIManager.Instance.rateMePanel.activeSelf);
 		Assert.True(GameManager.Instance.hasRatedYet);
 		Assert.Equal("market://details?id=YOUR_ANDROID_PACKAGE_NAME", HeadlessPlayer.OpenedUrls.Last());
 
 		UIManager.Instance.rateMePanel.SetActive(true);
 		UIManager.Instance.newUpdatePanel.SetActive(true);
-		Play.Do("press UIManager closeRateScreen", "press UIManager closeNewUpdatePanel");
+		Play.Do("press CloseRateButton", "press CloseUpdateButton");
 		Assert.False(UIManager.Instance.rateMePanel.activeSelf || UIManager.Instance.newUpdatePanel.activeSelf);
 		Play.NoExceptions();
 	}
@@ -272,14 +287,14 @@ public class ScreenTests
 		hour.currAmt = hour.nextAmt - 1;
 		Play.Do("run 2");
 		Assert.True(ui.notifIconAchievements.activeSelf && ui.notifIconMain.activeSelf);
-		Play.Do("press AchievementsButton", "run 1", "press AchievementCell0 clickedClaimButton", "run 0.1");
+		Play.Do("press AchievementsButton", "run 1", "press AchievementCell0/AchievementCell.claimButton", "run 0.1");
 		Assert.False(ui.notifIconAchievements.activeSelf || ui.notifIconMain.activeSelf);
 
 		g.m1CurrVal = g.m1NeedVal;
 		g.checkMissionStatus();
 		Play.Do("run 0.1");
 		Assert.True(ui.notifIconMissions.activeSelf && ui.notifIconMain.activeSelf);
-		Play.Do("press MissionsManager claim1Clicked", "run 0.1");
+		Play.Do("press MissionsHeaderButton", "press MissionsManager.m1ClaimButton", "run 0.1");
 		Assert.False(ui.notifIconMissions.activeSelf || ui.notifIconMain.activeSelf);
 
 		g.q1Num = 1;
@@ -307,15 +322,16 @@ public class ScreenTests
 		Assert.StartsWith("时 间 ： ", Shown("UIManager.prestigeTimeText"));
 		Play.Do("press ExitMenuButton");
 
-		Play.Do("press UIManager openPrestigePanel");
+		GameManager.Instance.enemyWaveNum = 60;
+		Play.Do("press HeroMenuButton", "run 1", "press HeroTable.prestigeButton");
 		Assert.True(ui.blackbg.activeSelf && ui.prestigePanel.activeSelf);
-		Play.Do("press UIManager.blackbg");
+		Play.Do("press UIManager.blackbg", "press ExitMenuButton");
 		Assert.False(ui.blackbg.activeSelf || ui.prestigePanel.activeSelf);
 
 		// An unpaid purchase shows the failed panel, which closes.
 		Play.Do("press ShopButton", "run 1", "press Gems250", "run 1");
 		Assert.True(ui.iapBlackBg.activeSelf && ui.iapFailed.activeSelf);
-		Play.Do("press UIManager closeIapPanel");
+		Play.Do("press CloseIapButton");
 		Assert.False(ui.iapBlackBg.activeSelf || ui.iapFailed.activeSelf || ui.iapPurchasing.activeSelf);
 		Play.NoExceptions();
 	}
@@ -376,7 +392,7 @@ public class ScreenTests
 		int warriorDps = int.Parse(Shown("HeroCell.dpsText").Split(' ')[0]);
 		int warriorHp = int.Parse(Shown("HeroCell.hpText").Split(' ')[0]);
 		Assert.Equal(dps, ui.convertNumberFormat(warriorDps.ToString()));
-		Play.Do("press HeroCell2 clickedEmployButton true", "run 1");
+		Play.Do("press HeroCell2/HeroCell.employButton", "run 1");
 		string[] cells = Play.Do("screen").Split('\n');
 		int archerDps = int.Parse(cells.Where(l => l.StartsWith("HeroCell.dpsText")).ElementAt(1).Split(' ')[1]);
 		int archerHp = int.Parse(cells.Where(l => l.StartsWith("HeroCell.hpText")).ElementAt(1).Split(' ')[1]);

@@ -10,6 +10,9 @@ public class StartTests
 	{
 		Play.Start();
 		Assert.True(HeadlessPlayer.Find("LoginManager.dataGDPRPanel").activeSelf);
+		// Unticked, agreeButtonNo lies over the agree button.
+		Assert.Contains("error: AgreeButton is covered", Play.Try("press AgreeButton", "run 1"));
+		Assert.Null(PlayFab.PlayFabStandIn.Session);
 		Play.Login();
 		Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
 		Assert.NotNull(PlayFab.PlayFabStandIn.Session);
@@ -36,7 +39,8 @@ public class PlayTests
 		int kills = GameManager.Instance.statEnemiesKilled;
 		Play.Do("press HeroMenuButton");
 		for (int i = 0; i < 20; i++) {
-			Play.Do("press HeroCell1 clickedLevelButton", "run 30");
+			Play.Try("press HeroCell1/HeroCell.levelButton");
+			Play.Do("run 30");
 		}
 		Assert.True(GameManager.Instance.statEnemiesKilled > kills);
 		Assert.True(GameManager.Instance.enemyWaveNum > wave + 5);
@@ -65,7 +69,8 @@ public class PlayTests
 	public void QuitSavesAndASecondStartResumes()
 	{
 		Play.StartPlayed();
-		Play.Do("press HeroMenuButton", "press HeroCell1 clickedLevelButton", "run 60");
+		GameManager.Instance.goldAmt = 1000;
+		Play.Do("press HeroMenuButton", "run 0.1", "press HeroCell1/HeroCell.levelButton", "run 60");
 		int wave = GameManager.Instance.enemyWaveNum;
 		int level = HeroManager.Instance.heroList[0].level;
 		Play.Do("quit");

@@ -1,4 +1,4 @@
-// Stands in for the PlayFab client SDK (PlayFabSettings, PlayFabError, PlayFabClientAPI): each call is answered next frame by PlayFabStandIn.
+// Stands in for the PlayFab client SDK (PlayFabSettings, PlayFabError, PlayFabClientAPI): each call is taken at once by PlayFabStandIn and answered next frame.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -126,23 +126,24 @@ namespace PlayFab
 			}, resultCallback, errorCallback);
 		}
 
-		// Like the SDK, the answer arrives later (next frame): exactly one of the callbacks runs.
+		// The server takes the request when it is made; like the SDK, the answer arrives later (next frame): exactly one of the callbacks runs.
 		static void Send<T>(bool needsLogin, Func<T> work, Action<T> resultCallback, Action<PlayFabError> errorCallback)
 		{
+			T result = default(T);
+			PlayFabError error = null;
+			try
+			{
+				if (needsLogin && PlayFabStandIn.Session == null) throw PlayFabStandIn.Fail(PlayFabErrorCode.NotAuthenticated, "Must be logged in to call this method");
+				result = work();
+			}
+			catch (PlayFabStandIn.Failure f)
+			{
+				error = f.Error;
+			}
 			HeadlessPlayer.Post(() =>
 			{
-				T result;
-				try
-				{
-					if (needsLogin && PlayFabStandIn.Session == null) throw PlayFabStandIn.Fail(PlayFabErrorCode.NotAuthenticated, "Must be logged in to call this method");
-					result = work();
-				}
-				catch (PlayFabStandIn.Failure f)
-				{
-					errorCallback(f.Error);
-					return;
-				}
-				resultCallback(result);
+				if (error != null) errorCallback(error);
+				else resultCallback(result);
 			});
 		}
 	}

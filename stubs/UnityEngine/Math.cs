@@ -138,6 +138,7 @@ namespace UnityEngine
 		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
+		public static int Min(int a, int b) { return a < b ? a : b; }
 	}
 
 	// Range(int, int) excludes max, Range(float, float) includes it.
