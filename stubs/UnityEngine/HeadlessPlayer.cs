@@ -33,11 +33,10 @@ namespace UnityEngine
 
 		public static void Post(Action a) { posts.Add(a); }
 		public static void PressKey(KeyCode key) { keysNext.Add(key); }
-		// The mouse pressed and released over the object (at MousePosition): its OnMouse messages, as Unity sends them.
+		// The mouse pressed and released over the object (at MousePosition): its OnMouseUpAsButton, the one OnMouse message the game uses.
 		public static void Tap(GameObject g)
 		{
-			foreach (MonoBehaviour b in g.GetComponents<MonoBehaviour>())
-				foreach (string message in new[] { "OnMouseDown", "OnMouseUp", "OnMouseUpAsButton" }) Call(b, message);
+			foreach (MonoBehaviour b in g.GetComponents<MonoBehaviour>()) Call(b, "OnMouseUpAsButton");
 		}
 		public static GameObject Find(string name) { return AllObjects().FirstOrDefault(g => g.name == name); }
 		public static IEnumerable<GameObject> AllObjects() { return activeScene.roots.Concat(ddolScene.roots).ToList().SelectMany(Tree); }
