@@ -330,6 +330,11 @@ public class Enemy : MonoBehaviour {
     }
 
     public void takeDamage(double _dmgDealt, Hero _fromHero, bool _isCritHit) {
+        // A foe already dead (its body waits out the death animation) takes no more hits, so its
+        // death is counted once.
+        if (currHp <= 0) {
+            return;
+        }
         if (_isCritHit == false) {
             SoundManager.Instance.playHit();
         }
@@ -1142,6 +1147,9 @@ public class Enemy : MonoBehaviour {
                                 attackAnimTimer = (actAttSpeed / animator.GetCurrentAnimatorStateInfo(0).length) * newAnimTimer;
                                 float animSpeed = animator.GetCurrentAnimatorStateInfo(0).length / actAttSpeed;
                                 animator.SetFloat("AnimSpeed", animSpeed);
+                            }
+                            else {
+                                animator.SetFloat("AnimSpeed", 1f);
                             }
 
                             isInAttackAnim = true;

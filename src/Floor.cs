@@ -21,7 +21,7 @@ public class Floor : MonoBehaviour {
         origPos.z = camPos.z;
         Ray ray = new Ray(origPos, new Vector3(0, 0, 1));
         RaycastHit2D hit = Physics2D.GetRayIntersection(ray);
-        if (hit != null && !IsPointerOverUIObject()) { 
+        if (hit == true && !IsPointerOverUIObject()) { 
             Debug.Log("touched floor at (" + origPos.x + ", " + origPos.y + ")");
             if (GameManager.Instance.selectedHero != null && GameManager.Instance.selectedHero.currHp > 0) {
                 GameManager.Instance.selectedHero.stopHeroAttStuff();

@@ -11,7 +11,7 @@ public class FontChanger : MonoBehaviour {
         Text[] texts = Resources.FindObjectsOfTypeAll (typeof(Text)) as Text[] ;
         foreach (Text text in texts) {
             // Only bold Arial texts are swapped, and their fontStyle is kept.
-            if (text.font.name == "Arial" && text.fontStyle == FontStyle.Bold) {
+            if (text.font != null && text.font.name == "Arial" && text.fontStyle == FontStyle.Bold) {
                 text.font = fontArialBold;
             }
         }

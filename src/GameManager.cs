@@ -1147,7 +1147,7 @@ public class GameManager : MonoBehaviour {
 
     		if(i > 3000){
     			dpsMultInc = 1.155f;
-				goldMultInc = 1.1f;
+				goldMultInc = 1.095f;
 				if(i % 25 == 0){
 					dpsMultInc = 1.70f;
 				}

@@ -1858,6 +1858,10 @@ public class Hero : MonoBehaviour
 
                                     animator.SetFloat("AnimSpeed", animSpeed);
                                 }
+                                else
+                                {
+                                    animator.SetFloat("AnimSpeed", 1f);
+                                }
 
                                 isInAttackAnim = true;
                             }

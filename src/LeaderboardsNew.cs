@@ -63,8 +63,8 @@ public class LeaderboardsNew : MonoBehaviour
     private List<int> listEnemiesKilledVal = new List<int>();
 
     /// <summary>
-    /// The loadedN flags are set only after the second request for ranking N succeeds. Update waits
-    /// until all five are set before it redraws.
+    /// The loadedN flags are set once ranking N's fetch has answered, with its rows or with an
+    /// error. Update waits until all five are set before it redraws.
     /// </summary>
     private bool loaded1;
     private bool loaded2;
@@ -161,8 +161,9 @@ public class LeaderboardsNew : MonoBehaviour
     }
 
     /// <summary>
-    /// Fetches fresh data only when at least 120 seconds have passed on the shared timer. Otherwise
-    /// it redraws the current tab from the cached lists and hides the loading panel.
+    /// Fetches fresh data only when at least 120 seconds have passed on the shared timer. Otherwise,
+    /// once all five fetches have answered, it redraws the current tab from the cached lists and
+    /// hides the loading panel; cells past the tab's rows are hidden.
     /// </summary>
     private void refreshTable()
     {
@@ -171,8 +172,12 @@ public class LeaderboardsNew : MonoBehaviour
         if(UIManager.Instance.updateLeaderboardTimer >= 2 * 60)
         {
             updateLeaderboards();
-        } else
+        } else if (loaded1 && loaded2 && loaded3 && loaded4 && loaded5)
         {
+            foreach (GameObject cell in listCells)
+            {
+                cell.SetActive(false);
+            }
             if (onButton == 1)
             {
                 leaderboardsTitle.text = "最 高 几 率 ";
@@ -344,12 +349,11 @@ public class LeaderboardsNew : MonoBehaviour
                            listHighestWaveId.Add(player.PlayFabId);
                            listHighestWaveVal.Add(player.StatValue);
                        }
-                       // loaded1 is set only in the success callback, after the rows have been
-                       // appended.
                        loaded1 = true;
                    },
                     error2 =>
                     {
+                        loaded1 = true;
                     });
             } else //in top
             {
@@ -383,12 +387,13 @@ public class LeaderboardsNew : MonoBehaviour
                     },
                     error2 =>
                     {
-
+                        loaded1 = true;
                     });
             }
         },
             error =>
             {
+                loaded1 = true;
             });
 
 
@@ -455,6 +460,7 @@ public class LeaderboardsNew : MonoBehaviour
                    },
                     error2 =>
                     {
+                        loaded2 = true;
                     });
             }
             else //in top
@@ -486,12 +492,13 @@ public class LeaderboardsNew : MonoBehaviour
                     },
                     error2 =>
                     {
-
+                        loaded2 = true;
                     });
             }
         },
             error =>
             {
+                loaded2 = true;
             });
 
 
@@ -557,6 +564,7 @@ public class LeaderboardsNew : MonoBehaviour
                    },
                     error2 =>
                     {
+                        loaded3 = true;
                     });
             }
             else //in top
@@ -588,12 +596,13 @@ public class LeaderboardsNew : MonoBehaviour
                     },
                     error2 =>
                     {
-
+                        loaded3 = true;
                     });
             }
         },
             error =>
             {
+                loaded3 = true;
             });
 
 
@@ -659,6 +668,7 @@ public class LeaderboardsNew : MonoBehaviour
                    },
                     error2 =>
                     {
+                        loaded4 = true;
                     });
             }
             else //in top
@@ -690,12 +700,13 @@ public class LeaderboardsNew : MonoBehaviour
                     },
                     error2 =>
                     {
-
+                        loaded4 = true;
                     });
             }
         },
             error =>
             {
+                loaded4 = true;
             });
 
         // The same two-step fetch, writing to the enemies killed lists and loaded5.
@@ -760,6 +771,7 @@ public class LeaderboardsNew : MonoBehaviour
                    },
                     error2 =>
                     {
+                        loaded5 = true;
                     });
             }
             else //in top
@@ -791,12 +803,13 @@ public class LeaderboardsNew : MonoBehaviour
                     },
                     error2 =>
                     {
-
+                        loaded5 = true;
                     });
             }
         },
             error =>
             {
+                loaded5 = true;
             });
 
     }
@@ -810,6 +823,7 @@ public class LeaderboardsNew : MonoBehaviour
         Text placeTxt = _cell.transform.GetChild(0).gameObject.transform.GetChild(0).gameObject.GetComponent<Text>();
         Text nameTxt = _cell.transform.GetChild(1).gameObject.GetComponent<Text>();
         Text scoreTxt = _cell.transform.GetChild(2).gameObject.GetComponent<Text>();
+        _cell.SetActive(true);
 
         // "n0" adds group separators with no decimals, so 12345 shows as 12,345 in an English
         // culture.
@@ -831,7 +845,7 @@ public class LeaderboardsNew : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        // Each of the five rankings must have succeeded before the table is redrawn.
+        // Each of the five rankings must have answered before the table is redrawn.
         if(loaded1 && loaded2 && loaded3 && loaded4 && loaded5 && loadingPanel.activeSelf)
         {
             refreshTable();

@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using PlayFab; 
 using PlayFab.ClientModels;
+using System.Globalization;
 
 public class TournamentManager : MonoBehaviour
 {
@@ -12,6 +13,8 @@ public class TournamentManager : MonoBehaviour
     const int day2 = 3;
 
     bool scoresLoaded;
+    // Counts the leaderboard loads; answers to an older load than the last are dropped.
+    int loadNum;
 
     public GameObject uiButton;
     public Text uiButtonText;
@@ -108,7 +111,9 @@ public class TournamentManager : MonoBehaviour
 
             System.DateTime serverDT = System.DateTime.ParseExact(GameManager.Instance.currServerTime.ToString("yyyy/MM/dd"), "yyyy/MM/dd", null); 
             System.DateTime lastTournDT = System.DateTime.ParseExact(GameManager.Instance.tournamentLastDate, "yyyy/MM/dd", null); 
-            System.DateTime tournDT = System.DateTime.ParseExact(GameManager.Instance.tournamentOnDate, "yyyy/MM/dd", null); 
+            // The server's date is written yyyy/MM/dd in the Gregorian calendar on every device; the
+            // game's own dates are written and read in the device's culture.
+            System.DateTime tournDT = System.DateTime.ParseExact(GameManager.Instance.tournamentOnDate, "yyyy/MM/dd", CultureInfo.InvariantCulture); 
 
             if (GameManager.Instance.currServerTime.DayOfWeek == System.DayOfWeek.Sunday 
                 || GameManager.Instance.currServerTime.DayOfWeek == System.DayOfWeek.Wednesday)
@@ -187,7 +192,7 @@ public class TournamentManager : MonoBehaviour
 
         System.DateTime serverDT = System.DateTime.ParseExact(GameManager.Instance.currServerTime.ToString("yyyy/MM/dd"), "yyyy/MM/dd", null);
         System.DateTime lastTournDT = System.DateTime.ParseExact(GameManager.Instance.tournamentLastDate, "yyyy/MM/dd", null); 
-        System.DateTime tournDT = System.DateTime.ParseExact(GameManager.Instance.tournamentOnDate, "yyyy/MM/dd", null); 
+        System.DateTime tournDT = System.DateTime.ParseExact(GameManager.Instance.tournamentOnDate, "yyyy/MM/dd", CultureInfo.InvariantCulture); 
 
         // if days
         if (GameManager.Instance.currServerTime.DayOfWeek == System.DayOfWeek.Sunday
@@ -326,11 +331,12 @@ public class TournamentManager : MonoBehaviour
         listName.Clear();
         listId.Clear();
         listVal.Clear();
+        int thisLoadNum = ++loadNum;
 
         bool youreTop14 = false;
 
         System.DateTime lastDT = System.DateTime.ParseExact(GameManager.Instance.tournamentLastDate, "yyyy/MM/dd", null);
-        System.DateTime onDT = System.DateTime.ParseExact(GameManager.Instance.tournamentOnDate, "yyyy/MM/dd", null);
+        System.DateTime onDT = System.DateTime.ParseExact(GameManager.Instance.tournamentOnDate, "yyyy/MM/dd", CultureInfo.InvariantCulture);
 
         int myBracket = 0;
         if (GameManager.Instance.tournamentActive || (!GameManager.Instance.tournamentClaimedReward && lastDT == onDT))
@@ -412,6 +418,8 @@ public class TournamentManager : MonoBehaviour
 
         PlayFabClientAPI.GetLeaderboard(getLBReq, result =>
         {
+            if (thisLoadNum != loadNum)
+                return;
             foreach (var entry in result.Leaderboard)
             {
                 if (entry.Position < 10)
@@ -460,6 +468,8 @@ public class TournamentManager : MonoBehaviour
 
                 PlayFabClientAPI.GetLeaderboardAroundPlayer(getAroundReq, result2 =>
                 {
+                    if (thisLoadNum != loadNum)
+                        return;
 
                     foreach (var entry2 in result2.Leaderboard)
                     {
@@ -489,6 +499,8 @@ public class TournamentManager : MonoBehaviour
                 error2 =>
                 {
                     Debug.Log("tourn - error loading near you leaderboard");
+                    if (thisLoadNum == loadNum)
+                        pvpLoadingPanel.SetActive(false);
                 });
 
 
@@ -503,6 +515,8 @@ public class TournamentManager : MonoBehaviour
 
                 PlayFabClientAPI.GetLeaderboard(getLBReq2, result2 =>
                 {
+                    if (thisLoadNum != loadNum)
+                        return;
 
                     foreach (var entry2 in result2.Leaderboard)
                     {
@@ -532,6 +546,8 @@ public class TournamentManager : MonoBehaviour
                error2 =>
                {
                    Debug.Log("tourn - error loading 10-19 leaderboard");
+                   if (thisLoadNum == loadNum)
+                       pvpLoadingPanel.SetActive(false);
                });
              
 
@@ -542,6 +558,8 @@ public class TournamentManager : MonoBehaviour
        error =>
        {
            Debug.Log("tourn - error loading top 10 leaderboard");
+           if (thisLoadNum == loadNum)
+               pvpLoadingPanel.SetActive(false);
        });
 
 

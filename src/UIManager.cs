@@ -796,13 +796,13 @@ public class UIManager : MonoBehaviour {
 	/// </summary>
 	public void clickedWatchVideoAdButton (bool adIsForOfflineGold) {
 		videoAdIsForOfflineGold = adIsForOfflineGold;
-		isWatchingAd = true;
 		if (!videoAdIsForOfflineGold) {
 			closeBlackBg ();
 		} else {
 			closeOfflineBlackBg ();
 		}
 		if (Advertisement.IsReady ("rewardedVideo")) {
+			isWatchingAd = true;
 			var options = new ShowOptions { resultCallback = HandleShowResult };
 			Advertisement.Show ("rewardedVideo", options);
 		}

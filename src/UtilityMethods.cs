@@ -9,9 +9,9 @@ public static class UtilityMethods {
     /// </summary>
     public static Quaternion SmoothlyLook(Transform fromTransform, Vector3 toVector3) {
         if (fromTransform.position == toVector3) {
-            return fromTransform.localRotation;
+            return fromTransform.rotation;
         }
-        Quaternion quaternion1 = fromTransform.localRotation;
+        Quaternion quaternion1 = fromTransform.rotation;
         Quaternion quaternion2 = Quaternion.LookRotation(toVector3 - fromTransform.position);
  
         // At 60 fps the factor is 1/60*10 ≈ 0.17, so each frame covers about a sixth of the

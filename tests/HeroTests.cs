@@ -620,4 +620,21 @@ public class HeroTests
 		Assert.Equal(10, h.currMana);
 		Play.NoExceptions();
 	}
+
+	[Fact]
+	public void AFoeDiesOnceThoughHitAgainBeforeItsBodyGoes()
+	{
+		StartWithGold(100);
+		for (int i = 0; i < 60 && !EnemyManager.Instance.enemyList.Any(e => e.isInGameArea && e.currHp > 0 && !e.isBoss); i++) {
+			Do("run 1");
+		}
+		Enemy foe = EnemyManager.Instance.enemyList.First(e => e.isInGameArea && e.currHp > 0 && !e.isBoss);
+		int kills = Gm.statEnemiesKilled;
+		foe.takeDamage(foe.currHp, H(1), false);
+		int exp = H(1).evolveCurrExp;
+		// A second arrow or tick lands on the body before it is destroyed.
+		foe.takeDamage(1, H(1), false);
+		Assert.Equal((kills + 1, exp), (Gm.statEnemiesKilled, H(1).evolveCurrExp));
+		Play.NoExceptions();
+	}
 }

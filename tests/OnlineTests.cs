@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Kongregate;
@@ -105,9 +106,13 @@ public class OnlineTests
 		Play.NoExceptions();
 	}
 
-	[Fact]
-	public void ATournamentIsJoinedPlayedAndItsScoreUploaded()
+	[Theory]
+	[InlineData("")]
+	// A device of another calendar reads the server's date alike.
+	[InlineData("th-TH")]
+	public void ATournamentIsJoinedPlayedAndItsScoreUploaded(string culture)
 	{
+		CultureInfo.CurrentCulture = new CultureInfo(culture);
 		Played(Sunday, "\"TournamentDate\":\"2026/12/13\",\"TournamentType\":\"2\"");
 		Assert.Equal("开 始 ！ ", TournamentManager.Instance.uiButtonText.text);
 		GameManager.Instance.enemyWaveNum = 60;
@@ -325,6 +330,20 @@ public class OnlineTests
 		Assert.Equal("23", Cell("LeaderboardCell25", 0));
 		Assert.Equal("31", Cell("LeaderboardCell33", 0));
 		Assert.Equal("Nobody", Cell("LeaderboardCell33", 1));
+		// A tab of fewer rows hides the cells past them.
+		Play.Do("press LeaderboardsNew.button2");
+		Assert.False(HeadlessPlayer.Find("LeaderboardCell1").activeSelf);
+		Play.NoExceptions();
+	}
+
+	[Fact]
+	public void RankingsTheServerRefusesStillCloseTheLoadingPanel()
+	{
+		Played(null);
+		// The server forgets the session, as when its ticket expires: each request is refused.
+		PlayFabStandIn.Reset();
+		Play.Do("press AchievementsButton", "press LeaderboardsHeaderButton", "run 1");
+		Assert.False(HeadlessPlayer.Find("LeaderboardsNew.loadingPanel").activeSelf);
 		Play.NoExceptions();
 	}
 
