@@ -35,7 +35,7 @@ public class CommUpdateMenu : MonoBehaviour
 
         // Progress within the current level: current 150, last 100, next 300 gives 50 / 200 =
         // 0.25.
-        commExpSlider.value = (float)(GameManager.Instance.commCurrExp - GameManager.Instance.commLastExp) / (float)(GameManager.Instance.commNextExp - GameManager.Instance.commLastExp);
+        commExpSlider.value = (GameManager.Instance.commCurrExp - GameManager.Instance.commLastExp) / (float)(GameManager.Instance.commNextExp - GameManager.Instance.commLastExp);
 
         // Caps the bar once current experience reaches or passes the next threshold.
         if (commExpSlider.value >= 1f)

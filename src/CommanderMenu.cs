@@ -42,7 +42,7 @@ public class CommanderMenu : MonoBehaviour {
         commName.text = UIManager.Instance.commIconNames[GameManager.Instance.commIcon] + " " + GameManager.Instance.commName;
         // Fraction of the way from the last level threshold to the next: with last 100, next 300
         // and current 200 this gives 0.5.
-        expSlider.value = (float)(GameManager.Instance.commCurrExp - GameManager.Instance.commLastExp) / (float)(GameManager.Instance.commNextExp - GameManager.Instance.commLastExp);
+        expSlider.value = (GameManager.Instance.commCurrExp - GameManager.Instance.commLastExp) / (float)(GameManager.Instance.commNextExp - GameManager.Instance.commLastExp);
         if (expSlider.value >= 1f)
         {
             expSlider.value = 1f;

@@ -191,10 +191,10 @@ public class Enemy : MonoBehaviour {
 
         GameObject hpBarObj = null;
         if (!isBoss) {
-            hpBarObj = Instantiate((GameObject)UIManager.Instance.enemyHpSliderPrefab);
+            hpBarObj = Instantiate(UIManager.Instance.enemyHpSliderPrefab);
         }
         else {
-            hpBarObj = Instantiate((GameObject)UIManager.Instance.enemyBossHpSliderPrefab);
+            hpBarObj = Instantiate(UIManager.Instance.enemyBossHpSliderPrefab);
         }
         // The bar gets a reference back to this foe, and it reads health from it.
         hpBarObj.transform.SetParent(UIManager.Instance.enemyBarsParent.transform, false);
@@ -351,7 +351,7 @@ public class Enemy : MonoBehaviour {
                 isStunned = true;
                 skillTreeStunnedTimer = 1.0f;
                 if (GameManager.Instance.settingsParticleEffects) {
-                    GameObject newParticle = Instantiate((GameObject)UIManager.Instance.particlesStunSeeingStars);
+                    GameObject newParticle = Instantiate(UIManager.Instance.particlesStunSeeingStars);
                     newParticle.transform.position = transform.position + new Vector3(0, 1.75f, 0);
                     newParticle.transform.SetParent(UIManager.Instance.particlesParent.transform);
                     Destroy(newParticle, 1.0f);
@@ -379,7 +379,7 @@ public class Enemy : MonoBehaviour {
                 double coinAmt = GameManager.Instance.getActGoldDrop(isBoss, false) * 0.35f;
                 coinAmt = Math.Round(coinAmt, 0);
 
-                GameObject coin = Instantiate((GameObject)UIManager.Instance.coinDropPrefab);
+                GameObject coin = Instantiate(UIManager.Instance.coinDropPrefab);
                 coin.GetComponent<CoinDrop>().fromEnemy = this;
                 coin.GetComponent<CoinDrop>().coinNum = 1;
                 coin.GetComponent<CoinDrop>().coinAmt = coinAmt;
@@ -406,7 +406,7 @@ public class Enemy : MonoBehaviour {
                 double coinAmt = GameManager.Instance.getActGoldDrop(isBoss, false) * 0.50f;
                 coinAmt = Math.Round(coinAmt, 0);
 
-                GameObject coin = Instantiate((GameObject)UIManager.Instance.coinDropPrefab);
+                GameObject coin = Instantiate(UIManager.Instance.coinDropPrefab);
                 coin.GetComponent<CoinDrop>().fromEnemy = this;
                 coin.GetComponent<CoinDrop>().coinNum = 1;
                 coin.GetComponent<CoinDrop>().coinAmt = coinAmt;
@@ -430,7 +430,7 @@ public class Enemy : MonoBehaviour {
 
         //Particles
         if (GameManager.Instance.settingsParticleEffects) {
-            GameObject newParticle = Instantiate((GameObject)UIManager.Instance.particlesBlood);
+            GameObject newParticle = Instantiate(UIManager.Instance.particlesBlood);
             newParticle.transform.position = transform.position + new Vector3(0, 0.5f, 0);
             newParticle.transform.SetParent(UIManager.Instance.particlesParent.transform);
             Destroy(newParticle, 0.75f);
@@ -438,13 +438,13 @@ public class Enemy : MonoBehaviour {
 
         //Damage Text
         if (GameManager.Instance.settingsCombatTexts) {
-            GameObject newDmgText = Instantiate((GameObject)UIManager.Instance.dmgTextPrefab);
+            GameObject newDmgText = Instantiate(UIManager.Instance.dmgTextPrefab);
             newDmgText.GetComponent<Text>().color = Color.white;
             // The damage is formatted as a whole number before being shortened for display.
             newDmgText.GetComponent<Text>().text = "-" + UIManager.Instance.convertNumberFormat(_dmgDealt.ToString("0"));
             newDmgText.transform.SetParent(UIManager.Instance.dmgTextParent.transform, false);
             Vector3 newPos = new Vector3(transform.position.x, transform.position.y + 0.5f, transform.position.z);
-            UtilityMethods.MoveUiElementToWorldPosition((RectTransform)newDmgText.GetComponent<RectTransform>(), newPos);
+            UtilityMethods.MoveUiElementToWorldPosition(newDmgText.GetComponent<RectTransform>(), newPos);
 
 
             if (_isCritHit == true) {
@@ -527,7 +527,7 @@ public class Enemy : MonoBehaviour {
                     }
 
                     if (randNum < maxChance) {
-                        GameObject chest = Instantiate((GameObject)UIManager.Instance.chestDropPrefab);
+                        GameObject chest = Instantiate(UIManager.Instance.chestDropPrefab);
                         chest.GetComponent<GoldChest>().fromEnemy = this;
                         chest.GetComponent<GoldChest>().coinAmt = GameManager.Instance.getActChestGold(isBoss, false);
                         chest.transform.position = transform.position;
@@ -551,7 +551,7 @@ public class Enemy : MonoBehaviour {
                         // A boss that misses the chest roll drops three coins, each with its own
                         // coinNum.
                         if (isBoss == false) {
-                            GameObject coin = Instantiate((GameObject)UIManager.Instance.coinDropPrefab);
+                            GameObject coin = Instantiate(UIManager.Instance.coinDropPrefab);
                             coin.GetComponent<CoinDrop>().fromEnemy = this;
                             coin.GetComponent<CoinDrop>().coinNum = 1;
                             coin.GetComponent<CoinDrop>().coinAmt = GameManager.Instance.getActGoldDrop(isBoss, false);
@@ -561,7 +561,7 @@ public class Enemy : MonoBehaviour {
                         }
                         else { //boss
                             for (int i = 0; i < 3; i++) {
-                                GameObject coin = Instantiate((GameObject)UIManager.Instance.coinDropPrefab);
+                                GameObject coin = Instantiate(UIManager.Instance.coinDropPrefab);
                                 coin.GetComponent<CoinDrop>().fromEnemy = this;
                                 coin.GetComponent<CoinDrop>().coinNum = i;
                                 coin.GetComponent<CoinDrop>().coinAmt = GameManager.Instance.getActGoldDrop(isBoss, false);
@@ -586,7 +586,7 @@ public class Enemy : MonoBehaviour {
                                     newPos = transform.position + new Vector3(0.4f, 0, 0.0f);
                                 }
 
-                                GameObject chest = Instantiate((GameObject)UIManager.Instance.chestDropPrefab);
+                                GameObject chest = Instantiate(UIManager.Instance.chestDropPrefab);
                                 chest.GetComponent<GoldChest>().fromEnemy = this;
                                 chest.GetComponent<GoldChest>().coinAmt = GameManager.Instance.getActChestGold(isBoss, false);
                                 chest.transform.position = newPos;
@@ -630,7 +630,7 @@ public class Enemy : MonoBehaviour {
                             newPos = transform.position + new Vector3(0.5f, -0.25f, 0);
                         }
 
-                        GameObject chest = Instantiate((GameObject)UIManager.Instance.chestDropPrefab);
+                        GameObject chest = Instantiate(UIManager.Instance.chestDropPrefab);
                         chest.GetComponent<GoldChest>().fromEnemy = this;
                         chest.GetComponent<GoldChest>().coinAmt = GameManager.Instance.getActChestGold(isBoss, false);
                         chest.transform.position = newPos;
@@ -705,7 +705,7 @@ public class Enemy : MonoBehaviour {
 
                 //Text
                 if (GameManager.Instance.settingsCombatTexts) {
-                    GameObject newDmgText = Instantiate((GameObject)UIManager.Instance.coinDropTextPrefab);
+                    GameObject newDmgText = Instantiate(UIManager.Instance.coinDropTextPrefab);
                     newDmgText.GetComponent<Text>().color = Color.green;
                     newDmgText.GetComponent<Text>().fontSize = 16;
                     newDmgText.GetComponent<Text>().text = "+" + (expGain) + "经 验 ";
@@ -713,7 +713,7 @@ public class Enemy : MonoBehaviour {
                     Vector3 newPos = new Vector3(_fromHero.transform.position.x,
                         _fromHero.transform.position.y + 0.5f,
                         _fromHero.transform.position.z);
-                    UtilityMethods.MoveUiElementToWorldPosition((RectTransform)newDmgText.GetComponent<RectTransform>(), newPos);
+                    UtilityMethods.MoveUiElementToWorldPosition(newDmgText.GetComponent<RectTransform>(), newPos);
                 }
             }
 
@@ -721,7 +721,7 @@ public class Enemy : MonoBehaviour {
             if (HeroManager.Instance.hero33.activeSkill1ActiveTimer > 0) {
                 GameManager.Instance.addNewCommExp(1);
                 if (UIManager.Instance.menu.activeSelf == false && GameManager.Instance.settingsCombatTexts) {
-                    GameObject newExpGain = Instantiate((GameObject)UIManager.Instance.commExpTextPrefab);
+                    GameObject newExpGain = Instantiate(UIManager.Instance.commExpTextPrefab);
                     newExpGain.GetComponent<Text>().text = "+" + 1 + " exp";
                     newExpGain.transform.SetParent(UIManager.Instance.dmgTextParent.transform, false);
                     newExpGain.GetComponent<RectTransform>().anchoredPosition = new Vector2(150.0f, -75.0f);
@@ -852,7 +852,7 @@ public class Enemy : MonoBehaviour {
 
                 //Particles
                 if (GameManager.Instance.settingsParticleEffects) {
-                    GameObject newParticle = Instantiate((GameObject)UIManager.Instance.particlesEnemyHeal);
+                    GameObject newParticle = Instantiate(UIManager.Instance.particlesEnemyHeal);
                     newParticle.transform.position = lowestEnemy.transform.position;
                     newParticle.transform.SetParent(UIManager.Instance.particlesParent.transform);
                     Destroy(newParticle, 1.0f);
@@ -1000,13 +1000,13 @@ public class Enemy : MonoBehaviour {
                     float blockChance = UnityEngine.Random.Range(0, 1000) * 0.1f;
                     if (hitChance < targetHero.getEvasionChance(false)) {
                         if (GameManager.Instance.settingsCombatTexts) {
-                            GameObject newDmgText = Instantiate((GameObject)UIManager.Instance.dmgTextPrefab);
+                            GameObject newDmgText = Instantiate(UIManager.Instance.dmgTextPrefab);
                             newDmgText.GetComponent<Text>().color = UIManager.colorOrange;
                             newDmgText.GetComponent<Text>().text = "miss";
                             newDmgText.transform.SetParent(UIManager.Instance.dmgTextParent.transform, false);
                             Vector3 newPos = new Vector3(targetHero.transform.position.x,
                                 targetHero.transform.position.y + 0.5f, targetHero.transform.position.z);
-                            UtilityMethods.MoveUiElementToWorldPosition((RectTransform)newDmgText.GetComponent<RectTransform>(), newPos);
+                            UtilityMethods.MoveUiElementToWorldPosition(newDmgText.GetComponent<RectTransform>(), newPos);
                         }
 
                         if (GameManager.Instance.m2Num == 2) {
@@ -1021,13 +1021,13 @@ public class Enemy : MonoBehaviour {
                     }
                     else if (blockChance < (GameManager.Instance.badge10Lvl * 2.0f)) {
                         if (GameManager.Instance.settingsCombatTexts) {
-                            GameObject newDmgText = Instantiate((GameObject)UIManager.Instance.dmgTextPrefab);
+                            GameObject newDmgText = Instantiate(UIManager.Instance.dmgTextPrefab);
                             newDmgText.GetComponent<Text>().color = UIManager.colorOrange;
                             newDmgText.GetComponent<Text>().text = "blocked";
                             newDmgText.transform.SetParent(UIManager.Instance.dmgTextParent.transform, false);
                             Vector3 newPos = new Vector3(targetHero.transform.position.x,
                                 targetHero.transform.position.y + 0.5f, targetHero.transform.position.z);
-                            UtilityMethods.MoveUiElementToWorldPosition((RectTransform)newDmgText.GetComponent<RectTransform>(), newPos);
+                            UtilityMethods.MoveUiElementToWorldPosition(newDmgText.GetComponent<RectTransform>(), newPos);
                         }
                     }
                     else {
@@ -1122,13 +1122,13 @@ public class Enemy : MonoBehaviour {
 
                             }
                             else if (type == 2) {
-                                GameObject newWeapon = Instantiate((GameObject)UIManager.Instance.rangeProjectile);
+                                GameObject newWeapon = Instantiate(UIManager.Instance.rangeProjectile);
                                 newWeapon.transform.position = transform.position + new Vector3(0, 0.5f, 0);
                                 newWeapon.GetComponent<Projectile>().targetPos = targetHero.transform.position + new Vector3(0, 0.5f, 0);
                                 newWeapon.transform.SetParent(UIManager.Instance.projectileParent.transform);
                             }
                             else { //3 - mage
-                                GameObject newWeapon = Instantiate((GameObject)UIManager.Instance.mageProjectile);
+                                GameObject newWeapon = Instantiate(UIManager.Instance.mageProjectile);
                                 newWeapon.transform.position = transform.position + new Vector3(0, 0.5f, 0);
                                 newWeapon.GetComponent<Projectile>().targetPos = targetHero.transform.position + new Vector3(0, 0.5f, 0);
                                 newWeapon.transform.SetParent(UIManager.Instance.projectileParent.transform);

@@ -119,7 +119,7 @@ public class EquipmentManager : MonoBehaviour {
             
             // The slot's level is added to the new piece so it competes fairly with the equipped
             // one, which already includes it.
-            newPower = (int)newPower + (int)_thisHero.wepLevel;
+            newPower = newPower + _thisHero.wepLevel;
             heroPower = _thisHero.wepPower;
             // Strictly greater: a tie keeps the old piece and scraps the new one.
             if (newPower > _thisHero.wepPower) {
@@ -139,7 +139,7 @@ public class EquipmentManager : MonoBehaviour {
             getRandID = Random.Range(1, listKnifes.Count);
             newIcon = Instance.listKnifes[getRandID];
             
-            newPower = (int)newPower + (int)_thisHero.knifeLevel;
+            newPower = newPower + _thisHero.knifeLevel;
             heroPower = _thisHero.knifePower;
             if (newPower > _thisHero.knifePower) {
                 sellAmt = getEquipSellAmt(_thisHero.knifePower, _thisHero.knifeRarity, _thisHero.knifeLevel);
@@ -156,7 +156,7 @@ public class EquipmentManager : MonoBehaviour {
             getRandID = Random.Range(1, listBracers.Count);
             newIcon = Instance.listBracers[getRandID];
             
-            newPower = (int)newPower + (int)_thisHero.bracersLevel;
+            newPower = newPower + _thisHero.bracersLevel;
             heroPower = _thisHero.bracersPower;
             if (newPower > _thisHero.bracersPower) {
                 sellAmt = getEquipSellAmt(_thisHero.bracersPower, _thisHero.bracersRarity, _thisHero.bracersLevel);
@@ -173,7 +173,7 @@ public class EquipmentManager : MonoBehaviour {
             getRandID = Random.Range(1, listGauntlets.Count);
             newIcon = Instance.listGauntlets[getRandID];
             
-            newPower = (int)newPower + (int)_thisHero.gauntletsLevel;
+            newPower = newPower + _thisHero.gauntletsLevel;
             heroPower = _thisHero.gauntletsPower;
             if (newPower > _thisHero.gauntletsPower) {
                 sellAmt = getEquipSellAmt(_thisHero.gauntletsPower, _thisHero.gauntletsRarity, _thisHero.gauntletsLevel);
@@ -190,7 +190,7 @@ public class EquipmentManager : MonoBehaviour {
             getRandID = Random.Range(1, listShields.Count);
             newIcon = Instance.listShields[getRandID];
             
-            newPower = (int)newPower + (int)_thisHero.shieldLevel;
+            newPower = newPower + _thisHero.shieldLevel;
             heroPower = _thisHero.shieldPower;
             if (newPower > _thisHero.shieldPower) {
                 sellAmt = getEquipSellAmt(_thisHero.shieldPower, _thisHero.shieldRarity, _thisHero.shieldLevel);
@@ -207,7 +207,7 @@ public class EquipmentManager : MonoBehaviour {
             getRandID = Random.Range(1, listCloaks.Count);
             newIcon = Instance.listCloaks[getRandID];
             
-            newPower = (int)newPower + (int)_thisHero.cloakLevel;
+            newPower = newPower + _thisHero.cloakLevel;
             heroPower = _thisHero.cloakPower;
             if (newPower > _thisHero.cloakPower) {
                 sellAmt = getEquipSellAmt(_thisHero.cloakPower, _thisHero.cloakRarity, _thisHero.cloakLevel);
@@ -224,7 +224,7 @@ public class EquipmentManager : MonoBehaviour {
             getRandID = Random.Range(1, listBoots.Count);
             newIcon = Instance.listBoots[getRandID];
             
-            newPower = (int)newPower + (int)_thisHero.bootsLevel;
+            newPower = newPower + _thisHero.bootsLevel;
             heroPower = _thisHero.bootsPower;
             if (newPower > _thisHero.bootsPower) {
                 sellAmt = getEquipSellAmt(_thisHero.bootsPower, _thisHero.bootsRarity, _thisHero.bootsLevel);
@@ -241,7 +241,7 @@ public class EquipmentManager : MonoBehaviour {
             getRandID = Random.Range(1, listBelts.Count);
             newIcon = Instance.listBelts[getRandID];
             
-            newPower = (int)newPower + (int)_thisHero.beltLevel;
+            newPower = newPower + _thisHero.beltLevel;
             heroPower = _thisHero.beltPower;
             if (newPower > _thisHero.beltPower) {
                 sellAmt = getEquipSellAmt(_thisHero.beltPower, _thisHero.beltRarity, _thisHero.beltLevel);
@@ -258,9 +258,9 @@ public class EquipmentManager : MonoBehaviour {
             getRandID = Random.Range(1, listNecklaces.Count);
             newIcon = Instance.listNecklaces[getRandID];
             
-            newPower = (int)newPower + (int)_thisHero.necklaceLevel;
+            newPower = newPower + _thisHero.necklaceLevel;
             // Cast to int here, as heroPower is compared with the int newPower later.
-            heroPower = (int)_thisHero.necklacePower;
+            heroPower = _thisHero.necklacePower;
             if (newPower > _thisHero.necklacePower) {
                 sellAmt = getEquipSellAmt(_thisHero.necklacePower, _thisHero.necklaceRarity, _thisHero.necklaceLevel);
                 _thisHero.necklaceNum = getRandID;
@@ -276,7 +276,7 @@ public class EquipmentManager : MonoBehaviour {
             getRandID = Random.Range(1, listRings.Count);
             newIcon = Instance.listRings[getRandID];
             
-            newPower = (int)newPower + (int)_thisHero.ringLevel;
+            newPower = newPower + _thisHero.ringLevel;
             heroPower = _thisHero.ringPower;
             if (newPower > _thisHero.ringPower) {
                 sellAmt = getEquipSellAmt(_thisHero.ringPower, _thisHero.ringRarity, _thisHero.ringLevel);
@@ -323,7 +323,7 @@ public class EquipmentManager : MonoBehaviour {
 
         // Each badge 2 level adds 2% scrap; 10 scrap at level 5 gives 11. The commIcon 23 case
         // triples it afterwards.
-        float gainedBonus = (float)sellAmt * (1f + ((float)GameManager.Instance.badge2Lvl * .02f));
+        float gainedBonus = sellAmt * (1f + (GameManager.Instance.badge2Lvl * .02f));
         if (GameManager.Instance.commIcon == 23) {
             gainedBonus = gainedBonus * 3f;
         }
@@ -382,7 +382,7 @@ public class EquipmentManager : MonoBehaviour {
             repAmt = repAmt - 125;
         }
 
-        repAmt = (int)repAmt / 10;
+        repAmt = repAmt / 10;
         // Keeps weak or low-level pieces worth at least 1 per rarity point.
         if (repAmt < 1) {
             repAmt = 1;

@@ -442,7 +442,7 @@ public class GameManager : MonoBehaviour {
 			onMapNum = 0;
 		}
 		for(int i=0;i<UIManager.Instance.listMaps.Count;i++){
-			GameObject dasMap = UIManager.Instance.listMaps[i] as GameObject;
+			GameObject dasMap = UIManager.Instance.listMaps[i];
 			if(i == onMapNum){
 				dasMap.SetActive(true);
 			}
@@ -535,14 +535,14 @@ public class GameManager : MonoBehaviour {
 
 	public void reviveActiveHeroes(float reviveAmt){
 		for(int i=0;i<activeHeroes.Count;i++){
-			Hero dasHero = activeHeroes[i] as Hero;
+			Hero dasHero = activeHeroes[i];
 			if(dasHero.currHp <= 0){
 				double newHp = dasHero.getActMaxHp(dasHero.baseDps) * reviveAmt;
 				newHp = Math.Round(newHp,0);
 				dasHero.currHp = newHp;
 				dasHero.playIdleAnim();
 				if(settingsParticleEffects == true){
-					GameObject reviveParticles = Instantiate(UIManager.Instance.particlesRevive) as GameObject;
+					GameObject reviveParticles = Instantiate(UIManager.Instance.particlesRevive);
 					reviveParticles.transform.position = dasHero.transform.position;
 					reviveParticles.transform.SetParent(UIManager.Instance.particlesParent.transform);
 					Destroy(reviveParticles,1.0f);
@@ -564,9 +564,9 @@ public class GameManager : MonoBehaviour {
 	public void healHeroesNewWave(){
 		reviveActiveHeroes(1.0f);
 		for(int i=0;i<HeroManager.Instance.heroList.Count;i++){
-			Hero dasHero = HeroManager.Instance.heroList[i] as Hero;
+			Hero dasHero = HeroManager.Instance.heroList[i];
 			if(dasHero.isActiveHero == true && dasHero.currHp > 0 && settingsParticleEffects == true){
-				GameObject healParticles = Instantiate(UIManager.Instance.particlesHeal) as GameObject;
+				GameObject healParticles = Instantiate(UIManager.Instance.particlesHeal);
 				healParticles.transform.position = dasHero.transform.position;
 				healParticles.transform.SetParent(UIManager.Instance.particlesParent.transform);
 				Destroy(healParticles,1.0f);
@@ -582,7 +582,7 @@ public class GameManager : MonoBehaviour {
 		isGameOver = false;
 		SoundManager.Instance.playSpawn();
 		for(int i=0;i<EnemyManager.Instance.enemyList.Count;i++){
-			Enemy dasEnemy = EnemyManager.Instance.enemyList[i] as Enemy;
+			Enemy dasEnemy = EnemyManager.Instance.enemyList[i];
 			Destroy(dasEnemy.gameObject);
 		}
 		EnemyManager.Instance.enemyList.Clear();
@@ -645,7 +645,7 @@ public class GameManager : MonoBehaviour {
     	}
     	addNewCommExp(actualExpGain);
     	if(UIManager.Instance.menu.activeSelf == false && settingsCombatTexts == true){
-	    	GameObject commExpText = Instantiate(UIManager.Instance.commExpTextPrefab) as GameObject;
+	    	GameObject commExpText = Instantiate(UIManager.Instance.commExpTextPrefab);
 	    	commExpText.GetComponent<Text>().text = "+"+actualExpGain+"经 验 ";
 	    	commExpText.transform.SetParent(UIManager.Instance.dmgTextParent.transform,false);
 	    	commExpText.GetComponent<RectTransform>().anchoredPosition = new Vector2(60f,-65f);
@@ -671,7 +671,7 @@ public class GameManager : MonoBehaviour {
 			bool noMelees = false;
 			// This mission counts a wave only when no active hero has type 1.
 			for(int i=0;i<activeHeroes.Count;i++){
-				Hero dasHero = activeHeroes[i] as Hero;
+				Hero dasHero = activeHeroes[i];
 				if(dasHero.type == 1){
 					noMelees = true;
 				}
@@ -895,7 +895,7 @@ public class GameManager : MonoBehaviour {
     	float actualRingMult = 1f;
     	float reforgeMult = 1f;
     	for(int i=0;i<activeHeroes.Count;i++){
-    		Hero dasHero = activeHeroes[i] as Hero;
+    		Hero dasHero = activeHeroes[i];
     		if(dasHero.type == 2){
     			actualRingMult += (dasHero.necklacePower*0.20f);
     		}
@@ -956,7 +956,7 @@ public class GameManager : MonoBehaviour {
     		actualChestLootChance += 5f;
     	}
     	for(int i=0;i<activeHeroes.Count;i++){
-    		Hero dasHero = activeHeroes[i] as Hero;
+    		Hero dasHero = activeHeroes[i];
     		actualChestLootChance += dasHero.getReforgeBoosts(7);
 		}
 		actualChestLootChance += Instance.tech18Lvl*0.5f;
@@ -977,7 +977,7 @@ public class GameManager : MonoBehaviour {
     	float ringMult = 1f;
     	float reforgeMult = 1f;
     	for(int i=0;i<activeHeroes.Count;i++){
-    		Hero dasHero = activeHeroes[i] as Hero;
+    		Hero dasHero = activeHeroes[i];
     		if(dasHero.type == 2){
     			ringMult += dasHero.ringPower*0.05f;
     		}
@@ -1083,7 +1083,7 @@ public class GameManager : MonoBehaviour {
 		SoundManager.Instance.playPrestige();
 		UIManager.Instance.blackbg.SetActive(false);
 		UIManager.Instance.menu.SetActive(false);
-		GameObject prestigeParticles = Instantiate(UIManager.Instance.particlesPrestigeStars) as GameObject;
+		GameObject prestigeParticles = Instantiate(UIManager.Instance.particlesPrestigeStars);
 		prestigeParticles.transform.SetParent(UIManager.Instance.particlesParent.transform);
 
 		statCurrPrestigeTime = 0; //time in seconds
@@ -1809,12 +1809,12 @@ public class GameManager : MonoBehaviour {
 
 			List<GameObject> finalList = new List<GameObject>();
 			for(int i=0;i<activeHeroes.Count;i++){
-				Hero dasHero = activeHeroes[i] as Hero;
+				Hero dasHero = activeHeroes[i];
 				GameObject newHeroObj = dasHero.gameObject;
 				finalList.Add(newHeroObj);
 			}
 			for(int i=0;i<EnemyManager.Instance.enemyList.Count;i++){
-				Enemy dasEnemy = EnemyManager.Instance.enemyList[i] as Enemy;
+				Enemy dasEnemy = EnemyManager.Instance.enemyList[i];
 				GameObject newEnemyObj = dasEnemy.gameObject;
 				finalList.Add(newEnemyObj);
 			}
@@ -1827,7 +1827,7 @@ public class GameManager : MonoBehaviour {
 
 			//Sort Function
 			for(int i=0;i<finalList.Count;i++){
-				GameObject dasObject = finalList[i] as GameObject;
+				GameObject dasObject = finalList[i];
 				if(dasObject.GetComponent<Hero>() != null){
 					Hero dasHero = dasObject.GetComponent<Hero>();
 					dasHero.updSortLayer(sortOrder);

@@ -595,7 +595,7 @@ public class HeroCell : MonoBehaviour
                     thisHero.nextTraitLvl += 25 * thisHero.numTraits;
                     // The int overload of Random.Range excludes the maximum, so this picks 0–5 and
                     // matches the six switch cases.
-                    thisHero.nextTraitTitle = (int)UnityEngine.Random.Range(0, 6);
+                    thisHero.nextTraitTitle = UnityEngine.Random.Range(0, 6);
                 } else {
                     // Cant afford, save money for the trait and head out
                     break;
@@ -695,7 +695,7 @@ public class HeroCell : MonoBehaviour
 
         // Change trait thresholds
         thisHero.nextTraitLvl += 25 * thisHero.numTraits;
-        thisHero.nextTraitTitle = (int)UnityEngine.Random.Range(0, 6); // 0 /inclusive to 6 /exclusive
+        thisHero.nextTraitTitle = UnityEngine.Random.Range(0, 6); // 0 /inclusive to 6 /exclusive
 
         if (thisHero.currHp > 0) {
             double nextHp = thisHero.getActMaxHp(thisHero.baseDps);

@@ -183,7 +183,7 @@ public class HeroDetailsPanel : MonoBehaviour
         evolveLvlText.text = "金 环 等 级 " + thisHero.evolveLvl;
         // Shows progress inside the current evolve level rather than total exp. Example: last 100,
         // next 300, current 150 gives (150-100)/(300-100) = 0.25.
-        evolveExpSlider.value = (float)(thisHero.evolveCurrExp - thisHero.evolveLastExp) / (float)(thisHero.evolveNextExp - thisHero.evolveLastExp);
+        evolveExpSlider.value = (thisHero.evolveCurrExp - thisHero.evolveLastExp) / (float)(thisHero.evolveNextExp - thisHero.evolveLastExp);
         if (expSlider.value >= 1) { expSlider.value = 1; }
         evolveExpText.text = (thisHero.evolveCurrExp - thisHero.evolveLastExp) + "/" + (thisHero.evolveNextExp - thisHero.evolveLastExp) + "经 验 ";
         evolveBonusText.text = "+" + (thisHero.evolveEffect * 100).ToString("n0") + "% 每 秒 伤 害 输 出 /血 量 ";
@@ -193,7 +193,7 @@ public class HeroDetailsPanel : MonoBehaviour
         {
             // The fill is computed the same way as for evolve, but only when some equipment exp
             // exists. Otherwise the fill is forced to 0.
-            expSlider.value = (float)(thisHero.equipCurrExp - thisHero.equipLastExp) / (float)(thisHero.equipNextExp - thisHero.equipLastExp);
+            expSlider.value = (thisHero.equipCurrExp - thisHero.equipLastExp) / (float)(thisHero.equipNextExp - thisHero.equipLastExp);
             if (expSlider.value >= 1) { expSlider.value = 1; }
         }
         else { expSlider.value = 0; }

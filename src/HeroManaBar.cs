@@ -8,7 +8,7 @@ public class HeroManaBar : HeroHealthBar
 {
     protected override float barAmt()
     {
-        return (float)thisHero.currMana / (float)thisHero.getActMaxMana();
+        return thisHero.currMana / (float)thisHero.getActMaxMana();
     }
 
     protected override float barHeight()

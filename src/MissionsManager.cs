@@ -178,7 +178,7 @@ public class MissionsManager : MonoBehaviour
         
         // Float division keeps fractional progress. A target value of zero gives infinity or NaN,
         // and only infinity is caught by the >= 1 cap.
-        a = (float)GameManager.Instance.m1CurrVal / (float)GameManager.Instance.m1NeedVal;
+        a = GameManager.Instance.m1CurrVal / (float)GameManager.Instance.m1NeedVal;
         // A claimed mission always shows a full bar, even when the current value is below the
         // target.
         if (a >= 1 || GameManager.Instance.m1Claimed)
@@ -249,7 +249,7 @@ public class MissionsManager : MonoBehaviour
 
         float c = 0;
         
-        c = (float)GameManager.Instance.m2CurrVal / (float)GameManager.Instance.m2NeedVal;
+        c = GameManager.Instance.m2CurrVal / (float)GameManager.Instance.m2NeedVal;
         if (c >= 1 || GameManager.Instance.m2Claimed)
         {
             c = 1;
@@ -315,7 +315,7 @@ public class MissionsManager : MonoBehaviour
 
         float d = 0;
         
-        d = (float)GameManager.Instance.m3CurrVal / (float)GameManager.Instance.m3NeedVal;
+        d = GameManager.Instance.m3CurrVal / (float)GameManager.Instance.m3NeedVal;
         if (d >= 1 || GameManager.Instance.m3Claimed)
         {
             d = 1;
@@ -379,7 +379,7 @@ public class MissionsManager : MonoBehaviour
         // 0 / 1 or 1 / 1 and not as raw power.
         if(GameManager.Instance.m4Num != 1)
         {
-            e = (float)GameManager.Instance.m4CurrVal / (float)GameManager.Instance.m4NeedVal;
+            e = GameManager.Instance.m4CurrVal / (float)GameManager.Instance.m4NeedVal;
             // Unlike the other missions, a claimed mission 4 does not force the bar full; it shows
             // the ratio, capped at 1.
             if (e >= 1)
@@ -392,7 +392,7 @@ public class MissionsManager : MonoBehaviour
         }
         else
         {
-            e = (float)GameManager.Instance.m4CurrVal / (float)GameManager.Instance.m4NeedVal;
+            e = GameManager.Instance.m4CurrVal / (float)GameManager.Instance.m4NeedVal;
             if (e >= 1)
             {
                 m4Slider.value = 1;
@@ -454,7 +454,7 @@ public class MissionsManager : MonoBehaviour
 
         float f = 0;
      
-        f = (float)GameManager.Instance.m5CurrVal / (float)GameManager.Instance.m5NeedVal;
+        f = GameManager.Instance.m5CurrVal / (float)GameManager.Instance.m5NeedVal;
         if (f >= 1 || GameManager.Instance.m5Claimed)
         {
             f = 1;

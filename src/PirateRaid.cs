@@ -149,11 +149,11 @@ public class PirateRaid : MonoBehaviour
             waveReq = GameManager.Instance.statHighestWave / 2;
             if (GameManager.Instance.badge21Lvl > 0)
             {
-                float tempLoadTime = (float)waveReq;
+                float tempLoadTime = waveReq;
                 // Each badge level cuts the requirement by 3%, so 1500 at level 2 becomes 1410. At
                 // level 34 or higher the factor goes negative, and the floor below then takes
                 // over.
-                tempLoadTime *= 1f - (float)GameManager.Instance.badge21Lvl * 0.03f;    // 3% reduce per badge lvl 
+                tempLoadTime *= 1f - GameManager.Instance.badge21Lvl * 0.03f;    // 3% reduce per badge lvl 
                 waveReq = (int)tempLoadTime;
             }
             // Floor applied after the badge cut, so no badge level can drop the requirement below
@@ -357,20 +357,20 @@ public class PirateRaid : MonoBehaviour
         AchievementManager.Instance.checkIfAchComplete(24);
 
         // Rune Rewards
-        float runeMultiplier = 1 + (float)GameManager.Instance.badge22Lvl * 0.1f;
+        float runeMultiplier = 1 + GameManager.Instance.badge22Lvl * 0.1f;
 
         // Rune 1 - Power Rune
-        float tempRune1 = (float)rewardRune1 * runeMultiplier;
+        float tempRune1 = rewardRune1 * runeMultiplier;
         // Truncates after the badge multiplier. For example, 3 runes at badge level 2 gives 3 ×
         // 1.2 = 3.6, which becomes 3.
         rewardRune1 = (int)tempRune1;
 
         // Rune 2 - Riches Rune
-        float tempRune2 = (float)rewardRune2 * runeMultiplier;
+        float tempRune2 = rewardRune2 * runeMultiplier;
         rewardRune2 = (int)tempRune2;
 
         // Rune 3 - Wisdom Rune
-        float tempRune3 = (float)rewardRune3 * runeMultiplier;
+        float tempRune3 = rewardRune3 * runeMultiplier;
         rewardRune3 = (int)tempRune3;
 
         // Runes are added straight onto the artifact levels, so the reward is permanent.

@@ -91,7 +91,7 @@ public class SelectedHeroMenu : MonoBehaviour
         }
         hpSlider.value = (float)healthPercentage;
         // The cast to float avoids integer division: 30 mana out of a max of 100 gives 0.3, not 0.
-        float manaPercentage = (float)thisHero.currMana / (float)thisHero.getActMaxMana();
+        float manaPercentage = thisHero.currMana / (float)thisHero.getActMaxMana();
         if (manaPercentage <= 0)
         {
             manaPercentage = 0;

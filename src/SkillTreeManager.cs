@@ -260,7 +260,7 @@ public class SkillTreeManager : MonoBehaviour
             thePreSkillLevel = selectedSkill.level;
         }
 
-        float pointsToDisplay = (float)selectedSkill.amount * (float)thePreSkillLevel;
+        float pointsToDisplay = selectedSkill.amount * thePreSkillLevel;
         // Whole amounts print without decimals. Fractional ones print with two places, so 0.2 x 3
         // shows 0.60 instead of rounding to 1.
         if (selectedSkill.amount % 1 == 0) {

@@ -29,7 +29,7 @@ public class SkillpointDrop : MonoBehaviour
         {
             if (GameManager.Instance.settingsCombatTexts)
             {
-                GameObject spawnedObj = (GameObject)Instantiate(UIManager.Instance.coinDropTextPrefab);
+                GameObject spawnedObj = Instantiate(UIManager.Instance.coinDropTextPrefab);
                 spawnedObj.GetComponent<Text>().color = UIManager.colorBlue;
                 spawnedObj.GetComponent<Text>().fontSize = 20;
                 spawnedObj.GetComponent<Text>().text = "+1";

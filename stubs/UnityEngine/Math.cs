@@ -145,7 +145,7 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random rng = new System.Random();
-		public static float value { get { return (float)rng.Next(0, 16777217) / 16777216f; } }
+		public static float value { get { return rng.Next(0, 16777217) / 16777216f; } }
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		public static float Range(float min, float max) { return min + (max - min) * value; }
 	}
