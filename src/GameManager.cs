@@ -394,8 +394,8 @@ public class GameManager : MonoBehaviour {
 		if(LoginManager.Instance.isConnectedPlayfab == true){
 			// lastPlayTime is taken from server time only if that time is within 5 days of the
 			// local clock. This keeps an unset server time from being saved.
-			DateTime sometwoDaysAgo = DateTime.Now.AddDays(-5);
-			if(currServerTime > sometwoDaysAgo){
+			DateTime fiveDaysAgo = DateTime.Now.AddDays(-5);
+			if(currServerTime > fiveDaysAgo){
 				lastPlayTime = Convert.ToString(currServerTime);
 			}
 		}

@@ -174,18 +174,18 @@ public class MissionsManager : MonoBehaviour
             m1Title.text = "远 程 英 雄 击 杀 量 ";
         }
 
-        float a = 0;
+        float m1Progress = 0;
         
         // Float division keeps fractional progress. A target value of zero gives infinity or NaN,
         // and only infinity is caught by the >= 1 cap.
-        a = GameManager.Instance.m1CurrVal / (float)GameManager.Instance.m1NeedVal;
+        m1Progress = GameManager.Instance.m1CurrVal / (float)GameManager.Instance.m1NeedVal;
         // A claimed mission always shows a full bar, even when the current value is below the
         // target.
-        if (a >= 1 || GameManager.Instance.m1Claimed)
+        if (m1Progress >= 1 || GameManager.Instance.m1Claimed)
         {
-            a = 1;
+            m1Progress = 1;
         }
-        m1Slider.value = a;
+        m1Slider.value = m1Progress;
 
         m1Prog.text = GameManager.Instance.m1CurrVal + " / " + GameManager.Instance.m1NeedVal;
 
@@ -212,8 +212,8 @@ public class MissionsManager : MonoBehaviour
 
             // The reward shown here must match what the claim handler adds: 20 gems plus the
             // badge18 level, so level 5 gives +25.
-            int b = 20 + GameManager.Instance.badge18Lvl;
-            m1ClaimAmt.text = "+" + b.ToString();
+            int rewardGems = 20 + GameManager.Instance.badge18Lvl;
+            m1ClaimAmt.text = "+" + rewardGems.ToString();
         }
         else
         {
@@ -247,14 +247,14 @@ public class MissionsManager : MonoBehaviour
             m2Title.text = "近 战 英 雄 技 能 ";
         }
 
-        float c = 0;
+        float m2Progress = 0;
         
-        c = GameManager.Instance.m2CurrVal / (float)GameManager.Instance.m2NeedVal;
-        if (c >= 1 || GameManager.Instance.m2Claimed)
+        m2Progress = GameManager.Instance.m2CurrVal / (float)GameManager.Instance.m2NeedVal;
+        if (m2Progress >= 1 || GameManager.Instance.m2Claimed)
         {
-            c = 1;
+            m2Progress = 1;
         }
-        m2Slider.value = c;
+        m2Slider.value = m2Progress;
 
         m2Prog.text = GameManager.Instance.m2CurrVal + " / " + GameManager.Instance.m2NeedVal;
 
@@ -278,8 +278,8 @@ public class MissionsManager : MonoBehaviour
 
             m2ClaimTitle.text = "获 得 ";
 
-            int b = 20 + GameManager.Instance.badge18Lvl;
-            m2ClaimAmt.text = "+" + b.ToString();
+            int rewardGems = 20 + GameManager.Instance.badge18Lvl;
+            m2ClaimAmt.text = "+" + rewardGems.ToString();
         }
         else
         {
@@ -313,14 +313,14 @@ public class MissionsManager : MonoBehaviour
             m3Title.text = "法 师 英 雄 技 能 ";
         }
 
-        float d = 0;
+        float m3Progress = 0;
         
-        d = GameManager.Instance.m3CurrVal / (float)GameManager.Instance.m3NeedVal;
-        if (d >= 1 || GameManager.Instance.m3Claimed)
+        m3Progress = GameManager.Instance.m3CurrVal / (float)GameManager.Instance.m3NeedVal;
+        if (m3Progress >= 1 || GameManager.Instance.m3Claimed)
         {
-            d = 1;
+            m3Progress = 1;
         }
-        m3Slider.value = d;
+        m3Slider.value = m3Progress;
 
         m3Prog.text = GameManager.Instance.m3CurrVal + " / " + GameManager.Instance.m3NeedVal;
 
@@ -344,8 +344,8 @@ public class MissionsManager : MonoBehaviour
 
             m3ClaimTitle.text = "获 得 ";
 
-            int b = 20 + GameManager.Instance.badge18Lvl;
-            m3ClaimAmt.text = "+" + b.ToString();
+            int rewardGems = 20 + GameManager.Instance.badge18Lvl;
+            m3ClaimAmt.text = "+" + rewardGems.ToString();
         }
         else
         {
@@ -374,26 +374,26 @@ public class MissionsManager : MonoBehaviour
             m4Title.text = "找 到 新 装 备 ";
         }
 
-        float e = 0;
+        float m4Progress = 0;
         // Type 1 is a single find with a power threshold as the target value, so progress shows as
         // 0 / 1 or 1 / 1 and not as raw power.
         if(GameManager.Instance.m4Num != 1)
         {
-            e = GameManager.Instance.m4CurrVal / (float)GameManager.Instance.m4NeedVal;
+            m4Progress = GameManager.Instance.m4CurrVal / (float)GameManager.Instance.m4NeedVal;
             // Unlike the other missions, a claimed mission 4 does not force the bar full; it shows
             // the ratio, capped at 1.
-            if (e >= 1)
+            if (m4Progress >= 1)
             {
-                e = 1;
+                m4Progress = 1;
             }
-            m4Slider.value = e;
+            m4Slider.value = m4Progress;
 
             m4Prog.text = GameManager.Instance.m4CurrVal + " / " + GameManager.Instance.m4NeedVal;
         }
         else
         {
-            e = GameManager.Instance.m4CurrVal / (float)GameManager.Instance.m4NeedVal;
-            if (e >= 1)
+            m4Progress = GameManager.Instance.m4CurrVal / (float)GameManager.Instance.m4NeedVal;
+            if (m4Progress >= 1)
             {
                 m4Slider.value = 1;
                 m4Prog.text = "1 / 1";
@@ -422,8 +422,8 @@ public class MissionsManager : MonoBehaviour
 
             m4ClaimTitle.text = "获 得 ";
 
-            int b = 20 + GameManager.Instance.badge18Lvl;
-            m4ClaimAmt.text = "+" + b.ToString();
+            int rewardGems = 20 + GameManager.Instance.badge18Lvl;
+            m4ClaimAmt.text = "+" + rewardGems.ToString();
         }
         else
         {
@@ -452,14 +452,14 @@ public class MissionsManager : MonoBehaviour
             m5Title.text = "Consecutive waves w/o a hero dying";
         }
 
-        float f = 0;
+        float m5Progress = 0;
      
-        f = GameManager.Instance.m5CurrVal / (float)GameManager.Instance.m5NeedVal;
-        if (f >= 1 || GameManager.Instance.m5Claimed)
+        m5Progress = GameManager.Instance.m5CurrVal / (float)GameManager.Instance.m5NeedVal;
+        if (m5Progress >= 1 || GameManager.Instance.m5Claimed)
         {
-            f = 1;
+            m5Progress = 1;
         }
-        m5Slider.value = f;
+        m5Slider.value = m5Progress;
 
         if (GameManager.Instance.m5Num != 3)
         {
@@ -498,8 +498,8 @@ public class MissionsManager : MonoBehaviour
 
             m5ClaimTitle.text = "获 得 ";
 
-            int b = 20 + GameManager.Instance.badge18Lvl;
-            m5ClaimAmt.text = "+" + b.ToString();
+            int rewardGems = 20 + GameManager.Instance.badge18Lvl;
+            m5ClaimAmt.text = "+" + rewardGems.ToString();
         }
         else
         {
