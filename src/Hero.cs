@@ -817,7 +817,7 @@ public class Hero : MonoBehaviour
         Ray ray = new Ray(mousePosition, new Vector3(0, 0, 1));
         RaycastHit2D hit = Physics2D.GetRayIntersection(ray);
 
-        if((!hit || hit == null) && IsPointerOverUIObject() == false)
+        if(!hit && IsPointerOverUIObject() == false)
         {
             Debug.Log("touched hero " + heroName);
             GameManager.Instance.selectedHero = this;
